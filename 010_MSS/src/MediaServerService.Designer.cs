@@ -1,0 +1,26 @@
+namespace MSS
+{
+    partial class MediaServerService
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            //
+            // MediaServerService
+            //
+            this.ServiceName = "Cylerio Media Server";
+        }
+
+        #endregion
+    }
+}
