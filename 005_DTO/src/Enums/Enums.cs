@@ -8,35 +8,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DTO.Enums
 {
-    public enum MediaType
-    {
-        NoMedia,
-        Image,
-        Rss,
-        Xml,
-        Excel,
-        Db,
-        Pdf,
-        Txt
-    }
-
-    [SuppressMessage("ReSharper", "InconsistentNaming")]
-    public enum TfStatus
-    {
-        Unknown,
-        Ready,
-        Blocked,
-        Error,
-        Warning,
-        Checking,
-        Modified,
-        Waiting,
-        Transforming,
-        Idle,
-        CheckSource,
-        Done
-    }
-
     public enum DataType
     {
         Bool,

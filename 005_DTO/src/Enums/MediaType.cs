@@ -17,5 +17,11 @@ namespace DTO.Enums
         , Text
         , Twitter
         , WebPage
+        , NoMedia
+        , Rss
+        , Xml
+        , Db
+        , Pdf
+        , Txt
     }
 }

@@ -22,6 +22,15 @@ namespace DTO.Enums
         , Skipped
         , ReadyWithIssues
         , FatalException
+        , Blocked
+        , Error
+        , Warning
+        , Checking
+        , Modified
+        , Waiting
+        , Transforming
+        , CheckSource
+        , Done
         
     }
 }
