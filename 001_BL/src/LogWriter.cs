@@ -4,6 +4,7 @@ using BL.Enums;
 using MediaServerConstants;
 using Cylerio.CommonLibrary;
 using Cylerio.CommonLibrary.Extensions;
+using Cylerio.CommonLibrary.Logging;
 
 namespace BL
 {
@@ -29,7 +30,7 @@ namespace BL
         /// Each enabled target is written in turn: event log, then database, then user interface.
         /// Blank info is skipped for the first two but still reaches the user interface.
         /// </summary>
-        public void WriteMessage(int transformationId, string info, string data, SeverityFlag severity)
+        public void WriteMessage(int transformationId, string info, string data = "", SeverityFlag severity = SeverityFlag.Information)
         {
             try
             {
@@ -52,6 +53,8 @@ namespace BL
                 }
 
                 if (LogMode.HasFlag(LogMode.UserInterface)) Write2UserInterface(transformationId, info, data, severity);
+
+                if (LogMode.HasFlag(LogMode.FileLog)) Logger.LogInformation(severity + ": " + info + (info == data ? "" : Environment.NewLine + data));
             }
             catch (Exception e)
             {
@@ -137,7 +140,7 @@ namespace BL
 
             // Fatal at application level maps to Error; warnings and job or transformation fatals
             // map to Warning; everything else maps to Information.
-            if (severity.Equals(SeverityFlag.FatalOnApplicationLevel))
+            if (severity.Equals(SeverityFlag.FatalOnApplicationLevel) || severity.Equals(SeverityFlag.Error))
                 eventLogEntryType = EventLogEntryType.Error;
             else if (severity.Equals(SeverityFlag.Warning) ||
                      severity.Equals(SeverityFlag.FatalOnJobLevel) ||

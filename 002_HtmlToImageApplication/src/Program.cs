@@ -86,15 +86,15 @@ namespace HtmlToImageApplication
 
                     // SequenceNumber grows in steps of 10 by position. The first filter added gets
                     // 10, the second gets 20.
-                    Filter filter = new Filter { Id = 0, TransformationId = trans.Id, FilterDefName = FilterDefName.XMLPageRenderingToImage.ToString(), Properties = new List<Property>(), SequenceNumber = (trans.Filters.Count * 10) + 10 };
+                    Filter filter = new Filter { Id = 0, TransformationId = trans.Id, FilterDefName = FilterDefName.Browsersize.ToString(), Properties = new List<Property>(), SequenceNumber = (trans.Filters.Count * 10) + 10 };
                     trans.Filters.Add(filter);
                     Property property = new Property();
                     property.PropertyValue = width.ToString();
-                    property.PropertyDefName = PropertyDefName.ImageWidth.ToString();
+                    property.PropertyDefName = PropertyDefName.Width.ToString();
                     filter.Properties.Add(property);
                     property = new Property();
                     property.PropertyValue = height.ToString();
-                    property.PropertyDefName = PropertyDefName.FileNameExtension.ToString();
+                    property.PropertyDefName = PropertyDefName.Height.ToString();
                     filter.Properties.Add(property);
                 }
 
@@ -105,11 +105,11 @@ namespace HtmlToImageApplication
                     int.TryParse(args[index], out wait_delay);
                     index++;
 
-                    Filter filter = new Filter { Id = 1, TransformationId = trans.Id, FilterDefName = FilterDefName.HtmlCallJSFunction.ToString(), Properties = new List<Property>(), SequenceNumber = (trans.Filters.Count * 10) + 10 };
+                    Filter filter = new Filter { Id = 1, TransformationId = trans.Id, FilterDefName = FilterDefName.Wait.ToString(), Properties = new List<Property>(), SequenceNumber = (trans.Filters.Count * 10) + 10 };
                     trans.Filters.Add(filter);
                     Property property = new Property();
                     property.PropertyValue = wait_delay.ToString();
-                    property.PropertyDefName = PropertyDefName.WaitDelayMilliSec.ToString();
+                    property.PropertyDefName = PropertyDefName.WaitTimeSec.ToString();
                     filter.Properties.Add(property);
                 }
 
@@ -170,7 +170,7 @@ namespace HtmlToImageApplication
                     }
                 }
 
-                NpHtml2Image converter = new NpHtml2Image(outfile, htmldata, width, height, wait_delay, runinthread, timeoutsec,
+                NpHtml2Image converter = new NpHtml2Image(htmldata, outfile, width, height, wait_delay, runinthread, timeoutsec,
                     auth_enabled, uid, pwd, proxy_enabled, proxyaddress, proxyport, proxy_auth_enabled, proxyuid, proxypwd);
                     
                 converter.SaveImageToDisk();

@@ -255,7 +255,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -288,7 +288,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.11 to 0.12. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -296,7 +296,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -310,7 +310,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -337,7 +337,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.12 to 0.13. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -345,7 +345,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -359,7 +359,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -392,7 +392,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.13 to 0.14. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -400,7 +400,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -414,7 +414,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -467,7 +467,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.14 to 0.15. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -475,7 +475,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -489,7 +489,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -509,7 +509,7 @@ namespace DAL
             {
                 try
                 {
-                    var propertyDefault = PropertyDefault.GetByKeys(FilterDefName.FMetaService.ToString(), PropertyDefName.PmsFields.ToString(), dbContext);
+                    var propertyDefault = PropertyDefault.GetByKeys(FilterDefName.FacebookGraphApi.ToString(), PropertyDefName.FacebookGraphParameter.ToString(), dbContext);
                     if (propertyDefault != null)
                     {
                         propertyDefault.DefaultValue = "me?fields=id,name,posts.fields(story)";
@@ -523,7 +523,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.15 to 0.16. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -531,7 +531,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -545,7 +545,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -597,7 +597,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.16 to 0.17. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -605,7 +605,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -619,7 +619,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -640,7 +640,7 @@ namespace DAL
                 try
                 {
                     // conversion from OLE TO SQL
-                    if (dbInfo.DatabaseType == DatabaseType.Sql)
+                    if (dbInfo.DatabaseType == DatabaseType.MsSql)
                     {
                         using (DbCommand cmd = dbContext.CreateDbCommand("ALTER TABLE [EmbeddedItem] ALTER COLUMN Item Memo;")) cmd.ExecuteNonQuery();
                         using (DbCommand cmd = dbContext.CreateDbCommand("ALTER TABLE [EventLog] ALTER COLUMN Data nvarchar(max);")) cmd.ExecuteNonQuery();
@@ -662,7 +662,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.17 to 0.18. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -670,7 +670,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -684,7 +684,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -705,7 +705,7 @@ namespace DAL
                 try
                 {
                     using (DbCommand cmd = dbContext.CreateDbCommand("ALTER TABLE [Transformation] ADD AuthenticationEnabled YESNO;")) cmd.ExecuteNonQuery();
-                    if (dbInfo.DatabaseType == DatabaseType.Sql)
+                    if (dbInfo.DatabaseType == DatabaseType.MsSql)
                     {
                         using (DbCommand cmd = dbContext.CreateDbCommand("ALTER TABLE [Transformation] ADD [UserId] nvarchar(255);")) cmd.ExecuteNonQuery();
                         using (DbCommand cmd = dbContext.CreateDbCommand("ALTER TABLE [Transformation] ADD [Password] nvarchar(255);")) cmd.ExecuteNonQuery();
@@ -725,7 +725,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.18 to 0.19. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -733,7 +733,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -747,7 +747,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -776,7 +776,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.19 to 0.20. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -784,7 +784,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -798,7 +798,7 @@ namespace DAL
         {
             var backupName = "";
 
-            if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+            if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
             {
                 //Erstellen einer Kopie der Datenbank (Sicherung)
                 backupName = Path.GetTempPath() + Guid.NewGuid() + Path.GetExtension(dbInfo.DataSource);
@@ -825,7 +825,7 @@ namespace DAL
                 catch (Exception ex)
                 {
                     dbInfo.CheckResult = "Error converting database from 0.20 to 0.21. Error altering database: " + ex.Message;
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Copy(backupName, dbInfo.DataSource, true);
                     }
@@ -833,7 +833,7 @@ namespace DAL
                 }
                 finally
                 {
-                    if (dbInfo.DatabaseType == DatabaseType.Ole || dbInfo.DatabaseType == DatabaseType.Jet)
+                    if (dbInfo.DatabaseType == DatabaseType.Access || dbInfo.DatabaseType == DatabaseType.Access2007)
                     {
                         File.Delete(backupName);
                     }
@@ -881,9 +881,9 @@ namespace DAL
             string connectionString;
             switch (databaseTypeAsEnum)
             {
-                case DatabaseType.Ole:
-                case DatabaseType.Jet:
-                    databaseTypeNew = databaseTypeAsEnum == DatabaseType.Ole ? Cylerio.CommonLibrary.Database.DatabaseType.Ole : Cylerio.CommonLibrary.Database.DatabaseType.Jet;
+                case DatabaseType.Access:
+                case DatabaseType.Access2007:
+                    databaseTypeNew = databaseTypeAsEnum == DatabaseType.Access ? Cylerio.CommonLibrary.Database.DatabaseType.Ole : Cylerio.CommonLibrary.Database.DatabaseType.Jet;
                     if (databaseTypeNew == Cylerio.CommonLibrary.Database.DatabaseType.Ole)
                     {
                         connectionString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + database + ";";
@@ -903,7 +903,7 @@ namespace DAL
                         connectionString = connectionString + "Password=" + password + ";";
                     }
                     break;
-                case DatabaseType.Sql:
+                case DatabaseType.MsSql:
                     databaseTypeNew = Cylerio.CommonLibrary.Database.DatabaseType.Sql;
                     connectionString = "Server=" + servername + ";Initial Catalog=" + database + ";User Id=" + userId + ";Password=" + password + ";";
                     if (userId.IsNullOrBlanc())
@@ -953,7 +953,7 @@ namespace DAL
 
             if (connectionName == null)
             {
-                return new DbInfo(DatabaseType.Ole) { CheckResult = "No valid connection name found in app.config" };
+                return new DbInfo(DatabaseType.Access) { CheckResult = "No valid connection name found in app.config" };
             }
 
             return GetDbInfo((DatabaseType)Enum.Parse(typeof(DatabaseType), connectionName, true));
@@ -1021,7 +1021,7 @@ namespace DAL
             dbInfo.Password = new Regex(".*Password=([^;]*);", RegexOptions.IgnoreCase).Match(connectString).Groups[1].Value;
             #pragma warning restore "CA1307"
 
-            MainConfiguration database;
+            DTO.MainConfiguration database;
             try
             {
                 using (DbContext dbContext = new DbContext(databaseType, connectString))
@@ -1125,9 +1125,9 @@ namespace DAL
 
             switch (databaseTypeAsEnum)
             {
-                case DatabaseType.Ole:
-                case DatabaseType.Jet:
-                    databaseTypeNew = databaseTypeAsEnum == DatabaseType.Ole ? Cylerio.CommonLibrary.Database.DatabaseType.Ole : Cylerio.CommonLibrary.Database.DatabaseType.Jet;
+                case DatabaseType.Access:
+                case DatabaseType.Access2007:
+                    databaseTypeNew = databaseTypeAsEnum == DatabaseType.Access ? Cylerio.CommonLibrary.Database.DatabaseType.Ole : Cylerio.CommonLibrary.Database.DatabaseType.Jet;
                     if (databaseTypeNew == Cylerio.CommonLibrary.Database.DatabaseType.Ole)
                     {
                         connectionString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + database + ";";
@@ -1150,7 +1150,7 @@ namespace DAL
                         connectionString += "Password=" + password + ";";
                     }
                     break;
-                case DatabaseType.Sql:
+                case DatabaseType.MsSql:
                     databaseTypeNew = Cylerio.CommonLibrary.Database.DatabaseType.Sql;
                     connectionString = "Server=" + server + ";Initial Catalog=" + database + ";User Id=" + userId + ";Password=" + password + ";";
                     if (userId.IsNullOrBlanc())
@@ -1309,7 +1309,7 @@ namespace DAL
         {
             string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-            if (dbInfo.DatabaseType == DatabaseType.Sql)
+            if (dbInfo.DatabaseType == DatabaseType.MsSql)
             {
                 string sqlString = File.ReadAllText(Path.Combine(folderPath, @"Cylerio\Media Server\Data\SQLServer_CreateAndFillTables.sql"));
                 string dbName = new Regex(".*Database=([^;]*);",
@@ -1349,7 +1349,7 @@ namespace DAL
         {
             if (!MainConfiguration.KeyExists(key, dbContext))
             {
-                MainConfiguration.Insert(new MainConfiguration { Key = key, Value = value, Encrypted = encrypted }, dbContext);
+                MainConfiguration.Insert(new DTO.MainConfiguration { Key = key, Value = value, Encrypted = encrypted }, dbContext);
             }
         }
 

@@ -34,7 +34,7 @@ namespace DAL
 
 			var mc = new DTO.MainConfiguration();
 			mc.Encrypted = false;
-			mc.Key = MainConfigKey.FacebookConnectUrl.ToString();
+			mc.Key = MainConfigKey.FacebookUrl.ToString();
 			mc.Value = "https://connect-api.example/getPosts/";
 			if (!MainConfiguration.KeyExists(mc.Key, dbContext))
 				MainConfiguration.Insert(mc, dbContext);

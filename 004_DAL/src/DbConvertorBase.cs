@@ -22,7 +22,7 @@ namespace DAL
 			var tempDb = "";
 			// File-based databases are copied to a temp file first so a failed step can restore
 			// them.
-			if (dbInfo.DatabaseType == Enums.DatabaseType.Microsoft || dbInfo.DatabaseType == Enums.DatabaseType.MsAccess)
+			if (dbInfo.DatabaseType == Enums.DatabaseType.Access2007 || dbInfo.DatabaseType == Enums.DatabaseType.Access)
 			{
 				var tempFile = Path.GetTempPath();
 				var guid = Guid.NewGuid();
@@ -53,7 +53,7 @@ namespace DAL
 				catch (Exception ex)
 				{
 					dbInfo.CheckResult = "Error converting database from " + vOld + " to " + vNew + ". Error altering database: " + ex.Message;
-					if (dbInfo.DatabaseType == Enums.DatabaseType.Microsoft || dbInfo.DatabaseType == Enums.DatabaseType.MsAccess)
+					if (dbInfo.DatabaseType == Enums.DatabaseType.Access2007 || dbInfo.DatabaseType == Enums.DatabaseType.Access)
 					{
 						// Failure puts the backup copy over the database file.
 						File.Copy(tempDb, dbInfo.DataSource, true);
@@ -63,7 +63,7 @@ namespace DAL
 				finally
 				{
 					// The backup is removed whether or not the step succeeded.
-					if (dbInfo.DatabaseType == Enums.DatabaseType.Microsoft || dbInfo.DatabaseType == Enums.DatabaseType.MsAccess)
+					if (dbInfo.DatabaseType == Enums.DatabaseType.Access2007 || dbInfo.DatabaseType == Enums.DatabaseType.Access)
 					{
 						File.Delete(tempDb);
 					}

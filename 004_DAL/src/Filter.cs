@@ -8,6 +8,7 @@ using DTO;
 using DTO.Enums;
 
 using Cylerio.CommonLibrary.Database;
+using DatabaseType = Cylerio.CommonLibrary.Database.DatabaseType;
 
 
 namespace DAL

@@ -58,7 +58,7 @@ namespace DAL
             //ChannelToChannel
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
-                TransformationDefName = DTO.Enums.TransformationDefName.ChannelToChannel.ToString(),
+                TransformationDefName = DTO.Enums.TransformationDefName.ChnToChannel.ToString(),
                 MediaType = DTO.Enums.MediaType.General,
                 Label = "Channel to channel",
                 MustHaveSource = true,
@@ -78,7 +78,7 @@ Copies channel file and other files to a channel directory."
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
                 TransformationDefName = DTO.Enums.TransformationDefName.DatabaseToXml.ToString(),
-                MediaType = DTO.Enums.MediaType.Database,
+                MediaType = DTO.Enums.MediaType.DataBase,
                 Label = "Database to XML",
                 MustHaveSource = true,
                 SourceType = "Database",
@@ -96,7 +96,7 @@ and saves the result as a XML file."
             //Dummy
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
-                TransformationDefName = DTO.Enums.TransformationDefName.Dummy.ToString(),
+                TransformationDefName = DTO.Enums.TransformationDefName.DummyOperations.ToString(),
                 MediaType = DTO.Enums.MediaType.Dummy,
                 Label = "Dummy operations",
                 MustHaveSource = false,
@@ -174,7 +174,7 @@ and save the result as a picture."
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
                 TransformationDefName = DTO.Enums.TransformationDefName.HtmlToPicture.ToString(),
-                MediaType = DTO.Enums.MediaType.Html,
+                MediaType = DTO.Enums.MediaType.WebPage,
                 Label = "Html to picture",
                 MustHaveSource = true,
                 SourceType = "Web page (*.htm;*.html)|*.htm;*.html|All files (*.*)|*.*",
@@ -211,7 +211,7 @@ with your own header and footer."
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
                 TransformationDefName = DTO.Enums.TransformationDefName.PictureToPicture.ToString(),
-                MediaType = DTO.Enums.MediaType.Picture,
+                MediaType = DTO.Enums.MediaType.Image,
                 Label = "Picture to picture",
                 MustHaveSource = true,
                 SourceType = "Image Files(*.BMP;*.JPG;*.GIF;*.PNG)|*.BMP;*.JPG;*.GIF;*.PNG|All files (*.*)|*.*",
@@ -229,7 +229,7 @@ apply filters and then save it."
             //Twitter collect stream
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
-                TransformationDefName = DTO.Enums.TransformationDefName.TwitterCollectStream.ToString(),
+                TransformationDefName = DTO.Enums.TransformationDefName.TwitterToDatabase.ToString(),
                 MediaType = DTO.Enums.MediaType.Twitter,
                 Label = "Twitter, collect streaming data",
                 MustHaveSource = true,
@@ -247,7 +247,7 @@ apply filters and then save it."
             //Twitter get tweets
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
-                TransformationDefName = DTO.Enums.TransformationDefName.TwitterTweet.ToString(),
+                TransformationDefName = DTO.Enums.TransformationDefName.TwitterToXml.ToString(),
                 MediaType = DTO.Enums.MediaType.Twitter,
                 Label = "Twitter, get tweets",
                 MustHaveSource = true,
@@ -265,7 +265,7 @@ apply filters and then save it."
             //XmlToChannel
             TransformationDefsTable.Add(new DTO.TransformationDef()
             {
-                TransformationDefName = DTO.Enums.TransformationDefName.XmlToChannel.ToString(),
+                TransformationDefName = DTO.Enums.TransformationDefName.XmlToChn.ToString(),
                 MediaType = DTO.Enums.MediaType.General,
                 Label = "XML to channel",
                 MustHaveSource = true,

@@ -4,7 +4,7 @@ using System;
 
 namespace Cylerio.CommonLibrary.Extensions
 {
-    public static class Extensions
+    public static partial class Extensions
     {
         /// <summary>True for null, "" or white space only.</summary>
         public static bool IsNullOrBlanc(this string s) => string.IsNullOrWhiteSpace(s);

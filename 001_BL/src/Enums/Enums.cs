@@ -12,7 +12,11 @@ namespace BL.Enums
 		Off = 0,
 		UserInterface = 1,
 		Database = 2,
-		WindowsEventLog = 4
+		WindowsEventLog = 4,
+		FileLog = 8,
+		// Without debugging: the lasting targets only; with debugging the log file too.
+		NoDebug = Database | WindowsEventLog,
+		Debug = NoDebug | FileLog
 	}
 
 	// ReSharper disable once InconsistentNaming
@@ -34,7 +38,10 @@ namespace BL.Enums
 		// (ordinal of 16)
 		FatalOnJobLevel = 1 << 5,
 		// (ordinal of 32)
-		FatalOnApplicationLevel = 1 << 6
+		FatalOnApplicationLevel = 1 << 6,
 		// (ordinal of 64)
+		Error = 1 << 7,
+		Ok = 1 << 8,
+		ModelWarning = 1 << 9
 	}
 }

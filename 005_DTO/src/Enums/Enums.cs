@@ -19,7 +19,8 @@ namespace DTO.Enums
         Integer,
         Memo,
         Password,
-        String
+        String,
+        Unknown
     }
 
     /// <summary>
@@ -41,7 +42,8 @@ namespace DTO.Enums
     public enum EncryptionAlgorithm
     {
         Base64,
-        AES256
+        AES256,
+        TripleDES
     }
 
     public static class EncryptionAlgorithmConvertor

@@ -39,6 +39,7 @@ namespace DTO.Enums
         , EmbeddedSource
         , FindAndReplace
         , DataSelection
-  
+        , Displaymode
+        , Trace
     }
 }

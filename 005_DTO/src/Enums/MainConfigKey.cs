@@ -30,5 +30,8 @@ namespace DTO.Enums
         , InternetCacheDirectory
         , FacebookUrl
         , ChromiumLocation
+        , FacebookAppId
+        , FacebookAppSecret
+        , WidgetApiKey
     }
 }

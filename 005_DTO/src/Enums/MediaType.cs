@@ -23,5 +23,6 @@ namespace DTO.Enums
         , Db
         , Pdf
         , Txt
+        , General
     }
 }

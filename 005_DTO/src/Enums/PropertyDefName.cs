@@ -109,6 +109,7 @@ namespace DTO.Enums
         , UniqueIdentifier
         , CacheMode
         , ExpirationInterval
-        , AspectRatioEnabled        
+        , AspectRatioEnabled
+        , RecordIfnoValues
     }
 }

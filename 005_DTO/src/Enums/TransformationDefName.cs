@@ -26,5 +26,6 @@ namespace DTO.Enums
         , MultipleTextToSingleText
         , JsonToXml
         , SendData
+        , RegisterEmbeddedSources
     }
 }

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data.Common;
-using Cylerio.BizTweetIntegrator.DTO;
+using DTO;
+using DTO.Enums;
 using Cylerio.CommonLibrary;
 using Cylerio.CommonLibrary.DataBaseSupport;
 using System.Data;
@@ -10,7 +11,7 @@ using System.Data;
 using Cylerio.CommonLibrary.DataBaseSupportCBECompatible;
 using Newtonsoft.Json;
 
-namespace Cylerio.BizTweetIntegrator.DAL
+namespace DAL
 {
     public static class Source
     {
@@ -112,7 +113,7 @@ namespace Cylerio.BizTweetIntegrator.DAL
                     var jsonData = JsonConvert.SerializeObject(dtoSource.RestApiData);
                     cmd.Parameters.Add(dbContext.CreateParameter("par5", DbType.String, true, jsonData));
                 }
-                else if (dtoSource.Kind == SourceKind.Oauth2)
+                else if (dtoSource.Kind == SourceKind.OAuth2)
                 {
                     var oauth2Source = dtoSource as DTO.OAuth2Source;
                     if (oauth2Source != null)
@@ -177,7 +178,7 @@ namespace Cylerio.BizTweetIntegrator.DAL
                     var jsonData = JsonConvert.SerializeObject(dtoSource.RestApiData);
                     cmd.Parameters.Add(dbContext.CreateParameter("par1", DbType.String, true, jsonData));
                 }
-                else if (dtoSource.Kind == SourceKind.Oauth2)
+                else if (dtoSource.Kind == SourceKind.OAuth2)
                 {
                     var oauth2Source = dtoSource as DTO.OAuth2Source;
                     if (oauth2Source != null)
@@ -233,7 +234,7 @@ namespace Cylerio.BizTweetIntegrator.DAL
                     var jsonData = JsonConvert.SerializeObject(dtoSource.RestApiData);
                     cmd.Parameters.Add(dbContext.CreateParameter("par5", DbType.String, true, jsonData));
                 }
-                else if (dtoSource.Kind == SourceKind.Oauth2)
+                else if (dtoSource.Kind == SourceKind.OAuth2)
                 {
                     var oauth2Source = dtoSource as DTO.OAuth2Source;
                     if (oauth2Source != null)
@@ -351,13 +352,13 @@ namespace Cylerio.BizTweetIntegrator.DAL
         {
             // A NULL Kind column is read as LegacyXML, so rows stored without a kind still load as
             // plain sources.
-            SourceKind sourceKind = reader.IsDBNull(reader.GetOrdinal("Kind")) ? SourceKind.LegacyXML : SourceKindConvertor.ConvertToEnum(((string)reader["Kind"]));
+            SourceKind sourceKind = reader.IsDBNull(reader.GetOrdinal("Kind")) ? SourceKind.Legacy : SourceKindConvertor.ConvertToEnum(((string)reader["Kind"]));
 
             //Kollar Sourcekind eftersom Oauth2Source skall ha extra egenskaper
             DTO.Source dtoSource;
             // The row's kind decides the concrete type. Only an OAuth2Source can hold the OAuth2
             // data deserialized further down.
-            if (sourceKind == SourceKind.Oauth2)
+            if (sourceKind == SourceKind.OAuth2)
                 dtoSource = new OAuth2Source(changeLog);
             else 
                 dtoSource = new DTO.Source(changeLog);
@@ -411,7 +412,7 @@ namespace Cylerio.BizTweetIntegrator.DAL
                     dtoSource.RestApiData = restApiData;
                 }
             }
-            else if (dtoSource.Kind == SourceKind.Oauth2)
+            else if (dtoSource.Kind == SourceKind.OAuth2)
             {
                 var oauth2Source = dtoSource as OAuth2Source;
                 if (oauth2Source != null)
@@ -482,7 +483,7 @@ namespace Cylerio.BizTweetIntegrator.DAL
             }
         }
 
-        public static void ResetTwitterAccount(TwitterAccount twitterAccount)
+        public static void ResetTwitterAccount(DTO.TwitterAccount twitterAccount)
         {
             using (var dataBase = DataBaseSupport.CreateDbContext())
             {
