@@ -23,7 +23,7 @@ namespace BL
 
             // For unsupported names a placeholder DbInfo is returned with the reason in
             // CheckResult instead of throwing.
-            DTO.DbInfo dbInfo = new DTO.DbInfo(DTO.Enums.DatabaseType.MicrosoftAccessJETEngine)
+            DTO.DbInfo dbInfo = new DTO.DbInfo(DTO.Enums.DatabaseType.Access)
             {
                 CheckResult = "Databasetype not supported [" + connectionStringSettings.Name + "]"
             };

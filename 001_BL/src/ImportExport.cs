@@ -150,7 +150,7 @@ namespace BL
             var job = new DTO.Job
             {
                 JobName = nfsJobs.Count == 1 ? nfsJobs[0].Name : "Newsfeed Server jobs",
-                DefaultDestinationDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.DefaultDestinationDirectory).Value,
+                DefaultDestinationDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.PublicationDirectory).Value,
                 Enabled = false
             };
             foreach (var nfsJob in nfsJobs)

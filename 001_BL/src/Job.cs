@@ -64,7 +64,7 @@ namespace BL
             dtoTransformation.TransformationDefName = dtoTransformationDef.TransformationDefName;
             dtoTransformation.TransformationDef = dtoTransformationDef; // Use existing object
             // this is the main destination directory, maybe not necessary in transformation, but currently it is.
-            if (dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.Database && dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterDb)
+            if (dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.XmlToDatabase && dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterToDatabase)
             {
                 dtoTransformation.DestinationDirectory = dtoJob.DefaultDestinationDirectory;
             }
@@ -185,7 +185,7 @@ namespace BL
             }
 
             // TwitterDb transformations may only exist in a job made up entirely of them.
-            int twitterDbCount = job.Transformations.Count(tf => tf.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.TwitterDb);
+            int twitterDbCount = job.Transformations.Count(tf => tf.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.TwitterToDatabase);
 
             if (twitterDbCount > 0 && job.Transformations.Count != twitterDbCount)
             {
@@ -202,7 +202,7 @@ namespace BL
 
 
                 //Common pollinginterval/dependent tf rule
-                if (tf.TransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterDb && tf.PollingInterval == null)
+                if (tf.TransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterToDatabase && tf.PollingInterval == null)
                 {
                     if (tf.DependentTransformationId.GetValueOrDefault(0) == 0)
                     {
@@ -663,7 +663,7 @@ namespace BL
             job.Id = -1;  // should NOT be saved !
             ExportData expData = new ExportData();
             expData.Jobs.Add(job);
-            expData.Version = MainConfiguration.GetByKeyAsEnum(MainConfigKey.CurrentMediaServerVersion).Value;
+            expData.Version = MainConfiguration.GetByKeyAsEnum(MainConfigKey.DatabaseVersion).Value;
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ExportData));
@@ -693,7 +693,7 @@ namespace BL
                 }
                 // could be multiple jobs....
                 Version vExport = new Version(expData.Version);
-                string sCurrentServerVersion = MainConfiguration.GetByKeyAsEnum(MainConfigKey.CurrentMediaServerVersion).Value;
+                string sCurrentServerVersion = MainConfiguration.GetByKeyAsEnum(MainConfigKey.DatabaseVersion).Value;
                 Version vCurrentServer = new Version(sCurrentServerVersion);
 
 

@@ -33,7 +33,7 @@ namespace BL
                 Id = Common.GetInitialId(dtoJobCc.Jobs.ConvertAll(j => j.Id)),
                 JobName = Common.GetNewName(dtoJobCc.Jobs.ConvertAll(j => j.JobName), "Job"),
                 DefaultDestinationDirectory =
-                    MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.DefaultDestinationDirectory).Value
+                    MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.PublicationDirectory).Value
             };
             // The job is appended at the end; the collection is only put back in order by
             // SortAndRenumberJobs.

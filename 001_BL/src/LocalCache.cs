@@ -22,7 +22,7 @@ namespace BL
 
     public string CachedFileName => _cachedFileName;
 
-    public LocalCache(string sourcePath, int id, Source source, CancellationToken token, bool checkSourceTimestamp)
+    public LocalCache(string sourcePath, int id, DTO.Source source, CancellationToken token, bool checkSourceTimestamp)
     {
       Logger.LogInformation("SourcePath: " + sourcePath);
       Authentication auth = source.DtoAuthentication;
@@ -38,7 +38,7 @@ namespace BL
       // Id in hex, e.g. 255 gives "np$FF-", followed by a new GUID so each download gets its own
       // file.
       var prefix = "np$" + id.ToString("X") + "-";
-      _cachedFileName = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCache).Value, prefix + Guid.NewGuid());
+      _cachedFileName = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, prefix + Guid.NewGuid());
       if (_cachedFileName != Common.DownloadSource(sourcePath, id, _cachedFileName, Common.DownloadMode.Target, source, token, checkSourceTimestamp))
       {
         token.ThrowIfCancellationRequested();

@@ -9,7 +9,7 @@ namespace BL
         {
             // The per-job maximum from configuration goes with each insert, so DAL can cap how
             // many result log rows a job keeps.
-            DAL.ResultLog.Insert(resultLog, MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.ResultLogMaximumLogCountPerJob).GetInt32Value);
+            DAL.ResultLog.Insert(resultLog, MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.MaxLogSize).GetInt32Value);
         }
 
         public static IEnumerable<DTO.ResultLogWithParents> GetAllWithParents()
@@ -33,7 +33,7 @@ namespace BL
         public static void Insert(DTO.EventLog eventLog)
         {
             // Event log inserts also take the result log maximum; no separate key is read here.
-            DAL.EventLog.Insert(eventLog, MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.ResultLogMaximumLogCountPerJob).GetInt32Value);
+            DAL.EventLog.Insert(eventLog, MainConfiguration.GetByKeyAsEnum(DTO.Enums.MainConfigKey.MaxLogSize).GetInt32Value);
         }
 
         public static IEnumerable<DTO.EventLog> GetAll()

@@ -138,7 +138,7 @@ namespace BL
             string text = info + (info.Equals(data) ? "" : Environment.NewLine + data);
             EventLogEntryType eventLogEntryType;
 
-            // Fatal at application level maps to Error; warnings and job or transformation fatals
+            // Fatal at application level and Error map to Error; warnings and job or transformation fatals
             // map to Warning; everything else maps to Information.
             if (severity.Equals(SeverityFlag.FatalOnApplicationLevel) || severity.Equals(SeverityFlag.Error))
                 eventLogEntryType = EventLogEntryType.Error;

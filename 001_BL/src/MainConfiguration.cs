@@ -46,7 +46,7 @@ namespace BL
         {
             // A cached entry is returned only when it is non-null. A key whose lookup gave null is
             // therefore fetched again on the next call instead of being remembered as absent.
-            if (key == MainConfigKey.InternalCacheDirectory && _mcCacheDirectory != null)
+            if (key == MainConfigKey.CacheDirectory && _mcCacheDirectory != null)
                 return _mcCacheDirectory;
             if (key == MainConfigKey.CacheExpiringTime && _mcCacheExpiringTime != null)
                 return _mcCacheExpiringTime;
@@ -62,11 +62,11 @@ namespace BL
                 return _mcFilters;
             if (key == MainConfigKey.JobChangePollingInterval && _mcJobChangePollingInterval != null)
                 return _mcJobChangePollingInterval;
-            if (key == MainConfigKey.MaximumSizeOfLogData && _mcMaxLogSize != null)
+            if (key == MainConfigKey.MaxLogSize && _mcMaxLogSize != null)
                 return _mcMaxLogSize;
             if (key == MainConfigKey.PublicationDirectory && _mcPublicationDirectory != null)
                 return _mcPublicationDirectory;
-            if (key == MainConfigKey.SourceReadTimeOutDefault && _mcSourceReadTimeOut != null)
+            if (key == MainConfigKey.SourceReadTimeOut && _mcSourceReadTimeOut != null)
                 return _mcSourceReadTimeOut;
             if (key == MainConfigKey.TwitterConsumerKey && _mcTwitterConsumerKey != null)
                 return _mcTwitterConsumerKey;
@@ -88,7 +88,7 @@ namespace BL
             string defaultValue = null;
             if (key == DTO.Enums.MainConfigKey.CacheExpiringTime)
                 defaultValue = "1439999";
-            if (key == DTO.Enums.MainConfigKey.MaximumSizeOfLogData)
+            if (key == DTO.Enums.MainConfigKey.MaxLogSize)
                 defaultValue = "-1";
 
             // The enum name is the key stored in the database, so renaming an enum member breaks
@@ -97,7 +97,7 @@ namespace BL
 
             // The cache is filled from the same key list as the lookups above. A key added to one
             // chain but not the other is either never cached or never read from the cache.
-            if (key == MainConfigKey.InternalCacheDirectory)
+            if (key == MainConfigKey.CacheDirectory)
                 _mcCacheDirectory = result;
             else if (key == MainConfigKey.CacheExpiringTime)
                 _mcCacheExpiringTime = result;
@@ -113,11 +113,11 @@ namespace BL
                 _mcFilters = result;
             else if (key == MainConfigKey.JobChangePollingInterval)
                 _mcJobChangePollingInterval = result;
-            else if (key == MainConfigKey.MaximumSizeOfLogData)
+            else if (key == MainConfigKey.MaxLogSize)
                 _mcMaxLogSize = result;
             else if (key == MainConfigKey.PublicationDirectory)
                 _mcPublicationDirectory = result;
-            else if (key == MainConfigKey.SourceReadTimeOutDefault)
+            else if (key == MainConfigKey.SourceReadTimeOut)
                 _mcSourceReadTimeOut = result;
             else if (key == MainConfigKey.TwitterConsumerKey)
                 _mcTwitterConsumerKey = result;
@@ -191,7 +191,7 @@ namespace BL
 
         public static void ReplaceUnencryptedValues()
         {
-            const string password = "ENCRYPTION_PASSWORD_PLACEHOLDER";
+            const string password = "ENCRYPTION_KEY_PLACEHOLDER";
 
             foreach (var mainConfig in GetAll())
             {
@@ -213,7 +213,7 @@ namespace BL
         public static void ReplaceSpecialFolders()
         {
             //Handle special tokens that are stored in some main configuration values
-            MainConfigKey[] configKeys = new MainConfigKey[] { MainConfigKey.InternalCacheDirectory, MainConfigKey.ExportDirectory, MainConfigKey.Filters, MainConfigKey.PublicationDirectory };
+            MainConfigKey[] configKeys = new MainConfigKey[] { MainConfigKey.CacheDirectory, MainConfigKey.ExportDirectory, MainConfigKey.Filters, MainConfigKey.PublicationDirectory };
 
             foreach (MainConfigKey key in configKeys)
             {
@@ -260,7 +260,7 @@ namespace BL
 
             switch (mainConfigKey)
             {
-                case MainConfigKey.InternalCacheDirectory:
+                case MainConfigKey.CacheDirectory:
                     if (!Directory.Exists(value))
                         message = "Cache directory is invalid.";
                     break;
@@ -302,13 +302,13 @@ namespace BL
                         message = "Publication directory is invalid.";
                     break;
 
-                case MainConfigKey.SourceReadTimeOutDefault:
+                case MainConfigKey.SourceReadTimeOut:
                     int okCount;
                     if (!int.TryParse(value, out okCount) || okCount < 1)
                         message = "Source read timeout default is invalid. Must be > 0.";
                     break;
 
-                case MainConfigKey.MaximumSizeOfLogData:
+                case MainConfigKey.MaxLogSize:
                     int maxOfLogData;
                     // -1 is accepted alongside 0 and positive sizes; anything below -1 is
                     // rejected.
@@ -326,7 +326,7 @@ namespace BL
                         message = "Twitter consumer secret is empty.";
                     break;
 
-                case MainConfigKey.ConsumptionTimestamp:
+                case MainConfigKey.ServiceConnectTimestamp:
                     if (Convert.ToInt64(value) < 0)
                         message = "Service Connect Timestamp is invalid. Must be 0 or > 0.";
                     break;
@@ -384,7 +384,7 @@ namespace BL
 
             // Keys are compared case-sensitively with the enum names. A row whose key differs in
             // case is saved, but its cached copy is not replaced.
-            if (mainConfiguration.Key == DTO.Enums.MainConfigKey.InternalCacheDirectory.ToString())
+            if (mainConfiguration.Key == DTO.Enums.MainConfigKey.CacheDirectory.ToString())
                 _mcCacheDirectory = mainConfiguration;
             else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.CacheExpiringTime.ToString())
                 _mcCacheExpiringTime = mainConfiguration;
@@ -400,11 +400,11 @@ namespace BL
                 _mcFilters = mainConfiguration;
             else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.JobChangePollingInterval.ToString())
                 _mcJobChangePollingInterval = mainConfiguration;
-            else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.MaximumSizeOfLogData.ToString())
+            else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.MaxLogSize.ToString())
                 _mcMaxLogSize = mainConfiguration;
             else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.PublicationDirectory.ToString())
                 _mcPublicationDirectory = mainConfiguration;
-            else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.SourceReadTimeOutDefault.ToString())
+            else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.SourceReadTimeOut.ToString())
                 _mcSourceReadTimeOut = mainConfiguration;
             else if (mainConfiguration.Key == DTO.Enums.MainConfigKey.TwitterConsumerKey.ToString())
                 _mcTwitterConsumerKey = mainConfiguration;

@@ -14,8 +14,8 @@ namespace BL
     /// </summary>
     internal class PriorityItem : IDisposable
     {
-        internal readonly Job Job;
-        internal readonly Transformation Transformation;
+        internal readonly DTO.Job Job;
+        internal readonly DTO.Transformation Transformation;
         internal readonly CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace BL
         internal bool ToBeRemoved;
         internal Task Task;
 
-        internal PriorityItem(Job job, Transformation transformation, DateTime? startTime, bool isRunning, bool toBeRemoved)
+        internal PriorityItem(DTO.Job job, DTO.Transformation transformation, DateTime? startTime, bool isRunning, bool toBeRemoved)
         {
             Job = job;
             Transformation = transformation;

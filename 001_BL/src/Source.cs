@@ -24,7 +24,7 @@ namespace BL
                   return doTarget;
             }
 
-            internal static void ResetTwitterAccount(TwitterAccount twitterAccount)
+            internal static void ResetTwitterAccount(DTO.TwitterAccount twitterAccount)
             {
                   DAL.Source.ResetTwitterAccount(twitterAccount);
             }

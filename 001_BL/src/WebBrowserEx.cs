@@ -5,6 +5,7 @@ using System.Net;
 using System.Text;
 using System.Windows.Forms;
 using DTO;
+using SyriVik.HtmlToImage;
 
 namespace BL
 {

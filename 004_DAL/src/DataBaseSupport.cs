@@ -854,7 +854,7 @@ namespace DAL
             }
             else
             {
-                return null;
+                return dbInfo;
             }
         }
 

@@ -464,11 +464,12 @@ namespace DAL
 
             if (childLevel > 0)
             {
-                // For SqlClient and OleDb the child rows are read on a second context, because the
+                // For SqlClient, OleDb and MySql the child rows are read on a second context, because the
                 // outer reader is still open on dbContext while this method runs. Other database
                 // types reuse the same context.
                 if (dbContext.CurrentDatabaseType == Cylerio.CommonLibrary.Database.DatabaseType.SqlClient ||
-                    dbContext.CurrentDatabaseType == Cylerio.CommonLibrary.Database.DatabaseType.OleDb)
+                    dbContext.CurrentDatabaseType == Cylerio.CommonLibrary.Database.DatabaseType.OleDb ||
+                    dbContext.CurrentDatabaseType == Cylerio.CommonLibrary.Database.DatabaseType.MySql)
                 {
                     using (DbContext parallelContext = DataBaseSupport.CreateDbContext())
                     {

@@ -692,6 +692,10 @@ namespace UI
                 catch (InvalidOperationException)
                 {
                 }
+                // Mono has no service manager, so no installed service can be running.
+                catch (NotImplementedException)
+                {
+                }
             }
             // JobCcUndoChanges is handed to the dialog so that it can discard unsaved edits.
             using (FormImportExport fi = new FormImportExport(FormImportExport.ImportExport.Import, JobCcUndoChanges))

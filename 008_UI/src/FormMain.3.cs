@@ -196,8 +196,8 @@ namespace UI
 
     private void TwitterAccounts_ItemClick(object sender, ItemClickEventArgs e)
     {
-      var apiKey = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterApiKey).Value;
-      var apiSecret = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterApiSecret).Value;
+      var apiKey = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterConsumerKey).Value;
+      var apiSecret = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterConsumerSecret).Value;
       using (var f = new FormTwitterSettings(apiKey, apiSecret))
       {
         f.ShowDialog();

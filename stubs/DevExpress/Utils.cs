@@ -141,9 +141,16 @@ namespace DevExpress.Utils
 
     public int AutoPopDelay { get => _toolTip.AutoPopDelay; set => _toolTip.AutoPopDelay = value; }
 
+    public event EventHandler<ToolTipControllerShowEventArgs> BeforeShow;
+
     internal void SetToolTip(Control control, SuperToolTip superTip)
     {
       _toolTip.SetToolTip(control, superTip?.ToString());
+    }
+
+    internal void RaiseBeforeShow(object selectedObject, SuperToolTip superTip)
+    {
+      BeforeShow?.Invoke(this, new ToolTipControllerShowEventArgs(selectedObject, superTip));
     }
 
     /// <summary>Shows the hint at the mouse position (or at the point given as the info's object).</summary>

@@ -30,6 +30,7 @@ namespace DevExpress.XtraEditors
     public static DialogResult Show(string text, string caption) => MessageBox.Show(text, caption);
     public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) => MessageBox.Show(text, caption, buttons);
     public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(text, caption, buttons, icon);
+    public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(text, caption, buttons, icon, defaultButton);
     public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(owner, text, caption, buttons, icon);
   }
 
@@ -184,7 +185,7 @@ namespace DevExpress.XtraEditors
       Inner = inner;
       inner.Dock = DockStyle.Fill;
       Controls.Add(inner);
-      inner.MouseEnter += (s, e) => { UpdateToolTip(); OnMouseEnter(e); };
+      inner.MouseEnter += (s, e) => { UpdateToolTip(true); OnMouseEnter(e); };
       inner.MouseLeave += (s, e) => OnMouseLeave(e);
       inner.MouseDown += (s, e) => OnMouseDown(e);
       inner.Click += (s, e) => OnClick(e);
@@ -216,9 +217,12 @@ namespace DevExpress.XtraEditors
 
     protected virtual void ApplyProperties() { }
 
-    void UpdateToolTip()
+    void UpdateToolTip(bool showing = false)
     {
-      if (Inner != null) (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(Inner, _superTip);
+      if (Inner == null) return;
+      var controller = ToolTipController ?? ToolTipController.DefaultController;
+      if (showing) controller.RaiseBeforeShow(this, _superTip);
+      controller.SetToolTip(Inner, _superTip);
     }
 
     public override bool AllowDrop

@@ -207,7 +207,7 @@ namespace DevExpress.XtraLayout
   }
 
   /// <summary>Places the items of Root: each row below the previous one, captions aligned in front of the controls.</summary>
-  public class LayoutControl : Panel, ISupportInitialize
+  public class LayoutControl : ContainerControl, ISupportInitialize
   {
     LayoutControlGroup _root;
     bool _arranging;

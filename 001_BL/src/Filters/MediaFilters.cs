@@ -113,9 +113,9 @@ namespace BL.Filters
 							image = (Image)imageResult;
 						}
 						break;
-					case FilterDefName.Cut:
-						int cutX1 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.CutLeft).PropertyValue);
-						int cutY1 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.CutTop).PropertyValue);
+					case FilterDefName.Crop:
+						int cutX1 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.CropX).PropertyValue);
+						int cutY1 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.CropY).PropertyValue);
 						int cutX2 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
 						int cutY2 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
 						// Width and Height are the size of the crop from the left/top offsets, not

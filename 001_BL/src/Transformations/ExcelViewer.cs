@@ -94,7 +94,7 @@ namespace BL.Transformations
                     Thread.CurrentThread.CurrentCulture = new CultureInfo(@"en-US");
 
                     //start Excel and get Application object.
-                    _application = (Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                    _application = new Excel.Application();
                     //Excel starts hidden. Let's make it visible.
                     _application.WindowState = Excel.XlWindowState.xlNormal;
                     // Excel is made visible so that its main window exists on screen and can be

@@ -24,5 +24,7 @@ namespace DTO.Enums
         , Pdf
         , Txt
         , General
+        , Chn
+        , Other
     }
 }
