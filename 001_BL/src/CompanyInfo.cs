@@ -96,9 +96,9 @@ namespace BL
                 _companyInfo.Expirationdate = license.ExpirationDate.ToString();
                 _companyInfo.Servername = Environment.MachineName;
 
-                // Loads the NpMss assembly by name to read its informational version; if it cannot
+                // Loads the MSS assembly (the service) by name to read its informational version; if it cannot
                 // be found, the catch below stops the timer from being created.
-                var assembly = Assembly.Load("NpMss");
+                var assembly = Assembly.Load("MSS");
                 
                 _companyInfo.Version = Common.GetAssemblyAttribute(assembly, AssemblyAttribute.InformationalVersion, "");
                 _url = url;

@@ -39,53 +39,53 @@ namespace BL
 
 		public ResultStore(DTO.Transformation transformation)
 		{
-			// Validation runs first so the Find calls below can assume the ToDatabase,
-			// AppendRowToDatabase and CustomQuery filters exist.
+			// Validation runs first so the Find calls below can assume the DbConnection,
+			// TdTable and TdInsertQuery filters exist.
 			if (!string.IsNullOrWhiteSpace(Twitter2Database.Validate(transformation)))
 				throw new ArgumentException("invalid transformation", nameof(transformation));
 
-            DTO.Filter filterDb = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.ToDatabase);
+            DTO.Filter filterDb = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbConnection);
 
 			// get database storage related properties from the transformation
-			DTO.Enums.DatabaseType databaseType = Common.GetEnumFromDescription<DTO.Enums.DatabaseType>(filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseType).PropertyValue);
-			string dbHost		= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseHost).PropertyValue;
-			string dbPortNr		= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabasePortNr).PropertyValue;
-			string dbFileOrName	= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseFileOrName).PropertyValue;
-			string dbPassword	= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabasePassword).PropertyValue;
-			string dbSysFile	= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseSysFile).PropertyValue;
-			string dbUid		= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseUsername).PropertyValue;
-			string dbPwd		= filterDb.GetPropertyByEnum(PropertyDefName.CfgKeyDatabaseUserPassword).PropertyValue;
+			DTO.Enums.DatabaseType databaseType = Common.GetEnumFromDescription<DTO.Enums.DatabaseType>(filterDb.GetPropertyByEnum(PropertyDefName.XdDbType).PropertyValue);
+			string dbHost		= filterDb.GetPropertyByEnum(PropertyDefName.XdServer).PropertyValue;
+			string dbPortNr		= filterDb.GetPropertyByEnum(PropertyDefName.XdServerPort).PropertyValue;
+			string dbFileOrName	= filterDb.GetPropertyByEnum(PropertyDefName.XdDatabase).PropertyValue;
+			string dbPassword	= filterDb.GetPropertyByEnum(PropertyDefName.XdDbPassword).PropertyValue;
+			string dbSysFile	= filterDb.GetPropertyByEnum(PropertyDefName.XdWorkgroupFile).PropertyValue;
+			string dbUid		= filterDb.GetPropertyByEnum(PropertyDefName.XdUserId).PropertyValue;
+			string dbPwd		= filterDb.GetPropertyByEnum(PropertyDefName.XdPassword).PropertyValue;
 			
             // get and parse out  properties from the transformation
-            DTO.Filter filterAppendRow = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.AppendRowToDatabase);
+            DTO.Filter filterAppendRow = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.TdTable);
 			
-			_idElement			= filterAppendRow.GetPropertyByEnum(PropertyDefName.CfgKeyIdentifierName).PropertyValue;
+			_idElement			= filterAppendRow.GetPropertyByEnum(PropertyDefName.XdIdElement).PropertyValue;
 			// Strips one surrounding angle bracket pair, so "<id>" and "id" both match the element
 			// name "id".
 			_idElement			= Regex.Replace(_idElement, "^\\<", "");
 			_idElement			= Regex.Replace(_idElement, "\\>$", "");
 			
-			_idField			= filterAppendRow.GetPropertyByEnum(PropertyDefName.CfgKeyIdentifierField).PropertyValue;
+			_idField			= filterAppendRow.GetPropertyByEnum(PropertyDefName.XdIdColumn).PropertyValue;
 			// Strips square brackets so the plain field name can be wrapped in the delimiters of
 			// the target database later.
 			_idField			= Regex.Replace(_idField, "^\\[", "");
 			_idField			= Regex.Replace(_idField, "\\]$", "");
 			
-			_idDatatype			= filterAppendRow.GetPropertyByEnum(PropertyDefName.CfgKeyIdentifierFieldType).PropertyValue;
+			_idDatatype			= filterAppendRow.GetPropertyByEnum(PropertyDefName.XdIdDatatype).PropertyValue;
 
             // HACK: Take the custom query out of the parameter
-            DTO.Filter filterCustomQuery = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.CustomQuery);
+            DTO.Filter filterCustomQuery = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.TdInsertQuery);
 			// The query is kept as a template; placeholders such as <name> or <user@id> are
 			// replaced per message in Write.
-			_insertQuery		= filterCustomQuery.GetPropertyByEnum(PropertyDefName.CfgKeyCustomQuery).PropertyValue;
+			_insertQuery		= filterCustomQuery.GetPropertyByEnum(PropertyDefName.TdInsertQuery).PropertyValue;
 
 			string dbString;
 
 			switch (databaseType)
 			{
-				case DTO.Enums.DatabaseType.MicrosoftAccessJETEngine:
-				case DTO.Enums.DatabaseType.MicrosoftAccessACEEngine:
-					_npDatabaseType = (databaseType == DTO.Enums.DatabaseType.MicrosoftAccessJETEngine) ? DatabaseType.MicrosoftAccessJETEngine : DatabaseType.MicrosoftAccessACEEngine;
+				case DTO.Enums.DatabaseType.Access:
+				case DTO.Enums.DatabaseType.Access2007:
+					_npDatabaseType = (databaseType == DTO.Enums.DatabaseType.Access) ? DatabaseType.MicrosoftAccessJETEngine : DatabaseType.MicrosoftAccessACEEngine;
 					if (_npDatabaseType == DatabaseType.MicrosoftAccessJETEngine)
 					{
 						dbString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + dbFileOrName + ";";
@@ -104,7 +104,7 @@ namespace BL
 						dbString += "Password=" + dbPwd + ";";
 					}
 					break;
-				case DTO.Enums.DatabaseType.MicrosoftSQLServer:
+				case DTO.Enums.DatabaseType.MsSql:
 					_npDatabaseType = DatabaseType.MicrosoftSQLServer;
 					dbString = "Server=" + dbHost + ";Initial Catalog=" + dbFileOrName + ";User Id=" + dbUid + ";Password=" + dbPwd + ";";
 					// A blank user id switches to integrated Windows authentication, while the

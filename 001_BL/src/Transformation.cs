@@ -311,6 +311,7 @@ namespace BL
                 filter.FilterDef = FilterDef.GetByFilterDefName(filter.FilterDefName);
                 foreach (DTO.Property property in filter.Properties)
                 {
+                    property.FilterDefName = filter.FilterDefName;
                     property.PropertyDef = filter.FilterDef.PropertyDefs.Find(d => d.PropertyDefName == property.PropertyDefName);
                 }
             }

@@ -13,6 +13,9 @@ using DevExpress.XtraLayout.Utils;
 using DTO;
 using DTO.Constants;
 using DTO.Enums;
+using Filter = DTO.Filter;
+using Property = DTO.Property;
+using Transformation = DTO.Transformation;
 
 namespace UI
 {

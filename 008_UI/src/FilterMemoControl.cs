@@ -12,7 +12,6 @@ using MediaServerConstants;
 
 using Clipboard = System.Windows.Forms.Clipboard;
 using Control = System.Windows.Forms.Control;
-using Image = DTO.Image;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 #endregion Using Directives

@@ -13,8 +13,6 @@ using DevExpress.XtraTab.ViewInfo;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DTO;
-using MsNp.NetUtils;
-using MS.DTO.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,17 +25,10 @@ using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using UI.Twitter;
 using BL;
-using BL.ServiceReferenceMediaServer;
 using BL.Enums;
 using PuppeteerSharp;
-using UI.MediaServerNpCoreTestStudio;
-using System.Text.Json;
-using Autofac;
-using NpMss;
 using CalvoMex;
-using BL.Services;
 using MediaServerConstants;
 
 namespace UI

@@ -6,12 +6,7 @@ namespace UI
     using System.Security.Permissions;
     using System.Windows.Forms;
 
-    using Broadcast;
-    using BL.Facade;
-    using BL.Common;
 
-    using Common;
-    using DevExpress.Utils.Menu;
     using PuppeteerSharp;
     using MediaServerConstants;
 

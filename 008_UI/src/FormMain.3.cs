@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BL;
-using BL.Data;
-using BL.Extensions;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
@@ -15,12 +13,11 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DTO;
 using DTO.Enums;
-using NpMss.Data;
-using UI.Componentes;
 using UI.Extensions;
 using MediaServerConstants;
 using Cylerio.CommonLibrary;
 using Cylerio.CommonLibrary.Extensions;
+using Job = DTO.Job;
 
 namespace UI
 {

@@ -22,7 +22,6 @@ using BL;
 using DTO;
 using SyriVik;
 using Cylerio.CommonLibrary;
-using NpMss;
 using CalvoMex;
 using UI.Properties;
 using System.Security.Cryptography.X509Certificates;

@@ -16,14 +16,11 @@ using DevExpress.XtraTreeList.StyleFormatConditions;
 using DTO;
 using MediaServerConstants;
 using SyriVik;
-using NpMss;
 using CalvoMex;
 using Timer = System.Timers.Timer;
 using System.Net.Mail;
 using System.Security.Cryptography;
 using Color = System.Drawing.Color;
-using UI.HtmlFileGenerators;
-using Utils;
 using console = System.Console;
 
 namespace UI

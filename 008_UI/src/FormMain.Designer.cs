@@ -218,8 +218,8 @@ namespace UI
             this.gcTriggersControl = new UI.GroupControls.GCTriggersControl();
             this.sccSourcesFilters = new DevExpress.XtraEditors.SplitContainerControl();
             this.gcSources = new DevExpress.XtraEditors.GroupControl();
-            this.xtraTabControlSources = new UI.GroupControls.DraggableXtc();
-            this.gcFilters = new UI.GroupControls.GCFilters();
+            this.xtraTabControlSources = new UI.DraggableXtc();
+            this.gcFilters = new UI.GCFilters();
             this.popupMenuPreview = new DevExpress.XtraBars.PopupMenu(this.components);
             this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
             this.defaultLookAndFeel1 = new DevExpress.LookAndFeel.DefaultLookAndFeel(this.components);

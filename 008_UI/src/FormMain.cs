@@ -23,7 +23,6 @@ using DTO.Enums;
 using MediaServerConstants;
 using MSS;
 using SyriVik;
-using NpMss;
 using CalvoMex;
 using CalvoMex.ApiStream;
 using Application = System.Windows.Forms.Application;
@@ -34,6 +33,8 @@ using DragDropEffects = System.Windows.Forms.DragDropEffects;
 using Timer = System.Windows.Forms.Timer;
 using Job = DTO.Job;
 using Transformation = DTO.Transformation;
+using JobCc = DTO.JobCc;
+using Source = DTO.Source;
 
 namespace UI
 {
@@ -197,7 +198,7 @@ namespace UI
         private DevExpress.XtraLayout.LayoutControlGroup RootJob;
         private DevExpress.XtraLayout.LayoutControlItem layoutControlItemJobCanvas;
         private SplitContainerControl sccJobOrTf;
-        private GCJobDetails gcJobDetails;
+        private GroupControls.GCJobDetails gcJobDetails;
         private GroupControl gcTransformationDetails;
         private SplitContainerControl sccTfSourcesAndFilters;
         private SplitContainerControl sccTfDetailsTriggers;

@@ -5,14 +5,10 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Helpers;
 using BL;
-using BL.Datasets;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.DXErrorProvider;
 using MediaServerConstants;
-using BL.Exceptions;
-using BL.Logging;
-using Common = BL.Common;
 
 namespace UI
 {
@@ -220,7 +216,7 @@ namespace UI
                 if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.AddBorder)
                 {
                     int borderwidth = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderWidth).PropertyValue);
-                    Color bordercolor = Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderColor).PropertyValue);
+                    Color bordercolor = BL.Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderColor).PropertyValue);
                     string borderValue = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderValue).PropertyValue;
                     // A zero width or an unresolved colour skips drawing, but the layout below
                     // still applies when this step is selected.
@@ -305,7 +301,7 @@ namespace UI
                 {
                     int myRotationDegrees = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.RotationDegrees).PropertyValue);
                     string myFlipType = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.FlipType).PropertyValue;
-                    Color myFillColor = Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.FillColor).PropertyValue);
+                    Color myFillColor = BL.Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.FillColor).PropertyValue);
                     pictureBox.Image = JalteDor.ImageUtils.RotateImage(pictureBox.Image, myRotationDegrees, myFlipType, myFillColor);
                     if (f >= SelectedFilterIndex)
                     {
@@ -347,7 +343,7 @@ namespace UI
 
                 // Turns a .url shortcut file into the address it points to before it is parsed as
                 // a URI.
-                MediaSource = Common.GetUrlReference(MediaSource);
+                MediaSource = BL.Common.GetUrlReference(MediaSource);
                 Uri uri;
                 try
                 {
@@ -455,7 +451,7 @@ namespace UI
                 }
 
 
-                MediaSource = Common.GetUrlReference(MediaSource);
+                MediaSource = BL.Common.GetUrlReference(MediaSource);
                 Uri uri;
                 try
                 {

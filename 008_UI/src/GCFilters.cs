@@ -14,8 +14,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;
-using DalteRix;
 using DevExpress.XtraTreeList;
+using Filter = DTO.Filter;
+using Transformation = DTO.Transformation;
 
 namespace UI
 {

@@ -7,7 +7,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using BL;
-using Common;
+using static UI.Common;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
@@ -19,6 +19,8 @@ using DTO.Enums;
 using MediaServerConstants;
 using Job = DTO.Job;
 using Transformation = DTO.Transformation;
+using Source = DTO.Source;
+using Filter = DTO.Filter;
 
 namespace UI
 {

@@ -4,10 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Common;
+using static UI.Common;
 using DevExpress.XtraEditors;
 using DTO;
-using DTO.ChangeDetector;
+using static DTO.ChangeDetector;
 using DTO.Enums;
 using Cylerio.CommonLibrary.Extensions;
 

@@ -22,6 +22,8 @@ using BL;
 using DTO;
 using DTO.Enums;
 using System.Threading;
+using Source = DTO.Source;
+using Transformation = DTO.Transformation;
 
 namespace UI {
     /// <summary>

@@ -102,7 +102,7 @@ namespace MSS
         {
             try
             {
-                var license = new License();
+                var license = new Cylerio.CommonLibrary.Licensing.License();
                 license.Load();
                 license.ValidateLicenseKey(Constants.ApplicationName);
 
@@ -135,7 +135,7 @@ namespace MSS
 
                 //... following part only runs with valid license!
 
-                _logWriter = new LogWriter(BL.Enums.LogMode.EventLog);
+                _logWriter = new LogWriter(BL.Enums.LogMode.WindowsEventLog);
                 //Service is ready now !!!
                 _logWriter.WriteMessage(0, "Media Server Service started");
 
@@ -148,10 +148,10 @@ namespace MSS
 
                 try
                 {
-                    DTO.MainConfiguration mc = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ConsumptionWarningEnabled);
+                    DTO.MainConfiguration mc = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ConsumptionEnabled);
                     if (mc.Value == "Y")
                     {
-                        mc = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ConsumptionWarningFrequencyMinutes);
+                        mc = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ConsumptionKey);
                         _consumptionChecker = new ConsumptionChecker(license, mc.Value);
                     }
                 }
@@ -177,7 +177,7 @@ namespace MSS
             {
                 try
                 {
-                    _scheduler = new Scheduler(BL.Enums.LogMode.EventLog);
+                    _scheduler = new Scheduler(BL.Enums.LogMode.WindowsEventLog);
                     _taskScheduler = Task.Factory.StartNew(() => _scheduler.LaunchScheduler(_ctsService.Token, true), _ctsService.Token);
                     _taskScheduler.Wait();
                 }

@@ -82,9 +82,9 @@ namespace MSS
 
                 installedService.CreateSubKey("Parameters");
 
-                if (!EventLog.SourceExists(MediaServerConstants.Constants.EventlogSource))
+                if (!System.Diagnostics.EventLog.SourceExists(MediaServerConstants.Constants.EventlogSource))
                 {
-                    EventLog.CreateEventSource(MediaServerConstants.Constants.EventlogSource, "Application");
+                    System.Diagnostics.EventLog.CreateEventSource(MediaServerConstants.Constants.EventlogSource, "Application");
                 }
 
                 //Cleanup old regkeys
@@ -112,7 +112,7 @@ namespace MSS
                 }
                 sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(20000));
 
-                EventLog.DeleteEventSource(MssServiceInstaller.ServiceName);
+                System.Diagnostics.EventLog.DeleteEventSource(MssServiceInstaller.ServiceName);
 
                 RegistryKey system = Registry.LocalMachine.OpenSubKey("System");
                 RegistryKey curControlSet = system.OpenSubKey("CurrentControlSet");

@@ -24,7 +24,7 @@ namespace MSS
         {
             // Falls back step by step when the arguments or the exception object are null.
             string exceptionObject = e == null ? "Unspecified error" : e.ExceptionObject == null ? e.ToString() : e.ExceptionObject.ToString();
-            new LogWriter(LogMode.EventLog).WriteMessage(0, "Unexpected CLR-exception in " + Constants.ServiceName, exceptionObject, SeverityFlag.Error);
+            new LogWriter(LogMode.WindowsEventLog).WriteMessage(0, "Unexpected CLR-exception in " + Constants.ServiceName, exceptionObject, SeverityFlag.Error);
             Environment.Exit(16);
         }
         private static void TaskExceptionHandler(object sender, UnobservedTaskExceptionEventArgs e)
@@ -52,7 +52,7 @@ namespace MSS
                 }
                 else
                 {
-                    new LogWriter(LogMode.EventLog).WriteMessage(0, "Unhandled task exception in " + Constants.ServiceName, BL.Common.ExceptionToString(e.Exception), SeverityFlag.Error);
+                    new LogWriter(LogMode.WindowsEventLog).WriteMessage(0, "Unhandled task exception in " + Constants.ServiceName, BL.Common.ExceptionToString(e.Exception), SeverityFlag.Error);
                 }
                 // Returning true marks every inner exception handled, so Handle never rethrows.
                 return true;

@@ -279,8 +279,8 @@ namespace DevExpress.XtraEditors
       {
         var p = Properties;
         tb.MaxLength = p.MaxLength > 0 ? p.MaxLength : 32767;
-        tb.PasswordChar = p.PasswordChar;
-        tb.UseSystemPasswordChar = p.UseSystemPasswordChar;
+        if (tb.PasswordChar != p.PasswordChar) tb.PasswordChar = p.PasswordChar;
+        if (tb.UseSystemPasswordChar != p.UseSystemPasswordChar) tb.UseSystemPasswordChar = p.UseSystemPasswordChar;
         tb.ReadOnly = p.ReadOnly || (p is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.DisableTextEditor);
       }
     }
@@ -288,7 +288,7 @@ namespace DevExpress.XtraEditors
 
   public class MemoEdit : TextEdit
   {
-    public MemoEdit() : base(new RepositoryItemMemoEdit(), new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical }) { Size = new Size(100, 96); }
+    public MemoEdit() : base(new RepositoryItemMemoEdit(), new TextBox { Multiline = true, AutoSize = false, ScrollBars = ScrollBars.Vertical }) { Size = new Size(100, 96); }
     public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)PropertiesCore;
     public bool UseOptimizedRendering { get; set; }
 
@@ -337,8 +337,8 @@ namespace DevExpress.XtraEditors
           Enabled = eb.Enabled,
           Margin = Padding.Empty,
           Height = 20,
-          Width = eb.Width > 0 ? eb.Width : string.IsNullOrEmpty(eb.Caption) ? 22 : TextRenderer.MeasureText(eb.Caption, Font).Width + 10,
-          FlatStyle = FlatStyle.Flat,
+          Width = eb.Width > 0 ? eb.Width : string.IsNullOrEmpty(eb.Caption) ? 24 : TextRenderer.MeasureText(eb.Caption, Font).Width + 10,
+          Padding = Padding.Empty,
         };
         var current = eb;
         button.Click += (s, e) => Properties.RaiseButtonClick(this, current);

@@ -10,7 +10,6 @@ using DTO.Constants;
 using Microsoft.Extensions.Logging;
 using Cylerio.CommonLibrary.Extensions;
 using Cylerio.CommonLibrary.Logging;
-using DTO = DTO;
 
 namespace BL.Filters
 {

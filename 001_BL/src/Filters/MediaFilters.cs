@@ -95,7 +95,7 @@ namespace BL.Filters
 				switch (filter.FilterDefNameAsEnum)
 				{
 					case FilterDefName.Border:
-						int borderWidth = int.Parse(filter.GetPropertyByEnum(PropertyDefName.BorderWidth).PropertyValue);
+						int borderWidth = int.Parse(filter.GetPropertyByEnum(PropertyDefName.BorderThickness).PropertyValue);
 						var color = GetColorFromNameOrHexValuestring(filter.GetPropertyByEnum(PropertyDefName.BorderColor).PropertyValue);
 						// A border is drawn only when the width is positive and the colour is not
 						// Color.Empty.
@@ -126,13 +126,13 @@ namespace BL.Filters
 					case FilterDefName.Resize:
 						int resizeX2 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
 						int resizeY2 = int.Parse(filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
-						var autoAdjustDimensions = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.ResizeAutoAdjustDimensions).PropertyValue);
+						var autoAdjustDimensions = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.AspectRatioEnabled).PropertyValue);
 						image = JalteDor.ImageUtils.ScaleImage(image, resizeX2, resizeY2, autoAdjustDimensions);
 						break;
 					case FilterDefName.Rotate:
 						int angle = int.Parse(filter.GetPropertyByEnum(PropertyDefName.RotateAngle).PropertyValue);
-						string rotateMode = filter.GetPropertyByEnum(PropertyDefName.RotateMode).PropertyValue;
-						color = GetColorFromNameOrHexValuestring(filter.GetPropertyByEnum(PropertyDefName.RotateBackgroundColor).PropertyValue);
+						string rotateMode = filter.GetPropertyByEnum(PropertyDefName.RotateResizeMode).PropertyValue;
+						color = GetColorFromNameOrHexValuestring(filter.GetPropertyByEnum(PropertyDefName.RotateColor).PropertyValue);
 						image = JalteDor.ImageUtils.RotateImage(image, angle, rotateMode, color);
 						break;
 				}

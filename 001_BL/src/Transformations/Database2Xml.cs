@@ -14,7 +14,7 @@ namespace BL.Transformations
     static class Database2Xml
     {
         #region internal methods
-        internal static void Process(Job dtoJob, Transformation dtoTransformation, System.Threading.CancellationToken token, bool overwriteTarget)
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, System.Threading.CancellationToken token, bool overwriteTarget)
         {
             if (Validate(dtoTransformation).IsNullOrBlanc() == false)
                 return;
@@ -24,7 +24,7 @@ namespace BL.Transformations
             if ((overwriteTarget == false) && Common.TargetExists(dtoTransformation))
             {
                 //skip transformation when file already exists on target location
-                dtoTransformation.StatusAsEnum = TfStatus.skipped;
+                dtoTransformation.StatusAsEnum = TfStatus.Skipped;
                 dtoTransformation.StatusInfo = "skipped";
                 return;
             }
@@ -37,7 +37,7 @@ namespace BL.Transformations
         /// Returns "" when valid. Otherwise it returns a message and marks the step as an error.
         /// The destination check passes false here, unlike the picture and copy steps.
         /// </summary>
-        internal static string Validate(Transformation transformation)
+        internal static string Validate(DTO.Transformation transformation)
         {
             StringBuilder errors = new StringBuilder();
             errors.Append(Transformation.ValidateFileDestination(transformation, false));
@@ -53,12 +53,12 @@ namespace BL.Transformations
             }
             else
             {
-                Source _source = transformation.Sources[0];
+                DTO.Source _source = transformation.Sources[0];
                 switch (_source.DatabaseTypeAsEnum)
                 {
-                    case DatabaseType.MSAccess:
-                        // File-based databases, MSAccess and OleDb, need a valid path.
-                        // Server-based ones, MSSql and MySql, need only non-blank server and
+                    case DatabaseType.Access:
+                        // File-based databases, Access and Access 2007, need a valid path.
+                        // Server-based ones, MsSql and MySql, need only non-blank server and
                         // database names.
                         if (Common.IsValidPath(_source.Database, "") == false)
                         {
@@ -71,14 +71,14 @@ namespace BL.Transformations
                         }
                         break;
 
-                    case DatabaseType.OleDb:
+                    case DatabaseType.Access2007:
                         if (Common.IsValidPath(_source.Database, "") == false)
                         {
                             errors.AppendLine("Database is not valid: [" + _source.Database + "].");
                         }
                         break;
 
-                    case DatabaseType.MSSql:
+                    case DatabaseType.MsSql:
                         if (_source.Server.IsNullOrBlanc())
                         {
                             errors.AppendLine("Servername cannot be empty.");
@@ -138,11 +138,11 @@ namespace BL.Transformations
                 }
                 else
                 {
-                    Filter _filter = transformation.Filters[0];
+                    DTO.Filter _filter = transformation.Filters[0];
                     // A null property value is turned into "", so the SQL check always gets a
                     // string.
-                    string sqlSelectCommand = _filter.GetPropertyByEnum(PropertyDefName.SqlSelectCommand).PropertyValue ?? "";
-                    if ((_filter.GetPropertyByEnum(PropertyDefName.TableTag).PropertyValue ?? "").IsNullOrBlanc())
+                    string sqlSelectCommand = _filter.GetPropertyByEnum(PropertyDefName.DbSqlSelect).PropertyValue ?? "";
+                    if ((_filter.GetPropertyByEnum(PropertyDefName.DbTableTag).PropertyValue ?? "").IsNullOrBlanc())
                     {
                         errors.AppendLine("Table tag cannot be empty");
                     }
@@ -155,7 +155,7 @@ namespace BL.Transformations
 
             if (errors.Length > 0)
             {
-                transformation.StatusAsEnum = TfStatus.error;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errors.ToString();
 
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + errors.ToString();

@@ -13,7 +13,7 @@ namespace BL.Transformations
     static class DummyOperations
     {
         #region internal methods
-        internal static void Process(Job dtoJob, Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
         {
             if (Validate(dtoTransformation).IsNullOrBlanc() == false)
                 return;
@@ -29,7 +29,7 @@ namespace BL.Transformations
         /// Returns "" when valid. Otherwise it marks the step as an error and returns the message.
         /// Only Wait and Message filters are accepted, and a Message filter must have text.
         /// </summary>
-        internal static string Validate(Transformation transformation)
+        internal static string Validate(DTO.Transformation transformation)
         {
             StringBuilder errors = new StringBuilder();
             if (transformation.DestinationDirectory.IsNullOrBlanc() == false)

@@ -14,7 +14,7 @@ namespace BL.Transformations
     {
         #region internal methods
 
-        internal static void Process(Job dtoJob, Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
         {
             if (Validate(dtoTransformation).IsNullOrBlanc() == false)
                 return;
@@ -52,7 +52,7 @@ namespace BL.Transformations
         /// Returns "" when valid. Otherwise it returns the message and marks the step as an error.
         /// Any filter at all makes the step invalid.
         /// </summary>
-        internal static string Validate(Transformation transformation)
+        internal static string Validate(DTO.Transformation transformation)
         {
             StringBuilder errors = new StringBuilder();
             errors.Append(Transformation.ValidateFileDestination(transformation, true));

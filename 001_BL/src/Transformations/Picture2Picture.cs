@@ -8,12 +8,12 @@ using System.Threading;
 namespace BL.Transformations
 {
     /// <summary>
-    /// Checks and runs one picture-to-picture step with Rotate, Crop, Resize or NoFilter filters.
+    /// Checks and runs one picture-to-picture step with Rotate, Crop, Resize or Border filters.
     /// </summary>
     static class Picture2Picture
     {
         #region internal methods
-        internal static void Process(Job dtoJob, Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
         {
             if (Validate(dtoTransformation).IsNullOrBlanc() == false)
                 return;
@@ -28,7 +28,7 @@ namespace BL.Transformations
             if ((overwriteTarget == false) && targetExists)
             {
                 //skip transformation when file already exists on target location
-                dtoTransformation.StatusAsEnum = TfStatus.skipped;
+                dtoTransformation.StatusAsEnum = TfStatus.Skipped;
                 dtoTransformation.StatusInfo = "skipped";
                 return;
             }
@@ -50,7 +50,7 @@ namespace BL.Transformations
         /// Returns "" when valid. Otherwise it returns a message and sets the step to error, with
         /// the collected text as StatusInfo.
         /// </summary>
-        internal static string Validate(Transformation transformation)
+        internal static string Validate(DTO.Transformation transformation)
         {
             StringBuilder errors = new StringBuilder();
             errors.Append(Transformation.ValidateFileDestination(transformation, true));
@@ -66,11 +66,11 @@ namespace BL.Transformations
             {
                 // Unlike Webpage2Picture, filters are checked in one flat pass with no sections,
                 // and any kind not listed here is an error.
-                foreach (Filter _filter in transformation.Filters)
+                foreach (DTO.Filter _filter in transformation.Filters)
                 {
                     if (_filter.FilterDefNameAsEnum == FilterDefName.Rotate)
                     {
-                        int angle = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Angle).PropertyValue);
+                        int angle = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.RotateAngle).PropertyValue);
                         if (Math.Abs(angle) > 360)
                         {
                             errors.AppendLine("Angle must be an integer between -360 and +360 (degrees)");
@@ -78,8 +78,8 @@ namespace BL.Transformations
                     }
                     else if (_filter.FilterDefNameAsEnum == FilterDefName.Crop)
                     {
-                        int x = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.X).PropertyValue);
-                        int y = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Y).PropertyValue);
+                        int x = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropX).PropertyValue);
+                        int y = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropY).PropertyValue);
                         int width = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
                         int height = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
 
@@ -102,9 +102,9 @@ namespace BL.Transformations
                             errors.AppendLine("Size (width x height) out of range (Minimum 1 x 1)");
                         }
                     }
-                    else if (_filter.FilterDefNameAsEnum == FilterDefName.NoFilter)
+                    else if (_filter.FilterDefNameAsEnum == FilterDefName.Border)
                     {
-                        //ignore
+                        //no settings to check
                     }
                     else
                     {
@@ -115,7 +115,7 @@ namespace BL.Transformations
 
             if (errors.Length > 0)
             {
-                transformation.StatusAsEnum = TfStatus.error;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errors.ToString();
 
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + errors.ToString();

@@ -11,7 +11,7 @@ namespace BL.Transformations {
         /// Order matters: validation, then folder creation, then the skip check, then cleaning, so
         /// an existing target is never wiped when overwriting is off.
         /// </summary>
-        internal static void Process(Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) {
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) {
             // Validate
             if (!Validate(dtoTransformation).IsNullOrBlanc()) {
                 // Validate has already set the Failed status and message, so returning here leaves

@@ -81,17 +81,17 @@ namespace BL.Transformations
                     sb.Append(Transformation.ValidateFilter(transformation, f));
                 }
 
-                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_base) == null)
+                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbConnection) == null)
                 {
-                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DB_base).Label + " filter missing.");
+                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DbConnection).Label + " filter missing.");
                 }
-                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_query) == null)
+                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbTable) == null)
                 {
-                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DB_query).Label + " filter missing.");
+                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DbTable).Label + " filter missing.");
                 }
-                var upsertDeclareFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_upsert_DeclareScript);
-                var upsertSyntaxFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_upsert_SyntaxAndParams);
-                // Either upsert filter alone is enough; the error is raised only when both are
+                var upsertDeclareFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbInsertQuery);
+                var upsertSyntaxFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbUpdateQuery);
+                // Either query filter alone is enough; the error is raised only when both are
                 // missing.
                 if (upsertDeclareFilter == null && upsertSyntaxFilter == null)
                 {
@@ -110,46 +110,47 @@ namespace BL.Transformations
         }
 
         /// <summary>
-        /// Assumes Validate passed. If the DB_base or DB_query filter, or either upsert filter, is
-        /// missing, the property reads below fail on a null filter.
+        /// Assumes Validate passed. If the DbConnection or DbTable filter is missing, the property
+        /// reads below fail on a null filter; a missing INSERT or UPDATE filter gives an empty query.
         /// </summary>
         internal static void ExecuteXdFilters(DTO.Transformation transformation, string realsource)
         {
-            var dbBaseFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_base);
+            var dbBaseFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbConnection);
 
-            string databaseTypeXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.DatabaseType).PropertyValue;
-            string tableXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_Table).PropertyValue;
-            string commandTimeoutSecXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_CommandTimeoutSec).PropertyValue;
-            int commandTimeoutSec=0;
-            // A missing or non-numeric timeout leaves commandTimeoutSec at 0.
-            int.TryParse(commandTimeoutSecXD, out commandTimeoutSec);
-            string persistentConnectionXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_PersistentConnection).PropertyValue;
-            string strictErrorHandlingXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_StrictErrorHandling).PropertyValue;
+            string databaseTypeXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdDbType).PropertyValue;
+            string serverXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdServer).PropertyValue;
+            string serverPortXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdServerPort).PropertyValue;
+            int serverPort=0;
+            // A missing or non-numeric port leaves serverPort at 0 (the driver's default port).
+            int.TryParse(serverPortXD, out serverPort);
+            string databaseXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdDatabase).PropertyValue;
+            string dbPasswordXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdDbPassword).PropertyValue;
+            string workgroupFileXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdWorkgroupFile).PropertyValue;
+            string userIdXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdUserId).PropertyValue;
+            string passwordXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.XdPassword).PropertyValue;
 
-            string deleteIfExistsXDSql = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_DeleteIfExistsSql).PropertyValue;
-            string deleteIfExistsXDParams = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_DeleteIfExistsParams).PropertyValue;
+            //DbTable
+            var queryFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbTable);
+            // Strips one leading '<' and one trailing '>' from the element names. Example:
+            // "<id>" becomes "id". The identifier column loses its square brackets the same way,
+            // because the delimiters of the target database are put around it.
+            string recordElementXD = queryFilter.GetPropertyByEnum(PropertyDefName.XdRecordElement).PropertyValue;
+            recordElementXD = System.Text.RegularExpressions.Regex.Replace(recordElementXD, @"^\<", "");
+            recordElementXD = System.Text.RegularExpressions.Regex.Replace(recordElementXD, @"\>$", "");
+            string idElementXD = queryFilter.GetPropertyByEnum(PropertyDefName.XdIdElement).PropertyValue;
+            idElementXD = System.Text.RegularExpressions.Regex.Replace(idElementXD, @"^\<", "");
+            idElementXD = System.Text.RegularExpressions.Regex.Replace(idElementXD, @"\>$", "");
+            string idColumnXD = queryFilter.GetPropertyByEnum(PropertyDefName.XdIdColumn).PropertyValue;
+            idColumnXD = System.Text.RegularExpressions.Regex.Replace(idColumnXD, @"^\[", "");
+            idColumnXD = System.Text.RegularExpressions.Regex.Replace(idColumnXD, @"\]$", "");
+            string idDatatypeXD = queryFilter.GetPropertyByEnum(PropertyDefName.XdIdDatatype).PropertyValue;
 
-            string timeframeXD = dbBaseFilter.GetPropertyByEnum(PropertyDefName.Database_Timeframe).PropertyValue;
+            //// insert and update
+            var queryFilterUpserScript = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbInsertQuery);
+            string queryIXDSql = queryFilterUpserScript == null ? "" : queryFilterUpserScript.GetPropertyByEnum(PropertyDefName.XdInsertQuery).PropertyValue;
 
-            //DB_query
-            var queryFilter = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_query);
-            string queryUXDSql = queryFilter.GetPropertyByEnum(PropertyDefName.Database_SqlU).PropertyValue;
-            // Strips one leading '<' and one trailing '>' from the update SQL. Example: "<UPDATE
-            // t>" becomes "UPDATE t". The insert SQL gets the same treatment below.
-            queryUXDSql = System.Text.RegularExpressions.Regex.Replace(queryUXDSql, @"^\<", "");
-            queryUXDSql = System.Text.RegularExpressions.Regex.Replace(queryUXDSql, @"\>$", "");
-            string queryIXDSql = queryFilter.GetPropertyByEnum(PropertyDefName.Database_SqlI).PropertyValue;
-            queryIXDSql = System.Text.RegularExpressions.Regex.Replace(queryIXDSql, @"^\<", "");
-            queryIXDSql = System.Text.RegularExpressions.Regex.Replace(queryIXDSql, @"\>$", "");
-            string queryUXDParams = queryFilter.GetPropertyByEnum(PropertyDefName.Database_ParamsU).PropertyValue;
-            string queryIXDParams = queryFilter.GetPropertyByEnum(PropertyDefName.Database_ParamsI).PropertyValue;
-
-            //// upsert 
-            var queryFilterUpserScript = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_upsert_DeclareScript);
-            string upsertDeclareXD = queryFilterUpserScript.GetPropertyByEnum(PropertyDefName.UpserDeclare).PropertyValue;
-
-            var queryFilterUpsert = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_upsert_SyntaxAndParams);
-            string upsertUpdateXD = queryFilterUpsert.GetPropertyByEnum(PropertyDefName.UpsertUpdate).PropertyValue;
+            var queryFilterUpsert = transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbUpdateQuery);
+            string queryUXDSql = queryFilterUpsert == null ? "" : queryFilterUpsert.GetPropertyByEnum(PropertyDefName.XdUpdateQuery).PropertyValue;
     
 
             var databaseType = Common.GetEnumFromDescription<DatabaseType>(databaseTypeXD);
@@ -169,15 +170,13 @@ namespace BL.Transformations
             }
 
             var errorList = DataBaseSupport.UpdateTableFromXml(doc, databaseType,
-                tableXD,
-                commandTimeoutSec,
-                persistentConnectionXD, strictErrorHandlingXD,
-                deleteIfExistsXDSql, deleteIfExistsXDParams,
-                timeframeXD,
-                upsertDeclareXD, upsertUpdateXD,
+                serverXD, serverPort, databaseXD,
+                dbPasswordXD, workgroupFileXD,
+                userIdXD, passwordXD,
+                queryIXDSql, queryUXDSql,
                 transformation.Sources[0].TimeoutSec,
-                queryUXDSql, queryIXDSql,
-                queryUXDParams, queryIXDParams);
+                recordElementXD, idElementXD,
+                idColumnXD, idDatatypeXD);
 
             // Database errors come back as text, and any non-blank text fails the transformation
             // through an exception.

@@ -7,7 +7,6 @@ using System.Runtime.Versioning;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using DTO = DTO;
 
 namespace BL.Transformations
 {

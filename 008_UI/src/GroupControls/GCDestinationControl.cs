@@ -11,6 +11,7 @@ using BL;
 using MediaServerConstants;
 using System.Diagnostics;
 using DTO.Enums;
+using Transformation = DTO.Transformation;
 
 namespace UI.GroupControls
 {
