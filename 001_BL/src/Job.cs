@@ -328,7 +328,7 @@ namespace BL
         /// until nothing changes, and returns the highest level. A missing dependency target makes
         /// the lookup null, and a dependency cycle keeps the loop running forever.
         /// </summary>
-        private static int CalcExecLevels(DTO.Job job)
+        internal static int CalcExecLevels(DTO.Job job)
         {
             // skan alle transformaties op zoek naar hogere execLevels, en zet dit op de parents
             // doe dit tot er geen wijzigingen meer zijn.

@@ -1,7 +1,10 @@
+using System.Threading;
+
 namespace BL
 {
 	/// <summary>
-	/// Copies a SendData so that the copy reports its changes to the given detector.
+	/// Copies a SendData so that the copy reports its changes to the given detector, and runs the
+	/// step that sends the source data to the configured TCP or HTTP endpoint.
 	/// </summary>
 	public static class SendData
 	{
@@ -14,6 +17,15 @@ namespace BL
 				       RestApiData = dtoRestApiData.RestApiData.Clone(changeDetector),
 				       TcpData = TcpData.Clone(dtoRestApiData.TcpData, changeDetector)
 			       };
+		}
+
+		/// <summary>
+		/// Sends the data of the (only) source; SendDataFilters does the sending. No file is
+		/// written, so there is no target to skip or clean.
+		/// </summary>
+		internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token)
+		{
+			SourceProcessor.ProcessSource(dtoTransformation, dtoTransformation.Sources[0], token);
 		}
 	}
 }

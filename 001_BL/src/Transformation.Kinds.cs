@@ -22,6 +22,7 @@ namespace BL
                 case TransformationDefName.PictureToPicture: messages = Picture2Picture.Validate(transformation); break;
                 case TransformationDefName.TwitterToDatabase: messages = Twitter2Database.Validate(transformation); break;
                 case TransformationDefName.TwitterToXml: messages = Twitter2Xml.Validate(transformation); break;
+                case TransformationDefName.XmlToChn: messages = Xml2Chn.Validate(transformation); break;
                 case TransformationDefName.XmlToDatabase: messages = Xml2Database.Validate(transformation); break;
                 case TransformationDefName.XmlToXml: messages = Xml2Xml.Validate(transformation); break;
             }

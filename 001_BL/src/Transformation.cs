@@ -223,6 +223,11 @@ namespace BL
         public static string ValidateFileDestination(DTO.Transformation transformation, bool forceFilenameExtension = false)
         {
             StringBuilder sb = new StringBuilder();
+            // A kind that writes into a database has no file destination (the UI hides it).
+            if (transformation.TransformationDef.DestinationType == "Database")
+            {
+                return "";
+            }
             if (!Common.IsValidDirectory(transformation.DestinationDirectory))
             {
                 sb.AppendLine("Destination directory is invalid");
@@ -368,7 +373,10 @@ namespace BL
             }
         }
 
-        /// <summary>The time a run may take: each source's timeout (or the default read timeout) plus a minute.</summary>
+        /// <summary>
+        /// The time a run may take: each source's timeout (or the default read timeout; one default
+        /// timeout without sources) plus the seconds its Wait and JustWait filters pause.
+        /// </summary>
         public static int EstimateWaitTimeSec(DTO.Transformation transformation)
         {
             int defaultTimeoutSec;
@@ -376,7 +384,9 @@ namespace BL
             {
                 defaultTimeoutSec = 60;
             }
-            return 60 + transformation.Sources.Sum(s => s.TimeoutSec > 0 ? s.TimeoutSec : defaultTimeoutSec);
+            int waitSec = transformation.Filters.Where(f => f.FilterDefNameAsEnum == FilterDefName.Wait || f.FilterDefNameAsEnum == FilterDefName.JustWait)
+                .Sum(f => int.TryParse(f.GetPropertyByEnum(PropertyDefName.WaitTimeSec)?.PropertyValue, out int sec) ? sec : 0);
+            return (transformation.Sources.Count == 0 ? defaultTimeoutSec : transformation.Sources.Sum(s => s.TimeoutSec > 0 ? s.TimeoutSec : defaultTimeoutSec)) + waitSec;
         }
 
         /// <summary>A destination without its own sign-in is written directly; one with it goes through a mapped share.</summary>
@@ -406,8 +416,8 @@ namespace BL
             }
         }
 
-        /// <summary>Moves a finished file to the destination, replacing an earlier one; a destination with sign-in is mapped first.</summary>
-        public static void MoveToDestinationFolder(DTO.Transformation transformation, string sourceFile, string targetFileName)
+        /// <summary>Moves a finished file to the destination, replacing an earlier one; a destination with sign-in is mapped first. Returns the file's new path.</summary>
+        public static string MoveToDestinationFolder(DTO.Transformation transformation, string sourceFile, string targetFileName)
         {
             JalteDor.NetworkDrive networkDrive = null;
             try
@@ -418,11 +428,17 @@ namespace BL
                     networkDrive.MapDrive(transformation.UserId, transformation.PassWord);
                 }
                 string target = Path.Combine(transformation.DestinationDirectory, targetFileName);
+                // A file written straight into the destination is already in place.
+                if (Path.GetFullPath(sourceFile) == Path.GetFullPath(target))
+                {
+                    return target;
+                }
                 if (File.Exists(target))
                 {
                     File.Delete(target);
                 }
                 File.Move(sourceFile, target);
+                return target;
             }
             finally
             {

@@ -119,7 +119,7 @@ namespace BL
                             // canceled, which the handlers below turn into a status.
                             if (oTask.Wait(waittime))
                             {
-                                if (DtoTransformation.StatusAsEnum == TfStatus.Ok)
+                                if (DtoTransformation.StatusAsEnum == TfStatus.Ready)
                                 {
                                     WriteResult(DtoTransformation.Id,
                                          "Ended: " + DtoTransformation.TransformationName,
@@ -169,7 +169,7 @@ namespace BL
                                 // to make the caller restart.
                                 if (!oTask.Wait(60000))
                                 {
-                                    DtoTransformation.StatusAsEnum = TfStatus.NotExecutedOrError;
+                                    DtoTransformation.StatusAsEnum = TfStatus.Error;
                                     DtoTransformation.StatusInfo =
                                         "Timed out, but process could not be stopped. You should restart the application.";
                                     throw new ApplicationException(
@@ -212,7 +212,7 @@ namespace BL
                                     return true;
                                 }
                                 else if (!(e is ApplicationException) ||
-                                            DtoTransformation.StatusAsEnum == TfStatus.AlreadyExecutedOrError)
+                                            DtoTransformation.StatusAsEnum == TfStatus.FatalException)
                                 {
                                     // Unknown or not handled ApplicationException:
                                     this.WriteResult(DtoTransformation.Id, e.Message, e.ToString(),
@@ -223,7 +223,7 @@ namespace BL
                                         Environment.Exit(0x10);
                                 }
                                 // So, now its a handled ApplicationException
-                                DtoTransformation.StatusAsEnum = TfStatus.NotExecutedOrError;
+                                DtoTransformation.StatusAsEnum = TfStatus.Error;
                                 DtoTransformation.StatusInfo = e.Message;
                                 this.WriteResult(DtoTransformation.Id, e.Message, e.ToString(),
                                     Enums.SeverityFlag.FatalOnTransformationLevel);
@@ -232,7 +232,7 @@ namespace BL
                         }
                         catch (Exception e)
                         {
-                            DtoTransformation.StatusAsEnum = TfStatus.NotExecutedOrError;
+                            DtoTransformation.StatusAsEnum = TfStatus.Error;
                             DtoTransformation.StatusInfo = e.Message;
                         }
                     }
@@ -253,11 +253,11 @@ namespace BL
             // Every known step kind is dispatched by its definition name; an unlisted kind throws.
             switch (dtoTransformation.TransformationDef.TransformationDefNameAsEnum)
             {
-                case TransformationDefName.Chn2Channel:
+                case TransformationDefName.ChnToChannel:
                     Chn2Channel.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Database2Xml:
+                case TransformationDefName.DatabaseToXml:
                     Database2Xml.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
@@ -265,15 +265,15 @@ namespace BL
                     DummyOperations.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Excel2Picture:
+                case TransformationDefName.ExcelToPicture:
                     Excel2Picture.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Facebook2Xml:
+                case TransformationDefName.FacebookToXml:
                     Facebook2Xml.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.MultiText2Text:
+                case TransformationDefName.MultipleTextToSingleText:
                     // The last flag separates MultiText2Text (true) from MultiText2MultiText
                     // (false), which both use the same class.
                     MultiText2Text.Process(dtoJob, dtoTransformation, token, overwriteTarget, true);
@@ -283,35 +283,35 @@ namespace BL
                     FileCopy.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Webpage2Picture:
+                case TransformationDefName.HtmlToPicture:
                     Webpage2Picture.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Picture2Picture:
+                case TransformationDefName.PictureToPicture:
                     Picture2Picture.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Xml2Chn:
+                case TransformationDefName.XmlToChn:
                     Xml2Chn.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Xml2Database:
+                case TransformationDefName.XmlToDatabase:
                     Xml2Database.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Xml2Xml:
+                case TransformationDefName.XmlToXml:
                     Xml2Xml.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Twitter2Database:
+                case TransformationDefName.TwitterToDatabase:
                     Twitter2Database.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Twitter2Xml:
+                case TransformationDefName.TwitterToXml:
                     Twitter2Xml.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.MultiText2MultiText:
+                case TransformationDefName.MultipleXmlToSingleXml:
                     MultiText2Text.Process(dtoJob, dtoTransformation, token, overwriteTarget, false);
                     break;
 
@@ -319,7 +319,7 @@ namespace BL
                     JsonToXml.Process(dtoJob, dtoTransformation, token, overwriteTarget);
                     break;
 
-                case TransformationDefName.Http2SomeTarget:
+                case TransformationDefName.SendData:
                     // This step gets no overwriteTarget flag.
                     SendData.Process(dtoJob, dtoTransformation, token);
                     break;
@@ -331,7 +331,7 @@ namespace BL
             // an untouched Running status becomes Ok.
             if (dtoTransformation.StatusAsEnum == TfStatus.Running) // Not changed
             {
-                dtoTransformation.StatusAsEnum = TfStatus.Ok;
+                dtoTransformation.StatusAsEnum = TfStatus.Ready;
                 dtoTransformation.StatusInfo = "Executed successfully: " + DateTime.Now.ToLongTimeString();
             }
         }

@@ -29,8 +29,6 @@ namespace DAL
                 if (TfFiltersTable.Count > 0)
                     return TfFiltersTable;
 
-                Add(TransformationDefName.ChnToChannel, FilterDefName.ChannelTemplate, true);
-                Add(TransformationDefName.DatabaseToXml, FilterDefName.DbConnection, true);
                 Add(TransformationDefName.DatabaseToXml, FilterDefName.ReadDatabase, true);
                 Add(TransformationDefName.DummyOperations, FilterDefName.Wait, false);
                 Add(TransformationDefName.DummyOperations, FilterDefName.JustWait, false);
@@ -65,7 +63,7 @@ namespace DAL
                 Add(TransformationDefName.XmlToXml, FilterDefName.Encryption, false);
                 Add(TransformationDefName.XmlToXml, FilterDefName.FindAndReplace, false, true);
                 Add(TransformationDefName.XmlToXml, FilterDefName.EmbeddedSource, false);
-                Add(TransformationDefName.XmlToXml, FilterDefName.DataSelection, false);
+                Add(TransformationDefName.SendData, FilterDefName.DataSelection, false);
                 Add(TransformationDefName.MultipleTextToSingleText, FilterDefName.TextSurroundWith, true);
                 Add(TransformationDefName.JsonToXml, FilterDefName.ApiParameters, false);
                 Add(TransformationDefName.JsonToXml, FilterDefName.Xslt, false);

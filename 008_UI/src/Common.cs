@@ -128,6 +128,13 @@ namespace UI
         {
             if (NeedsToElevate())
             {
+                // Restarting elevated needs Windows' UAC; elsewhere the program can only say so.
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                {
+                    XtraMessageBox.Show(@"This needs administrator rights, and the program can't restart itself elevated here." + Environment.NewLine + @"Start it again as administrator (root).",
+                        Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
+                }
                 if (RunCommandElevated(Application.ExecutablePath, commandParameters))
                 {
                     Application.Exit();

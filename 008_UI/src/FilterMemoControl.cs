@@ -151,7 +151,7 @@ namespace UI
       }
       catch (Exception ex)
       {
-        XtraMessageBox.Show(Common.ExceptionToString(ex), Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        XtraMessageBox.Show(BL.Common.ExceptionToString(ex), Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
       }
     }
 

@@ -159,7 +159,7 @@ namespace UI
                 // dialog opens without an initial directory instead of failing.
                 try
                 {
-                    var mainConfigurationDownloadDir = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.DownloadDir);
+                    var mainConfigurationDownloadDir = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ExportDirectory);
                     openFileDialog.InitialDirectory = mainConfigurationDownloadDir.Value;
                 }
                 catch (ApplicationException)
@@ -309,7 +309,7 @@ namespace UI
                 // Unlike Import, no exception from reading the download directory is caught here,
                 // so a failure propagates out of the click handler.
                 var mainConfigurationDownloadDir =
-                    BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.DownloadDir);
+                    BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ExportDirectory);
                 saveFileDialog.InitialDirectory = mainConfigurationDownloadDir.Value;
                 saveFileDialog.OverwritePrompt = true;
                 saveFileDialog.RestoreDirectory = true;

@@ -18,6 +18,7 @@ using MediaServerConstants;
 using Cylerio.CommonLibrary;
 using Cylerio.CommonLibrary.Extensions;
 using Job = DTO.Job;
+using MainConfiguration = BL.MainConfiguration;
 
 namespace UI
 {

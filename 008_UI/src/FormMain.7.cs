@@ -372,7 +372,8 @@ namespace UI
                 foreach (SourceControlsManager sourceControlsManager in _sourceControlsManagerList)
                     sourceControlsManager.CleanUp();
                 _sourceControlsManagerList.Clear();
-                xtraTabControlSources.TabPages.Clear();
+                foreach (XtraTabPage xtraTabPage in xtraTabControlSources.TabPages.ToList())
+                    xtraTabControlSources.TabPages.Remove(xtraTabPage);
                 foreach (Source source in transformation.Sources)
                 {
                     var xtraTabPage = new XtraTabPage

@@ -345,7 +345,7 @@ namespace UI
             textEditTfTransformationDefName.EditValue = transformation.TransformationDef.Label ?? "";
             textEditTfName.EditValue = transformation.TransformationName ?? "";
             memoEditTfDescription.EditValue = transformation.Description ?? "";
-            if (transformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.MsNpTfDestinationSend)
+            if (transformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.SendData)
             {
                 splitContainerControlDestination.PanelVisibility = SplitPanelVisibility.Panel2;
                 gcDestinationSendControl.SetTransformation(transformation);

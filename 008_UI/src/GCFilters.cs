@@ -17,6 +17,7 @@ using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
 using Filter = DTO.Filter;
 using Transformation = DTO.Transformation;
+using TfFilter = BL.TfFilter;
 
 namespace UI
 {

@@ -423,11 +423,11 @@ namespace UI
 
                 bool deepCopy = false;
 
-                if (transformation.StatusAsEnum.Equals(TfStatus.Empty))
+                if (transformation.StatusAsEnum.Equals(TfStatus.Idle))
                 {
                     imageName = "empty_16x16.png";
                 }
-                else if (transformation.StatusAsEnum.Equals(TfStatus.Started))
+                else if (transformation.StatusAsEnum.Equals(TfStatus.WaitingToStart))
                 {
                     imageName = "started_16x16.png";
                 }
@@ -439,11 +439,11 @@ namespace UI
                 {
                     imageName = "ready_16x16.png";
                 }
-                else if (transformation.StatusAsEnum.Equals(TfStatus.Timeout))
+                else if (transformation.StatusAsEnum.Equals(TfStatus.TimedOut))
                 {
                     imageName = "timeout_16x16.png";
                 }
-                else if (transformation.StatusAsEnum.Equals(TfStatus.Processing))
+                else if (transformation.StatusAsEnum.Equals(TfStatus.Running))
                 {
                     imageName = "working_16x16.gif";
                     // The animated GIF is copied with DeepCopy instead of Clone. Any other status
@@ -577,7 +577,7 @@ namespace UI
                 }
                 catch (ApplicationException ex)
                 {
-                    XtraMessageBox.Show(ex.ExceptionToString(), Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    XtraMessageBox.Show(BL.Common.ExceptionToString(ex), Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 // The canvas is refreshed even when Connect failed, so the diagram matches
                 // whatever state the model was left in.

@@ -93,7 +93,7 @@ namespace UI
                 {
                     // An ApplicationException while reading the configured folder only leaves the
                     // dialog with no initial directory. Any other exception propagates.
-                    MainConfiguration mainConfigurationFolderXmlFormat = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.FolderXmlFormat);
+                    MainConfiguration mainConfigurationFolderXmlFormat = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ExportDirectory);
                     dialog.InitialDirectory = mainConfigurationFolderXmlFormat.Value;
                 }
                 catch (ApplicationException)
@@ -344,7 +344,7 @@ namespace UI
                 dialog.FileName = "Job.xml";
                 dialog.Filter = "xml files (*.xml)|*.xml|All files (*.*)|*.*";
                 MainConfiguration mainConfigurationFolderXmlFormat =
-                   BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.FolderXmlFormat);
+                   BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ExportDirectory);
                 dialog.InitialDirectory = mainConfigurationFolderXmlFormat.Value;
                 dialog.OverwritePrompt = true;
                 dialog.RestoreDirectory = true;
@@ -467,7 +467,7 @@ namespace UI
             {
                 importFileDialog.Filter = "XML files (*.xml)|*.xml|All files (*.*)|*.*";
                 importFileDialog.Title = Constants.ApplicationName + " - Select a file from which to import Newsfeed Server jobs";                
-                MainConfiguration mainConfigurationFolderXmlFormat = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.FolderXmlFormat);
+                MainConfiguration mainConfigurationFolderXmlFormat = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ExportDirectory);
                 importFileDialog.InitialDirectory = mainConfigurationFolderXmlFormat.Value;
                 importFileDialog.CheckFileExists = true;
                 if (importFileDialog.ShowDialog(owner) != DialogResult.OK)

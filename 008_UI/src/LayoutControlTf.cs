@@ -6,6 +6,7 @@ using BL.Enums;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DTO;
+using DTO.Enums;
 
 namespace UI {
     /// <summary>
@@ -203,14 +204,14 @@ namespace UI {
         /// <returns>Selected directory</returns>
         private string TfDestinationDirSelect(string directory) {
             // An empty or whitespace directory falls back in order. The job's default destination
-            // is used when it is a valid directory; otherwise the configured virtual printer spool
-            // folder is used.
+            // is used when it is a valid directory; otherwise the configured publication directory
+            // is used.
             if (string.IsNullOrWhiteSpace(directory)) {
                 if (BL.Common.IsValidDirectory(DataManager.CurrentJob.DefaultDestinationDirectory)) {
                     directory = DataManager.CurrentJob.DefaultDestinationDirectory;
                 }
                 else {
-                    directory = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.VirtualPrinterSpoolFolder).Value;
+                    directory = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.PublicationDirectory).Value;
                 }
             }
             return Common.DirectoryPicker(directory, true);

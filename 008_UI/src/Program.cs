@@ -16,6 +16,8 @@ using Cylerio.CommonLibrary.Extensions;
 using Cylerio.CommonLibrary.Licensing;
 using MediaServerConstants;
 using Application = System.Windows.Forms.Application;
+using Enums = BL.Enums;
+using MainConfiguration = BL.MainConfiguration;
 
 
 namespace UI
@@ -26,7 +28,7 @@ namespace UI
         {
             XtraMessageBox.Show(@"An unexpected exception occurred: " + Environment.NewLine + BL.Common.ExceptionToString(e.Exception),
                Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            new LogWriter(Enums.LogMode.Eventlog).WriteMessage(0, @"Unexpected exception in " + Constants.ApplicationName,
+            new LogWriter(Enums.LogMode.WindowsEventLog).WriteMessage(0, @"Unexpected exception in " + Constants.ApplicationName,
                BL.Common.ExceptionToString(e.Exception), Enums.SeverityFlag.Error);
         }
 
@@ -218,7 +220,7 @@ namespace UI
             XtraMessageBox.Show(@"An unexpected CLR-exception occurred: " + Environment.NewLine + ex.Message + Environment.NewLine + @"View the Windows eventlog for details.",
                 Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-            new LogWriter(Enums.LogMode.Eventlog).WriteMessage(0, @"Unexpected CLR-exception in " + Constants.ApplicationName,
+            new LogWriter(Enums.LogMode.WindowsEventLog).WriteMessage(0, @"Unexpected CLR-exception in " + Constants.ApplicationName,
                ex.ToString(), Enums.SeverityFlag.Error);
 
             // The process is ended directly with exit code 16 after logging.
@@ -264,7 +266,7 @@ namespace UI
                 XtraMessageBox.Show(sbMessage.ToString(),
                                     Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                new LogWriter(Enums.LogMode.Eventlog).WriteMessage(0, @"Unhandled task exception in " + Constants.ApplicationName,
+                new LogWriter(Enums.LogMode.WindowsEventLog).WriteMessage(0, @"Unhandled task exception in " + Constants.ApplicationName,
                    sbError.ToString(), Enums.SeverityFlag.Error);
 
                 Environment.Exit(16);

@@ -7,6 +7,7 @@ using DevExpress.XtraEditors;
 using DTO;
 using Job = DTO.Job;
 using Transformation = DTO.Transformation;
+using JobCc = DTO.JobCc;
 
 
 namespace UI

@@ -260,6 +260,7 @@ namespace DevExpress.XtraBars.Ribbon
     {
       var view = link.Item.CreateView(link, false);
       view.TextImageRelation = TextImageRelation.ImageBeforeText;
+      view.AutoSize = true;
       view.DisplayStyle = link.Item.Glyph != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.ImageAndText;
       return view;
     }
@@ -269,13 +270,19 @@ namespace DevExpress.XtraBars.Ribbon
       var panel = new Panel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Margin = new Padding(2, 2, 6, 0) };
       var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.None, AutoSize = true, Location = new Point(0, 0), ImageScalingSize = new Size(32, 32) };
       group.ItemLinks.Fill(strip.Items, false);
+      strip.AutoSize = false;
       var caption = new Label { Text = group.Text, AutoSize = false, TextAlign = ContentAlignment.MiddleCenter, Height = 16 };
       EventHandler place = (s, e) =>
       {
+        // Tall enough for large buttons: the strip's own auto size keeps one small-button row.
+        int height = strip.Items.Cast<ToolStripItem>().Where(i => i.Available).Select(i => (i.AutoSize ? i.GetPreferredSize(Size.Empty).Height : i.Height) + i.Margin.Vertical).DefaultIfEmpty(0).Max() + 4;
+        var size = new Size(strip.GetPreferredSize(Size.Empty).Width, Math.Max(height, 25));
+        if (strip.Size != size) strip.Size = size;
         caption.Width = Math.Max(strip.Width, TextRenderer.MeasureText(group.Text, caption.Font).Width + 8);
         caption.Location = new Point(0, Math.Max(strip.Height, 70));
       };
-      strip.SizeChanged += place;
+      strip.LayoutCompleted += place;
+      panel.Paint += (s, e) => e.Graphics.DrawLine(SystemPens.ControlDark, panel.Width - 1, 2, panel.Width - 1, panel.Height - 2);
       panel.Controls.Add(strip);
       panel.Controls.Add(caption);
       place(null, EventArgs.Empty);

@@ -109,6 +109,13 @@ namespace DevExpress.XtraBars
       view.Enabled = _enabled;
       view.Available = _visibility != BarItemVisibility.Never;
       view.ToolTipText = _superTip != null ? _superTip.ToString() : _hint;
+      if (!inMenu && view.TextImageRelation == TextImageRelation.ImageAboveText && view.Image != null)
+      {
+        // A large button: the image over the caption.
+        var text = TextRenderer.MeasureText(_caption, view.Font);
+        view.AutoSize = false;
+        view.Size = new Size(Math.Max(text.Width, view.Image.Width) + 10, view.Image.Height + text.Height + 10);
+      }
       if (view is ToolStripMenuItem menuItem) menuItem.Checked = IsChecked;
       if (view is ToolStripButton button) button.Checked = IsChecked;
     }

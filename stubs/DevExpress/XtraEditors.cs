@@ -137,8 +137,9 @@ namespace DevExpress.XtraEditors
   /// <summary>
   /// Base of the editors: a container around one WinForms control that holds the value (EditValue) and
   /// raises EditValueChanged, so WinForms data binding works on the name "EditValue".
+  /// A Panel, not a bare Control: under Mono a multi-line TextBox docked in a bare Control shrinks to one line.
   /// </summary>
-  public class BaseEdit : Control, ISupportInitialize
+  public class BaseEdit : Panel, ISupportInitialize
   {
     object _editValue;
     bool _pushing;
@@ -149,6 +150,7 @@ namespace DevExpress.XtraEditors
     {
       PropertiesCore = properties;
       properties.Changed += (s, e) => ApplyProperties();
+      SetStyle(ControlStyles.Selectable, true);
       Size = new Size(100, 20);
     }
 
@@ -330,9 +332,9 @@ namespace DevExpress.XtraEditors
       _buttonPanel.Controls.Clear();
       foreach (var eb in Properties.Buttons.Where(b => b.Visible))
       {
-        var button = new Button
+        var button = new SmallButton
         {
-          Text = eb.Image == null ? EditorButton.KindText(eb.Kind, eb.Caption) : "",
+          Caption = eb.Image == null ? EditorButton.KindText(eb.Kind, eb.Caption) : "",
           Image = eb.Image,
           Enabled = eb.Enabled,
           Margin = Padding.Empty,
@@ -351,6 +353,18 @@ namespace DevExpress.XtraEditors
     }
 
     static readonly ToolTip ToolTipHolder = new ToolTip();
+
+    /// <summary>A button that draws its caption itself (Mono leaves the text out on a button only 20 pixels high).</summary>
+    class SmallButton : Button
+    {
+      public string Caption = "";
+      protected override void OnPaint(PaintEventArgs e)
+      {
+        base.OnPaint(e);
+        TextRenderer.DrawText(e.Graphics, Caption, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+          TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
+      }
+    }
   }
 
   /// <summary>A drop-down list over Properties.DataSource; EditValue is the ValueMember of the chosen row.</summary>

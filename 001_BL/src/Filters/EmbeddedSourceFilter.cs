@@ -27,13 +27,13 @@ namespace BL.Filters
         {
             // Boolean.Parse throws unless the stored value is "True" or "False" (case ignored), so
             // a badly stored flag stops the whole filter.
-            bool decodeSourcePath = Boolean.Parse(filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_DecodeParameter).PropertyValue);
-            string esiNaming = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_EsiNaming).PropertyValue;
-            string searchMode = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Searchmode).PropertyValue;
-            string searchPhrase = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Regex).PropertyValue;
+            bool decodeSourcePath = Boolean.Parse(filter.GetPropertyByEnum(PropertyDefName.EsChangeSourceData).PropertyValue);
+            string esiNaming = filter.GetPropertyByEnum(PropertyDefName.EsNaming).PropertyValue;
+            string searchMode = filter.GetPropertyByEnum(PropertyDefName.EsSearchMode).PropertyValue;
+            string searchPhrase = filter.GetPropertyByEnum(PropertyDefName.EsSearchPattern).PropertyValue;
             bool isXPath = searchMode == "xpath";
-            string downloadMode = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_DownloadMode).PropertyValue;
-            bool embedInParent = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Destination).PropertyValue == "embed in parent";
+            string downloadMode = filter.GetPropertyByEnum(PropertyDefName.EsDownloadMode).PropertyValue;
+            bool embedInParent = filter.GetPropertyByEnum(PropertyDefName.EsSaveMode).PropertyValue == "embed in parent";
 
             // A search mode other than "xpath" is treated as a regular expression.
             List<DTO.RealSource> realSources = SourceProcessor.FindEmbeddedSources(containerFile, accessSource, !isXPath, searchPhrase);
@@ -45,7 +45,7 @@ namespace BL.Filters
             // credentials, proxy and timeout but not its path.
             DTO.Source jsonRestApiSource = new DTO.Source
             {
-                Kind = DTO.SourceKind.WebService,
+                Kind = DTO.SourceKind.RestApi,
                 AuthenticationEnabled = accessSource.AuthenticationEnabled,
                 UserId = accessSource.UserId,
                 PassWord = accessSource.PassWord,
@@ -65,9 +65,9 @@ namespace BL.Filters
             if (downloadMode == DownloadModeConstants.RestApi || downloadMode == DownloadModeConstants.RestApiJson)
             {
                 restApiData = new DTO.RestApiData();
-                restApiData.Verb = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_VerbProperty).PropertyValue;
-                restApiData.Headers = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_HeadersProperty).PropertyValue;
-                verb = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2DataSource).PropertyValue;
+                restApiData.Verb = filter.GetPropertyByEnum(PropertyDefName.ApiVerb).PropertyValue;
+                restApiData.Headers = filter.GetPropertyByEnum(PropertyDefName.ApiHeaders).PropertyValue;
+                verb = filter.GetPropertyByEnum(PropertyDefName.EsOauth2Mode).PropertyValue;
                 // The variable named verb holds the OAuth2 data source choice here, not the HTTP
                 // verb. "parent" shares the access source's OAuth2 object, so token changes are
                 // made on that object.
@@ -81,10 +81,10 @@ namespace BL.Filters
                     restApiData.OAuth2Enabled = true;
                     // The custom values are written into the Oauth2Data object already held by the
                     // new RestApiData.
-                    restApiData.Oauth2Data.AccessToken = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2AccessTokenProperty).PropertyValue;
-                    restApiData.Oauth2Data.Url = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2UrlProperty).PropertyValue;
-                    restApiData.Oauth2Data.Body = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2BodyProperty).PropertyValue;
-                    restApiData.Oauth2Data.GenerateNewToken = Boolean.Parse(filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2Auto).PropertyValue);
+                    restApiData.Oauth2Data.AccessToken = filter.GetPropertyByEnum(PropertyDefName.ApiOauth2AccessToken).PropertyValue;
+                    restApiData.Oauth2Data.Url = filter.GetPropertyByEnum(PropertyDefName.ApiOauth2Url).PropertyValue;
+                    restApiData.Oauth2Data.Body = filter.GetPropertyByEnum(PropertyDefName.ApiOauth2Body).PropertyValue;
+                    restApiData.Oauth2Data.GenerateNewToken = Boolean.Parse(filter.GetPropertyByEnum(PropertyDefName.ApiOauth2GenerateNewToken).PropertyValue);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace BL.Filters
 
                     // When the transformation's own folder cannot be reached directly, files are
                     // staged in the configured news-item folder and moved later.
-                    string destinationPath = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ? dtoTransformation.DestinationDirectory : MainConfiguration.GetByKeyAsEnum(MainConfigKey.DestinationPathForNewsitems).Value;
+                    string destinationPath = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ? dtoTransformation.DestinationDirectory : MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
                     realSource.TargetPath = Path.Combine(destinationPath, targetFileName);
 
                     if (downloadMode == DownloadModeConstants.Simple || downloadMode == DownloadModeConstants.Parameter)
@@ -127,7 +127,7 @@ namespace BL.Filters
                             // apply parameter here
                             // SourcePath is used to fill the <parameter>
                             // Later on SourcePath will be passed to LocalCache
-                            string sourcepath = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_UrlProperty).PropertyValue;
+                            string sourcepath = filter.GetPropertyByEnum(PropertyDefName.EsUrl).PropertyValue;
                             sourcepath = sourcepath.Replace("<parameter>", realSource.SourcePath);
                             realSource.SourcePath = sourcepath;
                         }
@@ -154,16 +154,16 @@ namespace BL.Filters
                             }
                         }
 
-                        if (dtoTransformation.StatusAsEnum == TfStatus.FatalError)
+                        if (dtoTransformation.StatusAsEnum == TfStatus.FatalException)
                         {
                             new LogWriter(LogMode.Database).WriteMessage(dtoTransformation.Id, dtoTransformation.StatusInfo, "", SeverityFlag.FatalOnTransformationLevel);
                         }
                     }
                     else
                     {
-                        restApiData.Url = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_UrlProperty).PropertyValue;
+                        restApiData.Url = filter.GetPropertyByEnum(PropertyDefName.EsUrl).PropertyValue;
                         restApiData.Url = restApiData.Url.Replace("<parameter>", realSource.SourcePath);
-                        restApiData.Body = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_BodyProperty).PropertyValue;
+                        restApiData.Body = filter.GetPropertyByEnum(PropertyDefName.ApiBody).PropertyValue;
                         restApiData.Body = restApiData.Body.Replace("<parameter>", realSource.SourcePath);
                         DateTime lastModified = DateTime.MinValue;
                         // REST downloads reuse the same restApiData for every item. The URL and
@@ -207,7 +207,7 @@ namespace BL.Filters
                             {
                                 if (restApiData.Oauth2Data.AccessTokenChanged)
                                 {
-                                    DTO.Property accessToken = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2AccessTokenProperty);
+                                    DTO.Property accessToken = filter.GetPropertyByEnum(PropertyDefName.ApiOauth2AccessToken);
                                     // AllowSetChanged is turned off while the value is set, so the
                                     // automatic token update does not mark the property as edited
                                     // by the user.
@@ -223,7 +223,7 @@ namespace BL.Filters
 
                                 if (restApiData.Oauth2Data.RefreshTokenChanged)
                                 {
-                                    DTO.Property bodyproperty = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2BodyProperty);
+                                    DTO.Property bodyproperty = filter.GetPropertyByEnum(PropertyDefName.ApiOauth2Body);
                                     bodyproperty.AllowSetChanged = false;
                                     bodyproperty.PropertyValue = restApiData.Oauth2Data.Body;
                                     bodyproperty.AllowSetChanged = true;
@@ -267,7 +267,7 @@ namespace BL.Filters
             {
                 // The temporary name uses the transformation id in hex plus a GUID, so parallel
                 // runs do not clash. For example, id 255 gives "np$FF-<guid>".
-                string newContainerFile = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.DestinationPathForNewsitems).Value, "np$" + dtoTransformation.Id.ToString("X") + "-" + Guid.NewGuid().ToString());
+                string newContainerFile = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, "np$" + dtoTransformation.Id.ToString("X") + "-" + Guid.NewGuid().ToString());
                 SourceProcessor.UpdateAndSaveContainerSource_(containerFile, newContainerFile, realSources, !isXPath, searchPhrase, embedInParent, downloadMode == DownloadModeConstants.RestApiJson);
                 CommonIO.CopyFile(null, containerFile, newContainerFile);
             }
@@ -280,14 +280,14 @@ namespace BL.Filters
         public static string Validate(DTO.Filter filter)
         {
             var messages = new StringBuilder();
-            string fieldValue = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Searchmode).PropertyValue;
-            DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Searchmode).PropertyDef;
+            string fieldValue = filter.GetPropertyByEnum(PropertyDefName.EsSearchMode).PropertyValue;
+            DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.EsSearchMode).PropertyDef;
             if (!propertyDef.Items.Contains(fieldValue))
             {
                 messages.AppendLine("Invalid Search Mode: " + fieldValue);
             }
 
-            string searchPhrase = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Regex).PropertyValue;
+            string searchPhrase = filter.GetPropertyByEnum(PropertyDefName.EsSearchPattern).PropertyValue;
             if (fieldValue == "xpath")
             {
                 if (searchPhrase.IsNullOrBlanc())
@@ -308,8 +308,8 @@ namespace BL.Filters
                 messages.Append(Common.ValidateRegex(searchPhrase));
             }
 
-            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_DownloadMode).PropertyValue;
-            propertyDef = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_DownloadMode).PropertyDef;
+            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EsDownloadMode).PropertyValue;
+            propertyDef = filter.GetPropertyByEnum(PropertyDefName.EsDownloadMode).PropertyDef;
             if (!propertyDef.Items.Contains(fieldValue))
             {
                 messages.AppendLine("Invalid Download Mode: " + fieldValue);
@@ -318,24 +318,24 @@ namespace BL.Filters
             // Check if verb is filled if downloadmode is RestApi
             if (fieldValue == DownloadModeConstants.RestApi || fieldValue == DownloadModeConstants.RestApiJson)
             {
-                string verb = filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_VerbProperty).PropertyValue;
+                string verb = filter.GetPropertyByEnum(PropertyDefName.ApiVerb).PropertyValue;
                 if (verb != "GET" && verb != "POST")
                 {
                     messages.AppendLine("Unknown verb: " + verb);
                 }
 
-                if (filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_UrlProperty).PropertyValue.IsNullOrBlanc())
+                if (filter.GetPropertyByEnum(PropertyDefName.EsUrl).PropertyValue.IsNullOrBlanc())
                 {
                     messages.AppendLine("Url can't be empty.");
                 }
 
-                if (filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2DataSource).PropertyValue == "custom" && string.IsNullOrWhiteSpace(filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_Oauth2UrlProperty).PropertyValue))
+                if (filter.GetPropertyByEnum(PropertyDefName.EsOauth2Mode).PropertyValue == "custom" && string.IsNullOrWhiteSpace(filter.GetPropertyByEnum(PropertyDefName.ApiOauth2Url).PropertyValue))
                 {
                     messages.AppendLine("OAuth2 Url can't be empty.");
                 }
             }
 
-            if (fieldValue == DownloadModeConstants.Parameter && string.IsNullOrWhiteSpace(filter.GetPropertyByEnum(PropertyDefName.EmbeddedSourceFilter_UrlProperty).PropertyValue))
+            if (fieldValue == DownloadModeConstants.Parameter && string.IsNullOrWhiteSpace(filter.GetPropertyByEnum(PropertyDefName.EsUrl).PropertyValue))
             {
                 messages.AppendLine("Url can't be empty.");
             }

@@ -65,7 +65,7 @@ namespace BL.Filters
             }
             var targetDirectory = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ?
                                      dtoTransformation.DestinationDirectory :
-                                     MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value;
+                                     MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
 
             string realTargetFileName;
             if (dtoSource.Esi == false)
@@ -127,7 +127,7 @@ namespace BL.Filters
 
                     switch (dtoFilter.FilterDefNameAsEnum)
                     {
-                        case FilterDefName.XSLTFile:
+                        case FilterDefName.Xslt:
                             newTempFile = ApplyFilterXslt(tempFile, dtoFilter, token);
                             break;
                         case FilterDefName.ChannelTemplate:
@@ -135,17 +135,23 @@ namespace BL.Filters
                             break;
                         // These filter types leave the file unchanged at this stage.
                         // JsonPrependAppend is used inside ApplyJsonToXmlConversion.
-                        case FilterDefName.JsonPrependAppend:
+                        case FilterDefName.SurroundWith:
                             newTempFile = tempFile;
                             break;
                         case FilterDefName.XmlProcts:
                             newTempFile = tempFile;
                             break;
                         // Runs only for its database side effect and passes the same file on to
-                        // the next step.
-                        case FilterDefName.Xml2Database:
+                        // the next step. ExecuteXdFilters reads the table and query filters
+                        // itself, so those pass the file on unchanged.
+                        case FilterDefName.DbConnection:
                             newTempFile = tempFile;
                             Transformations.Xml2Database.ExecuteXdFilters(dtoTransformation, tempFile);
+                            break;
+                        case FilterDefName.DbTable:
+                        case FilterDefName.DbInsertQuery:
+                        case FilterDefName.DbUpdateQuery:
+                            newTempFile = tempFile;
                             break;
 
                         // media filters
@@ -194,10 +200,10 @@ namespace BL.Filters
                 // an unchanged copy of the source.
                 CommonIO.CopyFile(targetPath, tempFile);
 
-                // For XmlToProcts from a local path, the sibling files in the source folder (for
+                // For ChnToChannel from a local path, the sibling files in the source folder (for
                 // example referenced media) go with the output. The source file itself is skipped
                 // because its transformed copy was just written. The comparison ignores case.
-                if (dtoTransformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.XmlToProcts && new Uri(sourcePath).Scheme == Uri.UriSchemeFile)
+                if (dtoTransformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.ChnToChannel && new Uri(sourcePath).Scheme == Uri.UriSchemeFile)
                 {
                     var sourceDir = Path.GetDirectoryName(sourcePath);
                     var destinationDir = dtoTransformation.DestinationDirectory;
@@ -232,12 +238,12 @@ namespace BL.Filters
             }
         }
 
-        private static string ApplyFilterXslt(string sourcePath, Filter filter, CancellationToken token)
+        private static string ApplyFilterXslt(string sourcePath, DTO.Filter filter, CancellationToken token)
         {
             // The name is built from the hex transformation id plus a GUID, so runs of the same
             // transformation do not overwrite each other's intermediate files. The extension is
             // kept from the input.
-            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
+            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
             token.ThrowIfCancellationRequested();
 
             XPathDocument myXPathDoc;
@@ -266,7 +272,7 @@ namespace BL.Filters
                 xslCompiledTransform = new XslCompiledTransform();
                 try
                 {
-                    var xslContent = filter.GetPropertyByEnum(PropertyDefName.XSLTFileContent).PropertyValue;
+                    var xslContent = filter.GetPropertyByEnum(PropertyDefName.Xslt).PropertyValue;
                     
                     xslCompiledTransform.Load(new XmlTextReader(new StringReader(xslContent)), settings, new XmlUrlResolver());
                     // When caching is off, the stylesheet is compiled on every call.
@@ -327,7 +333,7 @@ namespace BL.Filters
             return resultPath;
         }
 
-        private static string ApplyFilterChanneltemplate(string xmlSourceFile, string targetPath, Filter filter, CancellationToken token)
+        private static string ApplyFilterChanneltemplate(string xmlSourceFile, string targetPath, DTO.Filter filter, CancellationToken token)
         {
             var xSource = new XmlDocument();
             XmlNodeList nodeList;
@@ -350,7 +356,7 @@ namespace BL.Filters
             token.ThrowIfCancellationRequested();
 
             var channelTemplate = new ChannelTemplate();
-            var pathToChannelTemplates = filter.GetPropertyByEnum(PropertyDefName.PathToChannelTemplates).PropertyValue;
+            var pathToChannelTemplates = filter.GetPropertyByEnum(PropertyDefName.Directory).PropertyValue;
             // The main template must be named channeltemplate.chn inside the configured template
             // folder.
             var pathToMainTemplate = Path.Combine(pathToChannelTemplates, "channeltemplate.chn");
@@ -400,20 +406,20 @@ namespace BL.Filters
             return resultPath;
         }
 
-        private static string ApplyFilterEncryption(string sourcePath, Filter filter, CancellationToken token)
+        private static string ApplyFilterEncryption(string sourcePath, DTO.Filter filter, CancellationToken token)
         {
-            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
+            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
             token.ThrowIfCancellationRequested();
 
             try
             {
                 bool isEncryption = true;
 
-                if (filter.GetPropertyByEnum(PropertyDefName.EncryptionType).PropertyValue == "decrypt")
+                if (filter.GetPropertyByEnum(PropertyDefName.EncAction).PropertyValue == "decrypt")
                 {
                     isEncryption = false;
                 }
-                var algorithm = EncryptionAlgorithmConvertor.ToEnum(filter.GetPropertyByEnum(PropertyDefName.Algorithm).PropertyValue);
+                var algorithm = EncryptionAlgorithmConvertor.ToEnum(filter.GetPropertyByEnum(PropertyDefName.EncAlgorithm).PropertyValue);
                 ICryptoTransform encryptor = null;
 
                 // An algorithm other than Base64 or Aes leaves the transform null, and the
@@ -430,11 +436,11 @@ namespace BL.Filters
                     }
                 }
 
-                if (algorithm == EncryptionAlgorithm.Aes)
+                if (algorithm == EncryptionAlgorithm.AES256)
                 {
                     var csp = new AesCryptoServiceProvider();
 
-                    string key = filter.GetPropertyByEnum(PropertyDefName.Key).PropertyValue;
+                    string key = filter.GetPropertyByEnum(PropertyDefName.EncKey).PropertyValue;
                     // Short keys are padded with '0' to 32 ASCII characters, giving a 256-bit AES
                     // key. For example, "abc" becomes "abc" followed by 29 zeros. Keys longer than
                     // 32 characters are not trimmed, and the AES provider rejects key lengths it
@@ -443,7 +449,7 @@ namespace BL.Filters
                     {
                         key = key.PadRight(32, '0');
                     }
-                    string iv = filter.GetPropertyByEnum(PropertyDefName.InitializationVector).PropertyValue;
+                    string iv = filter.GetPropertyByEnum(PropertyDefName.EncInitializationVector).PropertyValue;
                     // The IV is padded the same way to 16 characters, which is the 128-bit AES
                     // block size.
                     if (iv.Length < 16)
@@ -454,12 +460,12 @@ namespace BL.Filters
                     csp.Key = Encoding.ASCII.GetBytes(key);
                     csp.IV = Encoding.ASCII.GetBytes(iv);
 
-                    var mode = filter.GetPropertyByEnum(PropertyDefName.CipherMode).PropertyValue;
+                    var mode = filter.GetPropertyByEnum(PropertyDefName.EncCipherMode).PropertyValue;
                     // Mode and padding must match the CipherMode and PaddingMode enum names
                     // exactly, for example "CBC" or "PKCS7". Enum.Parse throws on any other value.
                     csp.Mode = (CipherMode)Enum.Parse(typeof(CipherMode), mode);
 
-                    var padding = filter.GetPropertyByEnum(PropertyDefName.Padding).PropertyValue;
+                    var padding = filter.GetPropertyByEnum(PropertyDefName.EncPaddingMode).PropertyValue;
                     csp.Padding = (PaddingMode)Enum.Parse(typeof(PaddingMode), padding);
 
                     if (isEncryption)
@@ -495,17 +501,17 @@ namespace BL.Filters
             return resultPath;
         }
 
-        private static string ApplyFilterFindAndReplace(string sourcePath, Filter filter, CancellationToken token)
+        private static string ApplyFilterFindAndReplace(string sourcePath, DTO.Filter filter, CancellationToken token)
         {
-            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
+            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, "np$" + filter.TransformationId.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
 
-            var patternToFind = filter.GetPropertyByEnum(PropertyDefName.PatternToFind).PropertyValue;
-            var replacement = filter.GetPropertyByEnum(PropertyDefName.Replacement).PropertyValue;
+            var patternToFind = filter.GetPropertyByEnum(PropertyDefName.FindString).PropertyValue;
+            var replacement = filter.GetPropertyByEnum(PropertyDefName.ReplaceString).PropertyValue;
 
             // Both flags must be stored as "True" or "False" text, because bool.Parse throws on
             // anything else.
-            bool useCaseSensitive = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.UseCaseSensitive).PropertyValue);
-            bool wholeWordsOnly = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.WholeWordsOnly).PropertyValue);
+            bool useCaseSensitive = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.CaseSensitive).PropertyValue);
+            bool wholeWordsOnly = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.WordOnly).PropertyValue);
             string searchMode = filter.GetPropertyByEnum(PropertyDefName.SearchMode).PropertyValue;
 
             token.ThrowIfCancellationRequested();
@@ -582,7 +588,7 @@ namespace BL.Filters
         {
             // step 1 create the xml-document
             token.ThrowIfCancellationRequested();
-            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value, "np$" + dtoTransformation.Id.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
+            var resultPath = Path.Combine(MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, "np$" + dtoTransformation.Id.ToString("X") + "-" + Guid.NewGuid() + Path.GetExtension(sourcePath));
             using (var writer = new StreamWriter(resultPath))
             {
                 try
@@ -591,13 +597,13 @@ namespace BL.Filters
                     
                     //step 2 : check for prepend and append filter
                     bool hasPrependAppend = false;
-                    var filter = dtoTransformation.Filters.Find(f => f.FilterDef.FilterDefNameAsEnum == FilterDefName.JsonPrependAppend);
+                    var filter = dtoTransformation.Filters.Find(f => f.FilterDef.FilterDefNameAsEnum == FilterDefName.SurroundWith);
                     // Prepend and append are used only when the filter has exactly two properties.
                     // With any other count, the filter is ignored.
                     if (filter != null && filter.Properties.Count == 2)
                     {
                         hasPrependAppend = true;
-                        writer.Write(filter.GetPropertyByEnum(PropertyDefName.PrependText).PropertyValue);
+                        writer.Write(filter.GetPropertyByEnum(PropertyDefName.Header).PropertyValue);
                         writer.WriteLine();
                     }
 
@@ -624,7 +630,7 @@ namespace BL.Filters
                     //step 4: finish it
                     if (filter != null && filter.Properties.Count == 2)
                     {
-                        writer.Write(filter.GetPropertyByEnum(PropertyDefName.AppendText).PropertyValue);
+                        writer.Write(filter.GetPropertyByEnum(PropertyDefName.Footer).PropertyValue);
                     }
                 }
                 catch (Exception e)
@@ -691,21 +697,21 @@ namespace BL.Filters
             var filter = dtoTransformation.Filters[0];
             var targetPath = Path.Combine(Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ?
                                      dtoTransformation.DestinationDirectory :
-                                     MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value, dtoTransformation.FileName);
+                                     MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value, dtoTransformation.FileName);
 
             ApplyFilterReadDatabase(accessSource, filter, targetPath, token);
             targetPath = Transformation.MoveToDestinationFolder(dtoTransformation, targetPath, dtoTransformation.FileName);
             return targetPath;
         }
 
-        private static void ApplyFilterReadDatabase(DTO.Source source, Filter filter, string targetPath, CancellationToken token)
+        private static void ApplyFilterReadDatabase(DTO.Source source, DTO.Filter filter, string targetPath, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
 
-            var sqlProperty = filter.GetPropertyByEnum(PropertyDefName.SqlText);
-            var tableNameProperty = filter.GetPropertyByEnum(PropertyDefName.TableName);
+            var sqlProperty = filter.GetPropertyByEnum(PropertyDefName.DbSqlSelect);
+            var tableNameProperty = filter.GetPropertyByEnum(PropertyDefName.DbTableTag);
 
-            // A missing SqlText produces "SELECT * FROM (  ) as alias_npms", which the database
+            // A missing DbSqlSelect produces "SELECT * FROM (  ) as alias_npms", which the database
             // rejects.
             string sql = sqlProperty == null ? "" : sqlProperty.PropertyValue;
             string tableName = tableNameProperty == null ? "" : tableNameProperty.PropertyValue;
@@ -735,7 +741,7 @@ namespace BL.Filters
 
             var targetDirectory = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ?
                                   dtoTransformation.DestinationDirectory :
-                                  MainConfiguration.GetByKeyAsEnum(MainConfigKey.LocalCacheDirectory).Value;
+                                  MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
 
             var sourcePath = Common.CreateValidFilename(realSource.SourcePath, '_');
             string realTargetFileName;
@@ -759,7 +765,7 @@ namespace BL.Filters
             var fileName = Path.GetTempFileName();
             try
             {
-                var htmlToImageConV8 = MainConfiguration.GetByKeyAsEnum(MainConfigKey.HtmlToImageConV8);
+                var htmlToImageConV8 = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ChromiumLocation);
 
                 // When no Chromium path is configured, the built-in renderer is used, and any
                 // message it returns is treated as an error. A configured path that does not exist

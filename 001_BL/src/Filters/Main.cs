@@ -32,7 +32,7 @@ namespace BL.Filters
 					task = Task.Factory.StartNew(
 						() => {
 							string targetpath;
-							if (dtoTransformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.SendDataToPlaylistApp)
+							if (dtoTransformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.SendData)
 							{
 								SendDataFilters.ApplyFilters(dtoTransformation, accessSource, realSource, linkedCts.Token);
 								// Sending data to the playlist app produces no file, so the path
@@ -46,15 +46,16 @@ namespace BL.Filters
 									case MediaType.Image:
 										targetpath = MediaFilters.ApplyFilters(dtoTransformation, accessSource, realSource, linkedCts.Token);
 										break;
-									case MediaType.Webpage:
+									case MediaType.WebPage:
 										targetpath = WebpageFilters.ApplyFilters(dtoTransformation, accessSource, realSource, linkedCts.Token);
 										break;
-									case MediaType.Database:
+									case MediaType.DataBase:
                                         targetpath = DatabaseFilters.ApplyFilters(dtoTransformation, accessSource, linkedCts.Token);
                                         break;
 									case MediaType.Facebook:
 										targetpath = FacebookFilters.ApplyFilters(dtoTransformation, accessSource, linkedCts.Token);
 										break;
+									case MediaType.General:
 									case MediaType.Text:
 										targetpath = TextFilters.ApplyFilters(dtoTransformation, accessSource, realSource, linkedCts.Token);
 										break;
@@ -69,7 +70,7 @@ namespace BL.Filters
 										targetpath = TwitterFilters.ApplyFilters(dtoTransformation, accessSource, linkedCts.Token);
 										break;
 									default:
-										dtoTransformation.StatusAsEnum = TfStatus.Failed;
+										dtoTransformation.StatusAsEnum = TfStatus.Error;
 										dtoTransformation.StatusInfo = $"Unknown media-type: {dtoTransformation.TransformationDef.MediaType.ToString()}";
 										throw new ApplicationException(dtoTransformation.StatusInfo);
 								}
@@ -112,7 +113,7 @@ namespace BL.Filters
 								dtoTransformation.StatusInfo = "Transformation canceled";
 								return "";
 							}
-							dtoTransformation.StatusAsEnum = TfStatus.Timeout;
+							dtoTransformation.StatusAsEnum = TfStatus.TimedOut;
 							// StatusInfo is appended to, so any text the filter wrote before
 							// timing out is kept.
 							dtoTransformation.StatusInfo += $"Timeout applying filter(s){Environment.NewLine}";
@@ -124,7 +125,7 @@ namespace BL.Filters
 						// otherwise they are swallowed and the current target path is returned.
 						if (task != null && task.Status == TaskStatus.Running)
 						{
-							dtoTransformation.StatusAsEnum = TfStatus.Failed;
+							dtoTransformation.StatusAsEnum = TfStatus.Error;
 							dtoTransformation.StatusInfo = "A task could not be completed";
 							throw new MyFatalException(dtoTransformation.StatusInfo, ex);
 						}
@@ -168,7 +169,7 @@ namespace BL.Filters
 			{
 				if (task != null && task.Status == TaskStatus.Running)
 				{
-					dtoTransformation.StatusAsEnum = TfStatus.Failed;
+					dtoTransformation.StatusAsEnum = TfStatus.Error;
 					dtoTransformation.StatusInfo = "A task could not be completed.";
 					throw new MyFatalException(dtoTransformation.StatusInfo, ex);
 				}

@@ -38,7 +38,7 @@ namespace BL.Filters
 				var sourcePath = localCache.CachedFileName;
 				var destinationFolder = IsDestinationFolderDirectAccessible(dtoTransformation)
 					? dtoTransformation.DestinationDirectory
-					: MainConfiguration.GetByKeyAsEnum(MainConfigKey.Temp).Value;
+					: MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
 				string fileName;
 				if (!accessSource.Esi)
 				{

@@ -39,7 +39,7 @@ namespace BL.Filters
 
                 if (dtoTransformation.Filters.Count > 0)
                 {
-                    // Note that only SendNodeFilter entries are acted on in the filter steps.
+                    // Note that only DataSelection entries are acted on in the filter steps.
                     // Other filter kinds are passed over without error.
                     ApplyFilterSteps(cachedFileName, realSource.TargetPath, dtoTransformation, token);
                 }
@@ -73,12 +73,12 @@ namespace BL.Filters
             foreach (DTO.Filter filter in dtoTransformation.Filters)
             {
                 token.ThrowIfCancellationRequested();
-                if (filter.FilterDefNameAsEnum == FilterDefName.SendNodeFilter)
+                if (filter.FilterDefNameAsEnum == FilterDefName.DataSelection)
                 {
-                    string xpath = filter.GetPropertyByEnum(PropertyDefName.PropertyName_XPath).PropertyValue;
-                    string sendMode = filter.GetPropertyByEnum(PropertyDefName.SendNodeExtendedFilter_SendMode).PropertyValue;
-                    string idXPath = filter.GetPropertyByEnum(PropertyDefName.SendNodeExtendedFilter_XPathForTheIdNode).PropertyValue;
-                    string cleanupStrategy = filter.GetPropertyByEnum(PropertyDefName.SendNodeExtendedFilter_CleanupStrategy).PropertyValue;
+                    string xpath = filter.GetPropertyByEnum(PropertyDefName.FindString).PropertyValue;
+                    string sendMode = filter.GetPropertyByEnum(PropertyDefName.ExecutionMode).PropertyValue;
+                    string idXPath = filter.GetPropertyByEnum(PropertyDefName.UniqueIdentifier).PropertyValue;
+                    string cleanupStrategy = filter.GetPropertyByEnum(PropertyDefName.CacheMode).PropertyValue;
                     XmlDocument xDoc = new XmlDocument();
                     try
                     {

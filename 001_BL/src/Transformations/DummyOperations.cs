@@ -27,7 +27,8 @@ namespace BL.Transformations
 
         /// <summary>
         /// Returns "" when valid. Otherwise it marks the step as an error and returns the message.
-        /// Only Wait and Message filters are accepted, and a Message filter must have text.
+        /// Only Wait, JustWait and ThrowException filters are accepted, and a ThrowException filter
+        /// must have a message.
         /// </summary>
         internal static string Validate(DTO.Transformation transformation)
         {
@@ -51,16 +52,16 @@ namespace BL.Transformations
             }
             else
             {
-                foreach (Filter _filter in transformation.Filters)
+                foreach (DTO.Filter _filter in transformation.Filters)
                 {
                     // The generic filter check runs for every filter, even kinds rejected below,
                     // so one filter can add two messages.
                     errors.Append(Transformation.ValidateFilter(transformation, _filter));
-                    if (_filter.FilterDefNameAsEnum == FilterDefName.Wait)
+                    if (_filter.FilterDefNameAsEnum == FilterDefName.Wait || _filter.FilterDefNameAsEnum == FilterDefName.JustWait)
                     {
                         //ignore
                     }
-                    else if (_filter.FilterDefNameAsEnum == FilterDefName.Message)
+                    else if (_filter.FilterDefNameAsEnum == FilterDefName.ThrowException)
                     {
                         if (_filter.GetPropertyByEnum(PropertyDefName.Message).PropertyValue.IsNullOrBlanc())
                         {
@@ -76,7 +77,7 @@ namespace BL.Transformations
 
             if (errors.Length > 0)
             {
-                transformation.StatusAsEnum = TfStatus.error;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errors.ToString();
 
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + errors.ToString();

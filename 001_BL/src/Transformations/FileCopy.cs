@@ -27,7 +27,7 @@ namespace BL.Transformations
             if ((overwriteTarget == false) && targetExists)
             {
                 //skip transformation when file already exists on target location
-                dtoTransformation.StatusAsEnum = TfStatus.skipped;
+                dtoTransformation.StatusAsEnum = TfStatus.Skipped;
                 dtoTransformation.StatusInfo = "skipped";
                 return;
             }
@@ -43,7 +43,7 @@ namespace BL.Transformations
 
             Transformation.CleanDestinationFolder(dtoTransformation);
             // Unlike the other steps, every source is processed, in list order.
-            foreach (Source _source in dtoTransformation.Sources)
+            foreach (DTO.Source _source in dtoTransformation.Sources)
             {
                 SourceProcessor.ProcessSource(dtoTransformation, _source, token);
             }
@@ -65,7 +65,7 @@ namespace BL.Transformations
 
             if (errors.Length > 0)
             {
-                transformation.StatusAsEnum = TfStatus.error;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errors.ToString();
 
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + errors.ToString();

@@ -63,7 +63,7 @@ namespace BL.Transformations {
             }
 
             if (errorLog.Length > 0) {
-                transformation.StatusAsEnum = TfStatus.Failed;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errorLog.ToString();
                 return $"Transformation [{transformation.TransformationName}] has errors:{System.Environment.NewLine}{errorLog.ToString()}";
             }

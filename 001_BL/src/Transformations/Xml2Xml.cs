@@ -79,15 +79,15 @@ namespace BL.Transformations
                 foreach (DTO.Filter filter in transformation.Filters)
                 {
                     messages.Append(Transformation.ValidateFilter(transformation, filter));
-                    if (filter.FilterDefNameAsEnum == FilterDefName.EncryptDecryptFilter)
+                    if (filter.FilterDefNameAsEnum == FilterDefName.Xslt)
                     {
-                        string fileContents = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptFilter_XslContent).PropertyValue;
+                        string fileContents = filter.GetPropertyByEnum(PropertyDefName.Xslt).PropertyValue;
                         messages.Append(Common.ValidateXsl(fileContents));
                     }
-                    else if (filter.FilterDefNameAsEnum == FilterDefName.EncryptDecryptTextFilter)
+                    else if (filter.FilterDefNameAsEnum == FilterDefName.Encryption)
                     {
-                        string fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_ActionToPerform).PropertyValue;
-                        DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_ActionToPerform).PropertyDef;
+                        string fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncAction).PropertyValue;
+                        DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncAction).PropertyDef;
                         // The value must be one of the items the property definition allows. The
                         // check is exact and case-sensitive.
                         if (!propertyDef.Items.Contains(fieldValue))
@@ -95,24 +95,24 @@ namespace BL.Transformations
                             messages.AppendLine("Invalid action: " + fieldValue);
                         }
 
-                        EncryptionAlgorithm encryptionAlgorithm = EncryptionAlgorithm.None;
+                        EncryptionAlgorithm encryptionAlgorithm = EncryptionAlgorithm.Base64;
                         // The conversion throws on unknown names. The message is recorded and the
                         // algorithm stays None, so the key and IV checks below are skipped.
                         try
                         {
-                            encryptionAlgorithm = EncryptionAlgorithmConvertor.ToEnum(filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_EncryptionAlgorithm).PropertyValue);
+                            encryptionAlgorithm = EncryptionAlgorithmConvertor.ToEnum(filter.GetPropertyByEnum(PropertyDefName.EncAlgorithm).PropertyValue);
                         }
                         catch (Exception ex) { messages.AppendLine(ex.Message); }
 
-                        fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_CipherMode).PropertyValue;
-                        propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_CipherMode).PropertyDef;
+                        fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncCipherMode).PropertyValue;
+                        propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncCipherMode).PropertyDef;
                         if (!propertyDef.Items.Contains(fieldValue))
                         {
                             messages.AppendLine("Invalid cipher mode: " + fieldValue);
                         }
 
-                        fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_PaddingMode).PropertyValue;
-                        propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_PaddingMode).PropertyDef;
+                        fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncPaddingMode).PropertyValue;
+                        propertyDef = filter.GetPropertyByEnum(PropertyDefName.EncPaddingMode).PropertyDef;
                         if (!propertyDef.Items.Contains(fieldValue))
                         {
                             messages.AppendLine("Invalid padding mode: " + fieldValue);
@@ -121,9 +121,9 @@ namespace BL.Transformations
                         // Key and IV lengths are checked only for Rijndael. A key of 8 to 32
                         // characters and an IV of 8 to 16 pass, so a 20-character key passes and a
                         // 40-character key fails.
-                        if (encryptionAlgorithm == EncryptionAlgorithm.Rijndael)
+                        if (encryptionAlgorithm == EncryptionAlgorithm.AES256)
                         {
-                            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_Key).PropertyValue;
+                            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncKey).PropertyValue;
                             if (fieldValue.Length < 8) messages.AppendLine("Key length is too small (minimum 8 characters)");
                             if (fieldValue.Length > 32) messages.AppendLine("Key length is too big (maximum 32 characters)");
                             // This pattern is not anchored, so it passes whenever at least one
@@ -131,25 +131,25 @@ namespace BL.Transformations
                             // value fails it.
                             if (!Regex.IsMatch(fieldValue, "[!-~]+")) messages.AppendLine("Key contains invalid characters");
 
-                            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_InitilizationVector).PropertyValue;
+                            fieldValue = filter.GetPropertyByEnum(PropertyDefName.EncInitializationVector).PropertyValue;
                             if (fieldValue.Length < 8) messages.AppendLine("Initialization Vector length is too small (minimum 8 characters)");
                             if (fieldValue.Length > 16) messages.AppendLine("Initialization Vector length is too big (maximum 16 characters)");
                             if (!Regex.IsMatch(fieldValue, "[!-~]+")) messages.AppendLine("Initialization Vector contains invalid characters");
                         }
                     }
-                    else if (filter.FilterDefNameAsEnum == FilterDefName.EmbeddedSourceFilter)
+                    else if (filter.FilterDefNameAsEnum == FilterDefName.EmbeddedSource)
                     {
                         messages.Append(Filters.EmbeddedSourceFilter.Validate(filter));
                     }
-                    else if (filter.FilterDefNameAsEnum == FilterDefName.SearchAndReplaceRegexFilter)
+                    else if (filter.FilterDefNameAsEnum == FilterDefName.FindAndReplace)
                     {
-                        if (filter.GetPropertyByEnum(PropertyDefName.SearchAndReplaceRegexFilter_FindWhat).PropertyValue.IsNullOrBlanc())
+                        if (filter.GetPropertyByEnum(PropertyDefName.FindString).PropertyValue.IsNullOrBlanc())
                         {
                             messages.AppendLine("Find string can't be empty");
                         }
 
-                        string fieldValue = filter.GetPropertyByEnum(PropertyDefName.SearchAndReplaceRegexFilter_Action).PropertyValue;
-                        DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.SearchAndReplaceRegexFilter_Action).PropertyDef;
+                        string fieldValue = filter.GetPropertyByEnum(PropertyDefName.SearchMode).PropertyValue;
+                        DTO.PropertyDef propertyDef = filter.GetPropertyByEnum(PropertyDefName.SearchMode).PropertyDef;
                         if (!propertyDef.Items.Contains(fieldValue))
                         {
                             messages.AppendLine("Invalid search mode: " + fieldValue);
@@ -183,17 +183,17 @@ namespace BL.Transformations
             var messages = new StringBuilder();
             foreach (DTO.Filter filter in transformation.Filters)
             {
-                if (filter.FilterDefNameAsEnum == FilterDefName.EmbeddedSourceFilter)
+                if (filter.FilterDefNameAsEnum == FilterDefName.EmbeddedSource)
                 {
                 }
-                else if (filter.FilterDefNameAsEnum == FilterDefName.EncryptDecryptFilter)
+                else if (filter.FilterDefNameAsEnum == FilterDefName.Xslt)
                 {
                 }
-                else if (filter.FilterDefNameAsEnum == FilterDefName.EncryptDecryptTextFilter)
+                else if (filter.FilterDefNameAsEnum == FilterDefName.Encryption)
                 {
                     try
                     {
-                        var prop = filter.GetPropertyByEnum(PropertyDefName.EncryptDecryptTextFilter_EncryptionAlgorithm);
+                        var prop = filter.GetPropertyByEnum(PropertyDefName.EncAlgorithm);
                         if (prop != null)
                         {
                             // Rewrites the stored algorithm as the enum's name, so later string
@@ -202,18 +202,18 @@ namespace BL.Transformations
                             // When the algorithm is None, the key, IV and mode properties are
                             // added with their defaults. Later code that looks them up then finds
                             // a property instead of null.
-                            if (prop.PropertyValue == EncryptionAlgorithm.None.ToString())
+                            if (prop.PropertyValue == EncryptionAlgorithm.Base64.ToString())
                             {
-                                AddMissingProperty(transformation, filter, PropertyDefName.EncryptDecryptTextFilter_InitilizationVector);
-                                AddMissingProperty(transformation, filter, PropertyDefName.EncryptDecryptTextFilter_Key);
-                                AddMissingProperty(transformation, filter, PropertyDefName.EncryptDecryptTextFilter_CipherMode);
-                                AddMissingProperty(transformation, filter, PropertyDefName.EncryptDecryptTextFilter_PaddingMode);
+                                AddMissingProperty(transformation, filter, PropertyDefName.EncInitializationVector);
+                                AddMissingProperty(transformation, filter, PropertyDefName.EncKey);
+                                AddMissingProperty(transformation, filter, PropertyDefName.EncCipherMode);
+                                AddMissingProperty(transformation, filter, PropertyDefName.EncPaddingMode);
                             }
                         }
                     }
                     catch (Exception ex) { messages.AppendLine(ex.Message); }
                 }
-                else if (filter.FilterDefNameAsEnum == FilterDefName.SearchAndReplaceRegexFilter)
+                else if (filter.FilterDefNameAsEnum == FilterDefName.FindAndReplace)
                 {
                 }
                 else

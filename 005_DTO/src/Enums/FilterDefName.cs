@@ -41,5 +41,9 @@ namespace DTO.Enums
         , DataSelection
         , Displaymode
         , Trace
+        , XmlProcts
+        , MediaCropRotate
+        , MediaResize
+        , MediaToGif
     }
 }

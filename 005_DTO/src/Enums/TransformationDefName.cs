@@ -27,5 +27,7 @@ namespace DTO.Enums
         , JsonToXml
         , SendData
         , RegisterEmbeddedSources
+        , GalleryPicasa
+        , XmlToProcts
     }
 }

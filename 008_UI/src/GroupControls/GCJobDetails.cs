@@ -26,14 +26,14 @@ namespace UI.GroupControls
         {
             groupControlJob = new GroupControl { Dock = DockStyle.Fill, Text = "Job details" };
             layoutControlJob = new DevExpress.XtraLayout.LayoutControl { Dock = DockStyle.Fill };
-            textEditJobId = new TextEdit();
+            textEditJobId = new TextEdit { Name = "textEditJobId" };
             textEditJobId.Properties.ReadOnly = true;
-            textEditJobName = new TextEdit();
-            checkEditJobEnabled = new CheckEdit { Text = "" };
-            buttonEditJobDestinationDir = new ButtonEdit();
+            textEditJobName = new TextEdit { Name = "textEditJobName" };
+            checkEditJobEnabled = new CheckEdit { Name = "checkEditJobEnabled", Text = "" };
+            buttonEditJobDestinationDir = new ButtonEdit { Name = "buttonEditJobDestinationDir" };
             buttonEditJobDestinationDir.Properties.Buttons.Clear();
             buttonEditJobDestinationDir.Properties.Buttons.Add(new EditorButton(ButtonPredefines.Ellipsis) { Tag = "Explore" });
-            memoEditJobDescription = new MemoEdit();
+            memoEditJobDescription = new MemoEdit { Name = "memoEditJobDescription" };
             layoutControlJob.Root.AddItem("Id:", textEditJobId);
             layoutControlJob.Root.AddItem("Name:", textEditJobName);
             layoutControlJob.Root.AddItem("Enabled:", checkEditJobEnabled);

@@ -32,5 +32,13 @@ namespace MSS.Properties {
                 this["ConsumptionEnabled"] = value;
             }
         }
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("net.tcp://127.0.0.1:8731/JobGetStatusInfo")]
+        public string JobStatusAddress {
+            get {
+                return ((string)(this["JobStatusAddress"]));
+            }
+        }
     }
 }

@@ -1,0 +1,240 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using DTO.Enums;
+using MySqlConnector;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Database, picture, channel and send-data steps, each run by TransformationProcessor.</summary>
+    public class TransformationTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "tf6-" + Guid.NewGuid().ToString("N"));
+        private static readonly MySqlConnectionStringBuilder Db = new MySqlConnectionStringBuilder(TestDb.ConnectionString);
+
+        public TransformationTests()
+        {
+            TestDb.Fresh();
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(_dir, true); } catch (IOException) { }
+        }
+
+        private DTO.Transformation NewTf(TransformationDefName kind, string fileName, string sourcePath, out DTO.Job job)
+        {
+            job = new DTO.Job { JobName = "tf6", DefaultDestinationDirectory = Path.Combine(_dir, "out") };
+            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(kind.ToString()), job.DataChangedDetector, true);
+            tf.FileName = fileName;
+            tf.Sources[0].SourcePath = sourcePath;
+            return tf;
+        }
+
+        private static void Set(DTO.Transformation tf, FilterDefName name, params (PropertyDefName property, string value)[] values)
+        {
+            var filter = tf.Filters.Find(f => f.FilterDefName == name.ToString())
+                         ?? BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(name.ToString()), tf.DataChangedDetector);
+            foreach (var v in values)
+                filter.GetPropertyByEnum(v.property).PropertyValue = v.value;
+        }
+
+        private static void Run(DTO.Job job, DTO.Transformation tf)
+        {
+            new BL.TransformationProcessor(job, tf).StartExecute(CancellationToken.None);
+        }
+
+        private string Write(string name, string content)
+        {
+            var path = Path.Combine(_dir, name);
+            File.WriteAllText(path, content);
+            return path;
+        }
+
+        private DTO.Transformation DatabaseToXml(string sql, out DTO.Job job)
+        {
+            var tf = NewTf(TransformationDefName.DatabaseToXml, "news.xml", "", out job);
+            var source = tf.Sources[0];
+            source.DatabaseType = DatabaseType.MySql.ToString();
+            source.Server = Db.Server;
+            source.Database = Db.Database;
+            source.UserId = Db.UserID;
+            source.PassWord = Db.Password;
+            source.TimeoutSec = 30;
+            Set(tf, FilterDefName.ReadDatabase, (PropertyDefName.DbTableTag, "news"), (PropertyDefName.DbSqlSelect, sql));
+            return tf;
+        }
+
+        [Fact]
+        public void DatabaseToXml_WritesTheRowsUnderTheTableTag()
+        {
+            TestDb.Execute("CREATE TABLE tf6_news (id INT, title VARCHAR(50)); INSERT INTO tf6_news VALUES (1, 'Rain'), (2, 'Sun');");
+            var tf = DatabaseToXml("SELECT id, title FROM tf6_news ORDER BY id;", out var job);
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            var xml = File.ReadAllText(Path.Combine(_dir, "out", "news.xml"));
+            Assert.Contains("<news>", xml);
+            Assert.True(xml.IndexOf("<title>Rain</title>") < xml.IndexOf("<title>Sun</title>"));
+        }
+
+        [Fact]
+        public void DatabaseToXml_BadSqlFailsTheStep()
+        {
+            var tf = DatabaseToXml("SELECT nothing FROM tf6_missing", out var job);
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+            Assert.Contains("tf6_missing", tf.StatusInfo);
+            Assert.False(File.Exists(Path.Combine(_dir, "out", "news.xml")));
+        }
+
+        [Fact]
+        public void XmlToDatabase_InsertsNewRowsAndUpdatesKnownOnes()
+        {
+            TestDb.Execute("CREATE TABLE tf6_items (id INT PRIMARY KEY, name VARCHAR(50)); INSERT INTO tf6_items VALUES (2, 'Old');");
+            var source = Write("items.xml", "<items><item><id>1</id><name>One</name></item><item><id>2</id><name>Two</name></item></items>");
+            var tf = NewTf(TransformationDefName.XmlToDatabase, null, source, out var job);
+            Set(tf, FilterDefName.DbConnection, (PropertyDefName.XdDbType, "MySQL"), (PropertyDefName.XdServer, Db.Server), (PropertyDefName.XdServerPort, Db.Port.ToString()),
+                (PropertyDefName.XdDatabase, Db.Database), (PropertyDefName.XdUserId, Db.UserID), (PropertyDefName.XdPassword, Db.Password));
+            Set(tf, FilterDefName.DbTable, (PropertyDefName.XdTableName, "tf6_items"), (PropertyDefName.XdRecordElement, "<item>"),
+                (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
+            Set(tf, FilterDefName.DbInsertQuery, (PropertyDefName.XdInsertQuery, "INSERT INTO tf6_items (id, name) VALUES (<id>, '<name>')"));
+            Set(tf, FilterDefName.DbUpdateQuery, (PropertyDefName.XdUpdateQuery, "UPDATE tf6_items SET name = '<name>'"));
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            Assert.Equal("One|Two", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM tf6_items"));
+        }
+
+        private DTO.Transformation PictureToPicture(string source, out DTO.Job job)
+        {
+            var tf = NewTf(TransformationDefName.PictureToPicture, "out.png", source, out job);
+            Set(tf, FilterDefName.Crop, (PropertyDefName.CropX, "10"), (PropertyDefName.CropY, "10"), (PropertyDefName.Width, "60"), (PropertyDefName.Height, "40"));
+            Set(tf, FilterDefName.Resize, (PropertyDefName.Width, "120"), (PropertyDefName.Height, "80"), (PropertyDefName.AspectRatioEnabled, "False"));
+            Set(tf, FilterDefName.Rotate, (PropertyDefName.RotateAngle, "90"), (PropertyDefName.RotateResizeMode, "Resize canvas"), (PropertyDefName.RotateColor, "Black"));
+            Set(tf, FilterDefName.Border, (PropertyDefName.BorderThickness, "5"), (PropertyDefName.BorderColor, "Blue"));
+            return tf;
+        }
+
+        [Fact]
+        public void PictureToPicture_CropsResizesRotatesAndBorders()
+        {
+            var source = Path.Combine(_dir, "in.png");
+            using (var bmp = new Bitmap(100, 80))
+            {
+                using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Red);
+                bmp.Save(source, ImageFormat.Png);
+            }
+            var tf = PictureToPicture(source, out var job);
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            using (var result = new Bitmap(Path.Combine(_dir, "out", "out.png")))
+            {
+                // 60x40 cut, stretched to 120x80, turned a quarter to 80x120, 5 pixels of border.
+                Assert.Equal(new Size(90, 130), result.Size);
+                Assert.Equal(Color.Blue.ToArgb(), result.GetPixel(1, 1).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), result.GetPixel(45, 65).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PictureToPicture_FileThatIsNoPictureFailsTheStep()
+        {
+            var tf = PictureToPicture(Write("in.png", "not a picture"), out var job);
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+            Assert.False(File.Exists(Path.Combine(_dir, "out", "out.png")));
+        }
+
+        [Fact]
+        public void XmlToChn_FillsTheTemplateSlidesAndCopiesItsFiles()
+        {
+            var templates = Directory.CreateDirectory(Path.Combine(_dir, "template")).FullName;
+            File.WriteAllText(Path.Combine(templates, "channeltemplate.chn"), "channel=News\n[slide item]\ntitle={{title}}\nimage={{enclosure/@url}}\n");
+            File.WriteAllText(Path.Combine(templates, "logo.png"), "logo");
+            var source = Write("feed.xml", "<rss><item><title>Rain</title><enclosure url='a.jpg'/></item><ad>skip</ad><item><title>Sun</title><enclosure url='b.jpg'/></item></rss>");
+            var tf = NewTf(TransformationDefName.XmlToChn, "news.chn", source, out var job);
+            Set(tf, FilterDefName.ChannelTemplate, (PropertyDefName.Directory, templates));
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            var lines = File.ReadAllLines(Path.Combine(_dir, "out", "news.chn"));
+            Assert.Equal(new[] { "channel=News", "[slide item]", "title=Rain", "image=a.jpg", "[slide item]", "title=Sun", "image=b.jpg" }, lines);
+            Assert.True(File.Exists(Path.Combine(_dir, "out", "logo.png")));
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private DTO.Transformation SendData(string source, int port, out DTO.Job job)
+        {
+            var tf = NewTf(TransformationDefName.SendData, null, source, out job);
+            tf.SendData.ProtocolType = DTO.Enums.ProtocolType.Http;
+            tf.SendData.TimeoutSec = 10;
+            tf.SendData.RestApiData.Url = "http://127.0.0.1:" + port + "/in/";
+            tf.SendData.RestApiData.Verb = "POST";
+            return tf;
+        }
+
+        [Fact]
+        public void SendData_PostsTheSelectedNode()
+        {
+            int port = FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/in/");
+            listener.Start();
+            try
+            {
+                var received = Task.Run(() =>
+                {
+                    var context = listener.GetContext();
+                    string body;
+                    using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
+                    context.Response.StatusCode = 200;
+                    context.Response.Close();
+                    return context.Request.HttpMethod + " " + body;
+                });
+                var source = Write("items.xml", "<items><item><id>1</id></item><item send='yes'><id>2</id></item></items>");
+                var tf = SendData(source, port, out var job);
+                Set(tf, FilterDefName.DataSelection, (PropertyDefName.FindString, "/items/item[@send='yes']"), (PropertyDefName.ExecutionMode, "always"));
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+                Assert.True(received.Wait(10000));
+                Assert.Equal("POST <id>2</id>", received.Result);
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
+        [Fact]
+        public void SendData_RefusingEndpointFailsTheStep()
+        {
+            var tf = SendData(Write("data.txt", "hello"), FreePort(), out var job);
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+        }
+    }
+}
