@@ -1,0 +1,283 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using BL.Enums;
+using DTO.Enums;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Running jobs: the file and text transformations, the scheduler and the result log (issue 5).</summary>
+    public class JobTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "jobtests-" + Guid.NewGuid().ToString("N"));
+
+        public JobTests()
+        {
+            TestDb.Fresh();
+            Directory.CreateDirectory(Path.Combine(_dir, "in"));
+            var cache = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory);
+            cache.Value = Path.Combine(_dir, "cache");
+            BL.MainConfiguration.UpdateValue(cache);
+            Directory.CreateDirectory(cache.Value);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private string In(string name, string content = null)
+        {
+            string path = Path.Combine(_dir, "in", name);
+            if (content != null) File.WriteAllText(path, content);
+            return path;
+        }
+
+        private string Out(string name) => Path.Combine(_dir, "out", name);
+
+        private static DTO.Job NewJob()
+        {
+            return new DTO.Job { JobName = "Job", DefaultDestinationDirectory = "", Enabled = true };
+        }
+
+        private DTO.Transformation AddTf(DTO.Job job, TransformationDefName kind, string fileName, params string[] sourcePaths)
+        {
+            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(kind.ToString()), job.DataChangedDetector, true);
+            tf.DestinationDirectory = kind == TransformationDefName.DummyOperations ? "" : Path.Combine(_dir, "out");
+            tf.FileName = fileName;
+            for (int i = 0; i < sourcePaths.Length; i++)
+            {
+                if (i >= tf.Sources.Count) BL.Transformation.AddSourceAsCopy(tf, tf.Sources[0]);
+                tf.Sources[i].SourcePath = sourcePaths[i];
+            }
+            return tf;
+        }
+
+        private static DTO.Filter AddFilter(DTO.Transformation tf, FilterDefName name, params (PropertyDefName, string)[] values)
+        {
+            var filter = tf.Filters.FirstOrDefault(f => f.FilterDefNameAsEnum == name)
+                         ?? BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(name.ToString()), tf.DataChangedDetector);
+            foreach (var (property, value) in values) filter.GetPropertyByEnum(property).PropertyValue = value;
+            return filter;
+        }
+
+        /// <summary>Runs one transformation as the scheduler does, its results going to the result log.</summary>
+        private static void Run(DTO.Job job, DTO.Transformation tf)
+        {
+            var processor = new BL.TransformationProcessor(job, tf);
+            processor.OnResultready += new BL.LogWriter(LogMode.Database).WriteMessage;
+            processor.StartExecute(CancellationToken.None);
+        }
+
+        private static string ResultLog(DTO.Transformation tf)
+        {
+            return TestDb.Execute("SELECT GROUP_CONCAT(Info ORDER BY Id SEPARATOR '|') FROM ResultLog WHERE TransformationId = " + tf.Id) as string ?? "";
+        }
+
+        /// <summary>A local web server answering every request with the body after the delay.</summary>
+        private static HttpListener Serve(string body, int delayMs, out string url)
+        {
+            int port = new Random().Next(20000, 40000);
+            url = "http://127.0.0.1:" + port + "/data.json";
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); } catch { return; }
+                    Thread.Sleep(delayMs);
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); } catch { }
+                }
+            });
+            return listener;
+        }
+
+        [Fact]
+        public void FileCopy_CopiesEachMatchingFile_AndLogsTheRun()
+        {
+            In("a.txt", "A");
+            In("b.txt", "B");
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.FileCopy, "*.txt", In("*.txt"));
+            BL.Job.Save(job, true, true);
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            Assert.Equal("A", File.ReadAllText(Out("a.txt")));
+            Assert.Equal("B", File.ReadAllText(Out("b.txt")));
+            Assert.Equal("Started: " + tf.TransformationName + "|Ended: " + tf.TransformationName, ResultLog(tf));
+        }
+
+        [Fact]
+        public void XmlToXml_AppliesXsltThenFindAndReplace()
+        {
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<items><item>Hello</item><item>Bye</item></items>"));
+            AddFilter(tf, FilterDefName.Xslt, (PropertyDefName.Xslt,
+                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'><news><xsl:for-each select='items/item'><title><xsl:value-of select='.'/> world</title></xsl:for-each></news></xsl:template></xsl:stylesheet>"));
+            AddFilter(tf, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "world"), (PropertyDefName.ReplaceString, "there"));
+            BL.Job.Save(job, true, true);
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            var doc = new XmlDocument();
+            doc.Load(Out("out.xml"));
+            Assert.Equal(new[] { "Hello there", "Bye there" }, doc.SelectNodes("/news/title").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
+        public void XmlToXml_UnchangedSourceIsNotWrittenAgain()
+        {
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<a>1</a>"));
+            tf.CheckSourceTimestamp = true;
+            BL.Job.Save(job, true, true);
+            Run(job, tf);
+            Assert.Equal("<a>1</a>", File.ReadAllText(Out("out.xml")));
+            Assert.NotNull(BL.Source.GetById(tf.Sources[0].Id, 0, null).LastFetched);
+
+            File.WriteAllText(Out("out.xml"), "kept");
+            Run(job, tf);
+            Assert.Equal("kept", File.ReadAllText(Out("out.xml")));
+
+            File.WriteAllText(In("in.xml"), "<a>2</a>");
+            File.SetLastWriteTime(In("in.xml"), DateTime.Now.AddMinutes(1));
+            Run(job, tf);
+            Assert.Equal("<a>2</a>", File.ReadAllText(Out("out.xml")));
+        }
+
+        [Fact]
+        public void JsonToXml_FromLocalHttpSource()
+        {
+            using (Serve("{\"news\":{\"title\":\"Hello\",\"id\":7}}", 0, out string url))
+            {
+                var job = NewJob();
+                var tf = AddTf(job, TransformationDefName.JsonToXml, "news.xml", url);
+                BL.Job.Save(job, true, true);
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+                var doc = new XmlDocument();
+                doc.Load(Out("news.xml"));
+                Assert.Equal("Hello", doc.SelectSingleNode("/Xml/news/title").InnerText);
+                Assert.Equal("7", doc.SelectSingleNode("/Xml/news/id").InnerText);
+            }
+        }
+
+        [Fact]
+        public void MultipleXmlToSingleXml_JoinsTheFilesBetweenHeaderAndFooter()
+        {
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.MultipleXmlToSingleXml, "all.xml",
+                In("a.xml", "<?xml version=\"1.0\"?><item>é</item>"), In("b.xml", "<item>b</item>"));
+            AddFilter(tf, FilterDefName.SurroundWith, (PropertyDefName.Header, "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><all>"), (PropertyDefName.Footer, "</all>"));
+            BL.Job.Save(job, true, true);
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            var doc = new XmlDocument();
+            doc.Load(Out("all.xml"));
+            Assert.Equal(new[] { "é", "b" }, doc.SelectNodes("/all/item").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
+        public void Scheduler_RunsTheDependantAfterItsTransformation()
+        {
+            var job = NewJob();
+            var first = AddTf(job, TransformationDefName.FileCopy, "mid.xml", In("in.xml", "<a>first</a>"));
+            var second = AddTf(job, TransformationDefName.XmlToXml, "out.xml", Out("mid.xml"));
+            AddFilter(second, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "first"), (PropertyDefName.ReplaceString, "second"));
+            BL.Job.Save(job, true, true);
+            second.DependentTransformationId = first.Id;
+            BL.Job.Save(job, true, true);
+
+            new BL.Scheduler(LogMode.Database).LaunchScheduler(CancellationToken.None, false);
+
+            Assert.Equal("<a>second</a>", File.ReadAllText(Out("out.xml")));
+            Assert.Contains("Ended: " + second.TransformationName, ResultLog(second));
+        }
+
+        [Fact]
+        public void Scheduler_RunsOnThePollingIntervalUntilCancelled()
+        {
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.DummyOperations, "");
+            tf.PollingInterval = new DateTime(2000, 1, 1, 0, 0, 1);
+            BL.Job.Save(job, true, true);
+
+            using (var cts = new CancellationTokenSource())
+            {
+                var scheduler = Task.Run(() => new BL.Scheduler(LogMode.Database).LaunchScheduler(cts.Token, true));
+                Thread.Sleep(3500);
+                cts.Cancel();
+                Assert.True(scheduler.Wait(10000));
+            }
+
+            int runs = ResultLog(tf).Split('|').Count(i => i.StartsWith("Ended: "));
+            Assert.InRange(runs, 2, 4);
+        }
+
+        [Fact]
+        public void MissingSource_EndsWithError()
+        {
+            var job = NewJob();
+            var tf = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("missing.txt"));
+            BL.Job.Save(job, true, true);
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+            Assert.Contains("missing.txt", tf.StatusInfo);
+            Assert.Contains("Ended with issues: " + tf.TransformationName, ResultLog(tf));
+        }
+
+        [Fact]
+        public void SlowSource_TimesOut()
+        {
+            using (Serve("{\"a\":1}", 3000, out string url))
+            {
+                var job = NewJob();
+                var tf = AddTf(job, TransformationDefName.JsonToXml, "a.xml", url);
+                tf.Sources[0].TimeoutSec = 1;
+                BL.Job.Save(job, true, true);
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.TimedOut, tf.StatusAsEnum);
+                Assert.Contains("Timed out or canceled after 1 seconds: " + tf.TransformationName, ResultLog(tf));
+            }
+        }
+
+        [Fact]
+        public void FailingTransformation_StopsItsDependants()
+        {
+            var job = NewJob();
+            var failing = AddTf(job, TransformationDefName.DummyOperations, "");
+            AddFilter(failing, FilterDefName.ThrowException, (PropertyDefName.Message, "Broken on purpose"));
+            var dependant = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("in.txt", "x"));
+            BL.Job.Save(job, true, true);
+            dependant.DependentTransformationId = failing.Id;
+            BL.Job.Save(job, true, true);
+
+            new BL.Scheduler(LogMode.Database).LaunchScheduler(CancellationToken.None, false);
+
+            Assert.Contains("Broken on purpose", ResultLog(failing));
+            Assert.Contains("Not started after " + failing.TransformationName, ResultLog(failing));
+            Assert.Equal("", ResultLog(dependant));
+            Assert.False(File.Exists(Out("out.txt")));
+        }
+    }
+}
