@@ -19,6 +19,8 @@ namespace Tests
         public JobTests()
         {
             TestDb.Fresh();
+            BL.Transformation.IgnoreCheckSourceTimestamp = false;
+            BL.CommonIO.SaveToDb = true;
             Directory.CreateDirectory(Path.Combine(_dir, "in"));
             var cache = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory);
             cache.Value = Path.Combine(_dir, "cache");
@@ -94,7 +96,9 @@ namespace Tests
                     HttpListenerContext context;
                     try { context = listener.GetContext(); } catch { return; }
                     Thread.Sleep(delayMs);
-                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    // {0} and {1} in the body become the request's verb and body.
+                    string request = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body.Replace("{0}", context.Request.HttpMethod).Replace("{1}", request));
                     try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); } catch { }
                 }
             });
@@ -145,7 +149,7 @@ namespace Tests
             BL.Job.Save(job, true, true);
             Run(job, tf);
             Assert.Equal("<a>1</a>", File.ReadAllText(Out("out.xml")));
-            Assert.NotNull(BL.Source.GetById(tf.Sources[0].Id, 0, null).LastFetched);
+            Assert.IsType<DateTime>(TestDb.Execute("SELECT LastFetched FROM Source WHERE Id = " + tf.Sources[0].Id));
 
             File.WriteAllText(Out("out.xml"), "kept");
             Run(job, tf);
@@ -173,6 +177,23 @@ namespace Tests
                 doc.Load(Out("news.xml"));
                 Assert.Equal("Hello", doc.SelectSingleNode("/Xml/news/title").InnerText);
                 Assert.Equal("7", doc.SelectSingleNode("/Xml/news/id").InnerText);
+            }
+        }
+
+        [Fact]
+        public void JsonToXml_SendsItsApiParameters()
+        {
+            using (Serve("{\"verb\":\"{0}\",\"body\":\"{1}\"}", 0, out string url))
+            {
+                var job = NewJob();
+                var tf = AddTf(job, TransformationDefName.JsonToXml, "api.xml", url);
+                AddFilter(tf, FilterDefName.ApiParameters, (PropertyDefName.ApiVerb, "POST"), (PropertyDefName.ApiBody, "q=news"));
+                BL.Job.Save(job, true, true);
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+                Assert.Equal("<Xml><verb>POST</verb><body>q=news</body></Xml>", File.ReadAllText(Out("api.xml")));
             }
         }
 

@@ -1,35 +1,11 @@
 using System;
 using System.Threading;
 
-// Placeholders for classes of issues 7 and 8 whose files are still out of BL's build (see
+// Placeholders for classes of issue 8 whose files are still out of BL's build (see
 // BL.csproj): each ends its transformation with an error saying so. Whoever brings a file
 // into the build removes its class here.
 namespace BL.Transformations
 {
-    internal static class Excel2Picture
-    {
-        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) { throw new ApplicationException("Excel to picture is not in this build yet (issue 7)."); }
-        internal static string Validate(DTO.Transformation transformation) { return ""; }
-    }
-
-    internal static class Webpage2Picture
-    {
-        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) { throw new ApplicationException("Html to picture is not in this build yet (issue 7)."); }
-        internal static string Validate(DTO.Transformation transformation) { return ""; }
-    }
-
-    internal class Do_Html2Picture
-    {
-        internal Do_Html2Picture(DTO.Transformation dtoTransformation, CancellationToken token) { }
-        internal string Start(string sourcePath, string fileName, DTO.Source accessSource) { throw new ApplicationException("Html to picture is not in this build yet (issue 7)."); }
-    }
-
-    internal class Do_Html2Picture_Chromium
-    {
-        internal Do_Html2Picture_Chromium(DTO.Transformation dtoTransformation, CancellationToken token) { }
-        internal string Start(string sourcePath, string fileName, DTO.Source accessSource) { throw new ApplicationException("Html to picture is not in this build yet (issue 7)."); }
-    }
-
     internal static class Twitter2Xml
     {
         internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) { throw new ApplicationException("Twitter to XML is not in this build yet (issue 8)."); }
@@ -51,11 +27,6 @@ namespace BL.Transformations
 
 namespace BL.Filters
 {
-    internal static class ExcelFilters
-    {
-        internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, DTO.RealSource realSource, CancellationToken token) { throw new ApplicationException("Excel to picture is not in this build yet (issue 7)."); }
-    }
-
     internal static class FacebookFilters
     {
         internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, CancellationToken token) { throw new ApplicationException("Facebook to XML is not in this build yet (issue 8)."); }

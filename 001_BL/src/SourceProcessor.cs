@@ -38,9 +38,12 @@ namespace BL
             try
             {
                 List<RealSource> realSources;
-                if (source.Kind == SourceKind.RestApi || source.Kind == SourceKind.OAuth2)
+                // An address read with the transformation's API parameters (verb, headers, body) is
+                // fetched as a REST source.
+                DTO.Filter apiParameters = dtoTransformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.ApiParameters);
+                if (source.Kind == SourceKind.RestApi || source.Kind == SourceKind.OAuth2 || (apiParameters != null && Common.IsValidUrl(source.SourcePath)))
                 {
-                    downloadedFile = DownloadRestApiSource(dtoTransformation, source, token);
+                    downloadedFile = DownloadRestApiSource(dtoTransformation, source, apiParameters, token);
                     if (downloadedFile == null)
                     {
                         return;
@@ -100,16 +103,26 @@ namespace BL
         }
 
         /// <summary>
-        /// Downloads a REST or OAuth2 source to a file in the cache directory and marks the source
+        /// Downloads a REST or OAuth2 source (or an address with API parameters) to a file in the cache directory and marks the source
         /// as downloaded; null when it has not changed since it was last fetched. A new OAuth2
         /// token is saved with the source.
         /// </summary>
-        private static string DownloadRestApiSource(DTO.Transformation dtoTransformation, DTO.Source source, CancellationToken token)
+        private static string DownloadRestApiSource(DTO.Transformation dtoTransformation, DTO.Source source, DTO.Filter apiParameters, CancellationToken token)
         {
             RestApiData restApiData = source.RestApiData;
             if (source is OAuth2Source oAuth2Source)
             {
                 restApiData = new RestApiData { Url = oAuth2Source.OAuth2SourceData.Url, Verb = "GET", OAuth2Enabled = true, Oauth2Data = oAuth2Source.OAuth2SourceData.Oauth2Data };
+            }
+            else if (source.Kind != SourceKind.RestApi)
+            {
+                restApiData = new RestApiData
+                {
+                    Url = source.SourcePath,
+                    Verb = apiParameters.GetPropertyByEnum(PropertyDefName.ApiVerb).PropertyValue,
+                    Headers = apiParameters.GetPropertyByEnum(PropertyDefName.ApiHeaders).PropertyValue,
+                    Body = apiParameters.GetPropertyByEnum(PropertyDefName.ApiBody).PropertyValue
+                };
             }
             bool checkSourceTimestamp = !Transformation.IgnoreCheckSourceTimestamp && dtoTransformation.CheckSourceTimestamp;
             DateTime lastModified = checkSourceTimestamp ? source.LastFetched.GetValueOrDefault(DateTime.MinValue) : DateTime.MinValue;

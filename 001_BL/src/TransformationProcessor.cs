@@ -274,8 +274,8 @@ namespace BL
                     break;
 
                 case TransformationDefName.MultipleTextToSingleText:
-                    // The last flag separates MultiText2Text (true) from MultiText2MultiText
-                    // (false), which both use the same class.
+                    // The last flag separates text (true) from XML files (false,
+                    // MultipleXmlToSingleXml below), which both use the same class.
                     MultiText2Text.Process(dtoJob, dtoTransformation, token, overwriteTarget, true);
                     break;
 

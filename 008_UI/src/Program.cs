@@ -164,7 +164,11 @@ namespace UI
                 var allowEveryoneRule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), MutexRights.FullControl, AccessControlType.Allow);
                 var securitySettings = new MutexSecurity();
                 securitySettings.AddAccessRule(allowEveryoneRule);
-                mutex.SetAccessControl(securitySettings);
+                // Mono has no access control on mutexes; there the default access stays.
+                try { mutex.SetAccessControl(securitySettings); } catch (PlatformNotSupportedException) { }
+                // Mono's named mutexes are seen by one process only, so outside Windows a lock on a
+                // file named after the mutex tells a second copy that one is running.
+                FileStream instanceLock = null;
 
                 var singleInstance = false;
                 try
@@ -174,6 +178,16 @@ namespace UI
                     // releasing it, and that counts as ownership.
                     try { singleInstance = mutex.WaitOne(5000, false); }
                     catch (AbandonedMutexException) { singleInstance = true; }
+                    if (singleInstance && Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    {
+                        instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), mutexId), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        for (var waitUntil = DateTime.Now.AddSeconds(5); ; Thread.Sleep(100))
+                        {
+                            try { instanceLock.Lock(0, 1); break; }
+                            catch (IOException) when (DateTime.Now < waitUntil) { }
+                            catch (IOException) { mutex.ReleaseMutex(); singleInstance = false; break; }
+                        }
+                    }
 
                     if (!singleInstance)
                     {
@@ -208,6 +222,7 @@ namespace UI
                     // ReleaseMutex throws unless this thread owns the mutex, hence the guard on
                     // singleInstance.
                     if (singleInstance) mutex.ReleaseMutex();
+                    instanceLock?.Dispose();
                 }
             }
         }

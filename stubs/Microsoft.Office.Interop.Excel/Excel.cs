@@ -344,7 +344,11 @@ namespace Microsoft.Office.Interop.Excel
                     left += widths[x];
                 }
             }
-            Clipboard.SetData(DataFormats.Bitmap, bitmap);
+            // Also under the type name, the form in which Mono's X11 clipboard gives a Bitmap back.
+            var data = new DataObject();
+            data.SetData(DataFormats.Bitmap, bitmap);
+            data.SetData(typeof(Bitmap).FullName, bitmap);
+            Clipboard.SetDataObject(data);
         }
     }
 }

@@ -134,8 +134,10 @@ namespace BL.Filters
                             newTempFile = ApplyFilterChanneltemplate(tempFile, targetPath, dtoFilter, token);
                             break;
                         // These filter types leave the file unchanged at this stage.
-                        // JsonPrependAppend is used inside ApplyJsonToXmlConversion.
+                        // SurroundWith (prepend and append) is used inside ApplyJsonToXmlConversion.
                         case FilterDefName.SurroundWith:
+                        // The API parameters were used when the source was fetched.
+                        case FilterDefName.ApiParameters:
                             newTempFile = tempFile;
                             break;
                         case FilterDefName.XmlProcts:
@@ -794,6 +796,54 @@ namespace BL.Filters
             {
                 // The rendered temporary image is always deleted, even when rendering or the media
                 // filters throw.
+                File.Delete(fileName);
+            }
+
+            return realSource.TargetPath;
+        }
+    }
+
+    public static class ExcelFilters
+    {
+        /// <summary>
+        /// Takes a picture of the workbook's sheet (ExcelView filter) through Excel, applies the
+        /// picture filters and returns the path of the saved picture.
+        /// </summary>
+        internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, RealSource realSource, CancellationToken token)
+        {
+            token.ThrowIfCancellationRequested();
+
+            var targetDirectory = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ?
+                                  dtoTransformation.DestinationDirectory :
+                                  MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
+
+            string realTargetFileName;
+            if (accessSource.Esi == false)
+            {
+                realTargetFileName = Common.ApplyWildcardNaming(realSource.SourcePath, dtoTransformation.FileName, realSource.SourceNumber);
+            }
+            else
+            {
+                realTargetFileName = Common.ApplyEsiNaming(realSource.SourcePath, realSource);
+            }
+            if (!Path.HasExtension(realTargetFileName))
+            {
+                realTargetFileName += ".jpg";
+            }
+
+            realSource.TargetPath = Path.Combine(targetDirectory, realTargetFileName);
+            var fileName = Path.GetTempFileName();
+            try
+            {
+                new Transformations.Do_Xls2Picture(dtoTransformation, token).Start(accessSource, dtoTransformation.Id, realSource.SourcePath, fileName);
+
+                // filters
+                MediaFilters.ApplyFilterSteps(fileName, realSource.TargetPath, dtoTransformation, token);
+
+                realSource.TargetPath = Transformation.MoveToDestinationFolder(dtoTransformation, realSource.TargetPath, realTargetFileName);
+            }
+            finally
+            {
                 File.Delete(fileName);
             }
 

@@ -67,7 +67,7 @@ namespace BL.Transformations
                     {
                         var filter = transformation.Filters[i];
                         validateSb.Append(Transformation.ValidateFilter(transformation, filter));
-                        if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.ExcelToPicture)
+                        if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.ExcelView)
                         {
                             //worksheetname has to be the first filter. We could leave this out as well
                             if (i != 0)
@@ -75,7 +75,7 @@ namespace BL.Transformations
                                 validateSb.AppendLine("This filter must be the first filter: " + filter.FilterDefLabel);
                             }
 
-                            var worksheet = filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Worksheet).PropertyValue;
+                            var worksheet = filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.ExcelWorksheet).PropertyValue;
                             if (!worksheet.IsNullOrBlanc())
                             {
                                 //check for invalid worksheetname chars
@@ -85,7 +85,7 @@ namespace BL.Transformations
                                 }
                             }
                             //range boundaries:
-                            var range = filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Range).PropertyValue;
+                            var range = filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.ExcelRange).PropertyValue;
                             if (!range.IsNullOrBlanc())
                             {
                                 if (Common.RangeToCoordinates(range).Length != 2)
@@ -94,12 +94,12 @@ namespace BL.Transformations
                                 }
                             }
                         }
-                        else if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.CropImage)
+                        else if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Crop)
                         {
                             // int.Parse throws on non-numeric values, so a bad value ends
                             // validation with an exception rather than a message.
-                            int x = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.X).PropertyValue);
-                            int y = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Y).PropertyValue);
+                            int x = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropX).PropertyValue);
+                            int y = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropY).PropertyValue);
                             int width = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
                             int height = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
 

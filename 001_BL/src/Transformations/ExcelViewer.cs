@@ -102,6 +102,9 @@ namespace BL.Transformations
                     _application.Visible = true;
 
                     _excelHandle = new IntPtr(_application.Hwnd);
+                    // An Excel without a window of its own (Hwnd 0) is not embedded.
+                    if (_excelHandle != IntPtr.Zero)
+                    {
                     // Reparenting puts the Excel frame inside this control. It then follows the
                     // control's size and the hidden host form's position.
                     SetParent(_excelHandle, this.Handle);
@@ -122,6 +125,7 @@ namespace BL.Transformations
                     GetWindowThreadProcessId(_excelHandle, out pid);
 
                     _process = Process.GetProcessById(pid);
+                    }
                     // This is set only after every step has succeeded, so a failed start is redone
                     // from scratch on the next attempt or the next OpenFile.
                     _initialized = true;
@@ -322,7 +326,9 @@ namespace BL.Transformations
                 Application.Selection.CopyPicture(Excel.XlPictureAppearance.xlScreen, Excel.XlCopyPictureFormat.xlBitmap);
                 if (Clipboard.ContainsData(DataFormats.Bitmap))
                 {
-                    bitmap = Clipboard.GetData(DataFormats.Bitmap) as Bitmap;
+                    // Mono's clipboard does not hand back the Bitmap format; there the picture
+                    // is read under its type name.
+                    bitmap = (Clipboard.GetData(DataFormats.Bitmap) ?? Clipboard.GetData(typeof(Bitmap).FullName)) as Bitmap;
                 }
             }
             catch (Exception)

@@ -65,16 +65,16 @@ namespace BL.Transformations
                     // Only the first filter is read, which matches the validation rule that
                     // ExcelToPicture must be the first filter.
                     var filter = _dtoTransformation.Filters[0];
-                    if (filter.FilterDefNameAsEnum == FilterDefName.ExcelToPicture)
+                    if (filter.FilterDefNameAsEnum == FilterDefName.ExcelView)
                     {
-                        _worksheet = filter.GetPropertyByEnum(PropertyDefName.Worksheet).PropertyValue;
-                        _range = filter.GetPropertyByEnum(PropertyDefName.Range).PropertyValue;
+                        _worksheet = filter.GetPropertyByEnum(PropertyDefName.ExcelWorksheet).PropertyValue;
+                        _range = filter.GetPropertyByEnum(PropertyDefName.ExcelRange).PropertyValue;
                         // bool.Parse throws on anything other than true/false. The exception is
                         // logged below, and the form still closes without writing a file.
-                        _displayGridlines = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.Gridlines).PropertyValue);
-                        _displayZeros = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.Zeros).PropertyValue);
-                        _updateLinks = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.UpdateLinks).PropertyValue);
-                        _refreshConnections = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.RefreshConnections).PropertyValue);
+                        _displayGridlines = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.ExcelDisplayGridlines).PropertyValue);
+                        _displayZeros = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.ExcelDisplayZeros).PropertyValue);
+                        _updateLinks = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.ExcelUpdateLinks).PropertyValue);
+                        _refreshConnections = bool.Parse(filter.GetPropertyByEnum(PropertyDefName.ExcelRefreshConnections).PropertyValue);
                     }
                 }
 

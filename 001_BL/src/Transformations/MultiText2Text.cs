@@ -45,24 +45,31 @@ namespace BL.Transformations
             foreach (DTO.Source source in dtoTransformation.Sources)
             {
                 string sourcePath = Common.GetUrlReference(source.SourcePath);
-                string[] paths = new[] { sourcePath };
-                if (!Common.IsValidUrl(sourcePath) && Path.GetFileName(sourcePath).IndexOfAny(new[] { '*', '?' }) >= 0)
+                try
                 {
-                    paths = Directory.GetFiles(Path.GetDirectoryName(sourcePath), Path.GetFileName(sourcePath)).OrderBy(p => p).ToArray();
-                }
-                foreach (string path in paths)
-                {
-                    token.ThrowIfCancellationRequested();
-                    using (var localCache = new LocalCache(path, dtoTransformation.Id, source, token, false))
-                    using (StreamReader reader = Common.GetContainerStream(localCache.CachedFileName))
+                    string[] paths = new[] { sourcePath };
+                    if (!Common.IsValidUrl(sourcePath) && Path.GetFileName(sourcePath).IndexOfAny(new[] { '*', '?' }) >= 0)
                     {
-                        string text = reader.ReadToEnd();
-                        if (!isText)
-                        {
-                            text = Regex.Replace(text, @"^\s*<\?xml[^>]*\?>", "");
-                        }
-                        content.AppendLine(text.Trim('\uFEFF'));
+                        paths = Directory.GetFiles(Path.GetDirectoryName(sourcePath), Path.GetFileName(sourcePath)).OrderBy(p => p).ToArray();
                     }
+                    foreach (string path in paths)
+                    {
+                        token.ThrowIfCancellationRequested();
+                        using (var localCache = new LocalCache(path, dtoTransformation.Id, source, token, false))
+                        using (StreamReader reader = Common.GetContainerStream(localCache.CachedFileName))
+                        {
+                            string text = reader.ReadToEnd();
+                            if (!isText)
+                            {
+                                text = Regex.Replace(text, @"^\s*<\?xml[^>]*\?>", "");
+                            }
+                            content.AppendLine(text.Trim('\uFEFF'));
+                        }
+                    }
+                }
+                catch (IOException ex)
+                {
+                    throw new ApplicationException("Could not read source " + sourcePath + ": " + ex.Message, ex);
                 }
             }
             content.Append(footer);

@@ -19,7 +19,7 @@ namespace BL.Transformations
         /// fetch. If cleaning ran before the existence test, a skipped step would still lose its
         /// old output.
         /// </summary>
-        internal static void Process(Job dtoJob, Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
+        internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget)
         {
             // Validate has already recorded the error status and text on the step, so a failed
             // check just stops here.
@@ -31,7 +31,7 @@ namespace BL.Transformations
             if ((overwriteTarget == false) && Common.TargetExists(dtoTransformation))
             {
                 //skip transformation when file already exists on target location
-                dtoTransformation.StatusAsEnum = TfStatus.skipped;
+                dtoTransformation.StatusAsEnum = TfStatus.Skipped;
                 dtoTransformation.StatusInfo = "skipped";
                 return;
             }
@@ -44,7 +44,7 @@ namespace BL.Transformations
         /// Returns "" when the step is valid, otherwise a message naming the step. On failure it
         /// also sets the step to error with the collected text as StatusInfo.
         /// </summary>
-        internal static string Validate(Transformation transformation)
+        internal static string Validate(DTO.Transformation transformation)
         {
             StringBuilder errors = new StringBuilder();
             errors.Append(Transformation.ValidateFileDestination(transformation, true));
@@ -63,7 +63,7 @@ namespace BL.Transformations
                 // fetching, and the first filter of any other kind switches to processing for the
                 // rest of the list.
                 int section = 1;
-                foreach (Filter _filter in transformation.Filters)
+                foreach (DTO.Filter _filter in transformation.Filters)
                 {
                     errors.Append(Transformation.ValidateFilter(transformation, _filter));
                     if (section == 1) //filters for fetching
@@ -82,9 +82,9 @@ namespace BL.Transformations
                                 errors.AppendLine("Browsersize (width x height) out of range (Minimum 116 x 30)");
                             }
                         }
-                        else if (_filter.FilterDefNameAsEnum == FilterDefName.Waittime)
+                        else if (_filter.FilterDefNameAsEnum == FilterDefName.Wait)
                         {
-                            int waitTime = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Waittime).PropertyValue);
+                            int waitTime = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.WaitTimeSec).PropertyValue);
                             if (waitTime <= 0)
                             {
                                 errors.AppendLine("Waittime must be a positive integer");
@@ -102,7 +102,7 @@ namespace BL.Transformations
                     {
                         if (_filter.FilterDefNameAsEnum == FilterDefName.Rotate)
                         {
-                            int angle = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Angle).PropertyValue);
+                            int angle = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.RotateAngle).PropertyValue);
                             // Both signs are allowed, so -360 through 360 pass and 361 fails.
                             if (Math.Abs(angle) > 360)
                             {
@@ -111,8 +111,8 @@ namespace BL.Transformations
                         }
                         else if (_filter.FilterDefNameAsEnum == FilterDefName.Crop)
                         {
-                            int x = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.X).PropertyValue);
-                            int y = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Y).PropertyValue);
+                            int x = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropX).PropertyValue);
+                            int y = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropY).PropertyValue);
                             int width = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
                             int height = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
                             // The limits are not symmetric: -32767 and 32768 pass, while -32768
@@ -141,7 +141,7 @@ namespace BL.Transformations
 
             if (errors.Length > 0)
             {
-                transformation.StatusAsEnum = TfStatus.error;
+                transformation.StatusAsEnum = TfStatus.Error;
                 transformation.StatusInfo = errors.ToString();
 
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + errors.ToString();
