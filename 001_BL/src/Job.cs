@@ -94,6 +94,15 @@ namespace BL
             return DAL.Job.GetAllEnabled(childLevel);
         }
 
+        /// <summary>
+        /// The enabled jobs of one kind, with all their children; a job holding Twitter to database
+        /// transformations is a stream job.
+        /// </summary>
+        public static List<DTO.Job> GetAllEnabled(JobType jobType)
+        {
+            return GetAllEnabled(int.MaxValue).Where(j => j.Transformations.Any(t => t.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.TwitterToDatabase) == (jobType == JobType.StreamFan)).ToList();
+        }
+
         public static List<DTO.Job> GetAllOrderByName(int childLevel)
         {
             return DAL.Job.GetAllOrderByName(childLevel);

@@ -29,6 +29,11 @@ namespace BL
                   DAL.Source.ResetTwitterAccount(twitterAccount);
             }
 
+            internal static void ResetFacebookAccount(DTO.FacebookAccount facebookAccount)
+            {
+                  DAL.Source.ResetFacebookAccount(facebookAccount);
+            }
+
             /*
              * This method answers true if this transformation's target is a file, a nessecary condition
              * that it can be previewed.

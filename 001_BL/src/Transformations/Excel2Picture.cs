@@ -63,7 +63,7 @@ namespace BL.Transformations
                 }
                 else
                 {
-                    for (int i = 0; i < transformation.Filters.Count - 1; i++)
+                    for (int i = 0; i < transformation.Filters.Count; i++)
                     {
                         var filter = transformation.Filters[i];
                         validateSb.Append(Transformation.ValidateFilter(transformation, filter));

@@ -80,11 +80,11 @@ namespace BL.Transformations
                 else
                 {
                     var filter = transformation.Filters[0];
-                    if (filter.FilterDefNameAsEnum == FilterDefName.Facebook_To_XML)
+                    if (filter.FilterDefNameAsEnum == FilterDefName.FacebookGraphApi)
                     {
                         // A null property value is treated as empty, so an unset parameter is
                         // reported instead of throwing.
-                        if ((filter.GetPropertyByEnum(PropertyDefName.Fb2Xml_graphAPIParameter).PropertyValue ?? "").IsNullOrBlanc())
+                        if ((filter.GetPropertyByEnum(PropertyDefName.FacebookGraphParameter).PropertyValue ?? "").IsNullOrBlanc())
                         {
                             sb.AppendLine("Graph API parameter is empty. Enter a valid parameter (use Facebooks Graph API Explorer).");
                         }

@@ -68,7 +68,7 @@ namespace BL.Transformations
         {
             StringBuilder sb = new StringBuilder();
 
-            if (transformation.TransformationDef.TransformationDefNameAsEnum != TransformationDefName.Twitter2Database)
+            if (transformation.TransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterToDatabase)
             {
                 sb.AppendLine("Invalid transformationtype");
             }
@@ -136,19 +136,19 @@ namespace BL.Transformations
                 {
                     sb.Append(Transformation.ValidateFilter(transformation, f));
                 }
-                // DB_base, XPathOutput and DB_timeframe are all required; each missing one adds
+                // DbConnection, TdTable and TdInsertQuery are all required; each missing one adds
                 // its own line, labelled with the filter definition's label.
-                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_base) == null)
+                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DbConnection) == null)
                 {
-                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DB_base).Label + " filter missing.");
+                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DbConnection).Label + " filter missing.");
                 }
-                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.XPathOutput) == null)
+                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.TdTable) == null)
                 {
-                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.XPathOutput).Label + " filter missing.");
+                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.TdTable).Label + " filter missing.");
                 }
-                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.DB_timeframe) == null)
+                if (transformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.TdInsertQuery) == null)
                 {
-                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.DB_timeframe).Label + " filter missing.");
+                    sb.AppendLine(FilterDef.GetByFilterDefNameAsEnum(FilterDefName.TdInsertQuery).Label + " filter missing.");
                 }
             }
 
@@ -169,20 +169,20 @@ namespace BL.Transformations
         {
             var account = TwitterAccount.GetById(dtoTransformation.Sources[0].TwitterAccountId.GetValueOrDefault());
 
-            string consumerKeyStream = MainConfiguration.GetByKeyAsEnum(MainConfigKey.StreamingConsumerKey).Value;
-            string consumerSecretStream = MainConfiguration.GetByKeyAsEnum(MainConfigKey.StreamingConsumerSecret).Value;
+            string consumerKeyStream = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterConsumerKey).Value;
+            string consumerSecretStream = MainConfiguration.GetByKeyAsEnum(MainConfigKey.TwitterConsumerSecret).Value;
 
             // The flags filter is optional; without it the stream is opened with an empty
             // parameter string.
-            DTO.Filter filter = dtoTransformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.Tw2Db_Flags);
+            DTO.Filter filter = dtoTransformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.TwitterStreamParameters);
             string flags = "";
             if (filter != null)
             {
-                string filter_level = filter.GetPropertyByEnum(PropertyDefName.TwitterFilter_filter_level).PropertyValue;
-                string language = filter.GetPropertyByEnum(PropertyDefName.TwitterFilter_language).PropertyValue;
-                string follow = filter.GetPropertyByEnum(PropertyDefName.TwitterFilter_follow).PropertyValue;
-                string track = filter.GetPropertyByEnum(PropertyDefName.TwitterFilter_track).PropertyValue;
-                string locations = filter.GetPropertyByEnum(PropertyDefName.TwitterFilter_locations).PropertyValue;
+                string filter_level = filter.GetPropertyByEnum(PropertyDefName.TwitterStreamFilterLevel).PropertyValue;
+                string language = filter.GetPropertyByEnum(PropertyDefName.TwitterStreamLanguage).PropertyValue;
+                string follow = filter.GetPropertyByEnum(PropertyDefName.TwitterStreamFollow).PropertyValue;
+                string track = filter.GetPropertyByEnum(PropertyDefName.TwitterStreamTrack).PropertyValue;
+                string locations = filter.GetPropertyByEnum(PropertyDefName.TwitterStreamLocations).PropertyValue;
 
                 if (!string.IsNullOrWhiteSpace(filter_level))
                 {

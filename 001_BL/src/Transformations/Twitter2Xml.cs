@@ -80,7 +80,7 @@ namespace BL.Transformations
                         var jobs = Job.GetAllEnabled(JobType.Xml).Where(j => j.Id != transformation.JobId);
                         foreach (var j in jobs)
                         {
-                            var transformations = j.Transformations.Where(t => t.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.Twitter2Database);
+                            var transformations = j.Transformations.Where(t => t.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.TwitterToDatabase);
                             foreach (var t in transformations)
                             {
                                 if (Transformation.GetSources(t).Exists(s => s.TwitterAccountId == source.TwitterAccountId))
@@ -114,28 +114,26 @@ namespace BL.Transformations
                 else
                 {
                     var filter = transformation.Filters[0];
-                    if (filter.FilterDefNameAsEnum == FilterDefName.Twitter_SearchTerm)
+                    if (filter.FilterDefNameAsEnum == FilterDefName.TwitterSearch)
                     {
-                        var outputtype = filter.GetPropertyByEnum(PropertyDefName.Search_Output_type).PropertyValue ?? "";
-                        var maxCount = filter.GetPropertyByEnum(PropertyDefName.Search_Max_Count).PropertyValue;
-                        var maxAge = filter.GetPropertyByEnum(PropertyDefName.Search_Max_Age).PropertyValue;
-                        var searchTopAll = filter.GetPropertyByEnum(PropertyDefName.Search_TopAll).PropertyValue ?? "";
-                        var searchTopAny = filter.GetPropertyByEnum(PropertyDefName.Search_TopAny).PropertyValue ?? "";
-                        var searchTopPhrase = filter.GetPropertyByEnum(PropertyDefName.Search_TopPhrase).PropertyValue ?? "";
-                        var searchTopNone = filter.GetPropertyByEnum(PropertyDefName.Search_TopNone).PropertyValue ?? "";
-                        var searchTopFrom = filter.GetPropertyByEnum(PropertyDefName.Search_TopFrom).PropertyValue ?? "";
-                        var searchGeocode = filter.GetPropertyByEnum(PropertyDefName.Search_Geocode).PropertyValue ?? "";
-                        var searchHashTags = filter.GetPropertyByEnum(PropertyDefName.Search_HashTags).PropertyValue ?? "";
-                        var searchLang = filter.GetPropertyByEnum(PropertyDefName.Search_Lang).PropertyValue ?? "";
-                        var searchMentioning = filter.GetPropertyByEnum(PropertyDefName.Search_Mentioning).PropertyValue ?? "";
-                        // These boolean reads call Equals directly on PropertyValue without a null
+                        var outputtype = filter.GetPropertyByEnum(PropertyDefName.TwitterOutputFormat).PropertyValue ?? "";
+                        var maxCount = filter.GetPropertyByEnum(PropertyDefName.TwitterMaxCount).PropertyValue;
+                        var maxAge = filter.GetPropertyByEnum(PropertyDefName.TwitterAge).PropertyValue;
+                        var searchTopAll = filter.GetPropertyByEnum(PropertyDefName.TwitterAllWords).PropertyValue ?? "";
+                        var searchTopAny = filter.GetPropertyByEnum(PropertyDefName.TwitterAnyWord).PropertyValue ?? "";
+                        var searchTopPhrase = filter.GetPropertyByEnum(PropertyDefName.TwitterExactPhrase).PropertyValue ?? "";
+                        var searchTopNone = filter.GetPropertyByEnum(PropertyDefName.TwitterExcludeWords).PropertyValue ?? "";
+                        var searchTopFrom = filter.GetPropertyByEnum(PropertyDefName.TwitterFromAccounts).PropertyValue ?? "";
+                        var searchGeocode = filter.GetPropertyByEnum(PropertyDefName.TwitterGeoCode).PropertyValue ?? "";
+                        var searchHashTags = filter.GetPropertyByEnum(PropertyDefName.TwitterHashTags).PropertyValue ?? "";
+                        var searchLang = filter.GetPropertyByEnum(PropertyDefName.TwitterLanguage).PropertyValue ?? "";
+                        var searchMentioning = filter.GetPropertyByEnum(PropertyDefName.TwitterMentionedAccounts).PropertyValue ?? "";
+                        // Result type (mixed) and entities are fixed by CalvoMex.Context.TweetSearchToXml; the filter
+                        // has no settings for them.
+                        // This boolean read calls Equals directly on PropertyValue without a null
                         // fallback, unlike the string reads above.
-                        var searchResultTypeMixed = filter.GetPropertyByEnum(PropertyDefName.Search_ResultMixed).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
-                        var searchResultTypeRecent = filter.GetPropertyByEnum(PropertyDefName.Search_ResultRecent).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
-                        var searchResultTypePopular = filter.GetPropertyByEnum(PropertyDefName.Search_ResultPopular).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
-                        var searchIncludeRetweets = filter.GetPropertyByEnum(PropertyDefName.Search_IncludeRetweets).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
-                        var searchIncludeEntities = filter.GetPropertyByEnum(PropertyDefName.Search_IncludeEntities).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
-                        var searchTopTo = filter.GetPropertyByEnum(PropertyDefName.Search_TopTo).PropertyValue ?? "";
+                        var searchIncludeRetweets = filter.GetPropertyByEnum(PropertyDefName.TwitterRetweets).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                        var searchTopTo = filter.GetPropertyByEnum(PropertyDefName.TwitterToAccounts).PropertyValue ?? "";
 
                         // Allows blank input, or words of letters, digits and underscores
                         // separated by whitespace. Example: "foo bar_1" passes and "foo,bar"
@@ -223,11 +221,10 @@ namespace BL.Transformations
                         }
                     }
 
-                    else if (filter.FilterDefNameAsEnum == FilterDefName.Tw2Xml_SearchUser)
+                    else if (filter.FilterDefNameAsEnum == FilterDefName.TwitterHomeTimeLine)
                     {
-                        var outputtype = filter.GetPropertyByEnum(PropertyDefName.Search_Output_type).PropertyValue ?? "";
-                        var maxCount = filter.GetPropertyByEnum(PropertyDefName.Search_Max_Count).PropertyValue;
-                        var searchIncludeEntities = filter.GetPropertyByEnum(PropertyDefName.Search_IncludeEntities).PropertyValue.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                        var outputtype = filter.GetPropertyByEnum(PropertyDefName.TwitterOutputFormat).PropertyValue ?? "";
+                        var maxCount = filter.GetPropertyByEnum(PropertyDefName.TwitterMaxCount).PropertyValue;
 
                         Regex exprNames = new Regex(@"^(\s*|(\s*[a-z0-9_]+(\s+[a-z0-9_]+)*\s*))$", RegexOptions.IgnoreCase);
 

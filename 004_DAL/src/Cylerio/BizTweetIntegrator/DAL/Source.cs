@@ -509,5 +509,29 @@ namespace DAL
                 }
             }
         }
+
+        public static void ResetFacebookAccount(DTO.FacebookAccount facebookAccount)
+        {
+            using (var dataBase = DataBaseSupport.CreateDbContext())
+            {
+                // Every source that referred to the account keeps its other settings and has its
+                // FacebookAccountID set to NULL.
+                using (DbCommand sourceCommand = dataBase.CreateDbCommand("UPDATE Source " +
+                                                                          "   SET FacebookAccountID = NULL " +
+                                                                          " WHERE FacebookAccountID = @par1"))
+                {
+                    sourceCommand.Parameters.Add(dataBase.CreateParameter("par1", DbType.Int32, false,
+                                                                        facebookAccount.Id));
+                    try
+                    {
+                        sourceCommand.ExecuteNonQuery();
+                    }
+                    catch (Exception e)
+                    {
+                        throw new ApplicationException(e.Message, e);
+                    }
+                }
+            }
+        }
     }
 }
