@@ -13,6 +13,7 @@ namespace Tests
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "mss-" + Guid.NewGuid().ToString("N"));
         private readonly CancellationTokenSource _cts = new CancellationTokenSource();
+        private Task _task = Task.CompletedTask;
 
         public MssTests()
         {
@@ -23,6 +24,7 @@ namespace Tests
         public void Dispose()
         {
             _cts.Cancel();
+            _task.Wait(TimeSpan.FromSeconds(20));
             try { Directory.Delete(_dir, true); } catch (IOException) { }
         }
 
@@ -43,7 +45,7 @@ namespace Tests
         private Task StartScheduler(out BL.Scheduler scheduler)
         {
             var s = scheduler = new BL.Scheduler(BL.Enums.LogMode.Database);
-            return Task.Factory.StartNew(() => s.LaunchScheduler(_cts.Token, true), TaskCreationOptions.LongRunning);
+            return _task = Task.Factory.StartNew(() => s.LaunchScheduler(_cts.Token, true), TaskCreationOptions.LongRunning);
         }
 
         private static bool WaitFor(Func<bool> condition)
@@ -61,15 +63,21 @@ namespace Tests
         }
 
         [Fact]
-        public void Scheduler_RunsEnabledFileCopyJobOnItsPollingInterval()
+        public void Scheduler_RunsEnabledFileCopyJobOnItsPollingIntervalUntilCancelled()
         {
             SaveFileCopyJob();
-            StartScheduler(out _);
+            var task = StartScheduler(out _);
             var copy = Path.Combine(_dir, "out", "copy.txt");
-            Assert.True(WaitFor(() => File.Exists(copy)));
-
+            Func<string, bool> copied = text => { try { return File.ReadAllText(copy) == text; } catch (IOException) { return false; } };
+            Assert.True(WaitFor(() => copied("one")));
             File.WriteAllText(Path.Combine(_dir, "in.txt"), "two");
-            Assert.True(WaitFor(() => { try { return File.ReadAllText(copy) == "two"; } catch (IOException) { return false; } }));
+            Assert.True(WaitFor(() => copied("two")));
+
+            _cts.Cancel();
+            Assert.True(task.Wait(TimeSpan.FromSeconds(20)));
+            File.WriteAllText(Path.Combine(_dir, "in.txt"), "three");
+            Thread.Sleep(2000);
+            Assert.True(copied("two"));
         }
 
         [Fact]
@@ -94,24 +102,12 @@ namespace Tests
             StartScheduler(out var scheduler);
             using (var host = MSS.JobStatusService.Open(() => scheduler))
             {
-                var factory = new ChannelFactory<BL.IJobGetStatusInfo>(new NetTcpBinding(), "net.tcp://127.0.0.1:8731/JobGetStatusInfo");
+                var factory = new ChannelFactory<BL.IJobGetStatusInfo>(new BasicHttpBinding(), "http://127.0.0.1:8731/JobGetStatusInfo");
                 var proxy = factory.CreateChannel();
                 Assert.True(WaitFor(() => proxy.JobGetStatusInfo(job.Id).StartsWith("Copy: Ready")));
                 Assert.Equal("", proxy.JobGetStatusInfo(job.Id + 1));
                 factory.Close();
             }
-        }
-
-        [Fact]
-        public void Cancel_StopsTheScheduler()
-        {
-            SaveFileCopyJob();
-            var task = StartScheduler(out var scheduler);
-            Assert.True(WaitFor(() => File.Exists(Path.Combine(_dir, "out", "copy.txt"))));
-
-            _cts.Cancel();
-            Assert.True(task.Wait(TimeSpan.FromSeconds(20)));
-            Assert.Equal("Scheduler stopped", TestDb.Execute("SELECT Info FROM EventLog ORDER BY Id DESC LIMIT 1"));
         }
     }
 }

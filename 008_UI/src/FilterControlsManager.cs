@@ -86,7 +86,7 @@ namespace UI
 
                     BaseEdit baseEdit;
                     
-                    if (property.PropertyDef.DataTypeAsEnum == DataType.Boolean)
+                    if (property.PropertyDef.DataTypeAsEnum == DataType.Bool)
                     {
                         #region Boolean
                         baseEdit = new CheckEdit
@@ -113,7 +113,7 @@ namespace UI
                         baseEdit = colorPickEdit;
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.PathToDirectory)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Directory)
                     {
                         #region PathToDirectory
                         ButtonEdit buttonEdit = new ButtonEdit();
@@ -124,7 +124,7 @@ namespace UI
                         baseEdit = buttonEdit;
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Combo)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.DropDown)
                     {
                         #region Combo
                         LookUpEdit lookup = new LookUpEdit();
@@ -143,7 +143,7 @@ namespace UI
                         baseEdit = lookup;
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Combo2)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.DropDownList)
                     {
                         LookUpEdit lookup = new LookUpEdit();
                         lookup.MaximumSize = new Size(250, lookup.MaximumSize.Height);
@@ -156,7 +156,7 @@ namespace UI
                         lookup.DataBindings.Add("EditValue", property, "PropertyValue", false, DataSourceUpdateMode.OnPropertyChanged);
                         baseEdit = lookup;
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.PathToFile)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.File)
                     {
                         #region PathToFile
                         ButtonEdit buttonEdit = new ButtonEdit();
@@ -167,7 +167,7 @@ namespace UI
                         baseEdit = buttonEdit;
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.NumberInteger)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Integer)
                     {
                         #region NumberInteger
                         SpinEdit spinEdit = new SpinEdit();
@@ -181,7 +181,7 @@ namespace UI
                         baseEdit = spinEdit;
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.TextMultiLine)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Memo)
                     {
                         #region TextMultiLine
                         baseEdit = new MemoEdit
@@ -191,7 +191,7 @@ namespace UI
                         };
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.TextPassword)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Password)
                     {
                         #region TextPassword
                         TextEdit textEdit = new TextEdit();
@@ -200,7 +200,7 @@ namespace UI
                         textEdit.DataBindings.Add("EditValue", property, "PropertyValue", false, DataSourceUpdateMode.OnPropertyChanged);
                         baseEdit = textEdit;
 
-                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAES128Key)
+                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncKey)
                         {
                             // The mask only limits typed characters to printable ASCII, '!'
                             // through '~', which excludes spaces. Length is checked separately
@@ -226,7 +226,7 @@ namespace UI
                         // The IV length limits are 8 to 16 characters, while the key allows 8 to
                         // 32. For example, a 20-character value passes as a key but is flagged as
                         // an IV.
-                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAES128InitializationVector)
+                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncInitializationVector)
                         {
                             if (property.PropertyValue.Length < 8)
                             {
@@ -239,7 +239,7 @@ namespace UI
                             }
                         }
                         
-                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAES128InitializationVector)
+                        if (property.PropertyDefNameAsEnum == PropertyDefName.EncInitializationVector)
                         {
                             textEdit.Properties.Mask.MaskType = MaskType.RegEx;
                             textEdit.Properties.Mask.EditMask = @"[!-~]+"; // Printable characters
@@ -248,7 +248,7 @@ namespace UI
                         }
                         #endregion
                     }
-                    else if (property.PropertyDef.DataTypeAsEnum == DataType.Text)
+                    else if (property.PropertyDef.DataTypeAsEnum == DataType.String)
                     {
                         #region Text
                         baseEdit = new TextEdit
@@ -304,7 +304,7 @@ namespace UI
                 // for properties that come later in filter.Properties.
                 foreach (Property property in filter.Properties)
                 {
-                    if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAlgorithm)
+                    if (property.PropertyDefNameAsEnum == PropertyDefName.EncAlgorithm)
                         SetEncryptionAlgorithmControls(_layoutControl, property.PropertyValue);
                     
                     if (property.PropertyDefNameAsEnum == PropertyDefName.EsOauth2Mode)
@@ -313,10 +313,10 @@ namespace UI
                     if (property.PropertyDefNameAsEnum == PropertyDefName.EsDownloadMode)
                         SetEsDownloadModeControls(_layoutControl, property.PropertyValue);
 
-                    if (property.PropertyDefNameAsEnum == PropertyDefName.FindAndReplaceMode)
+                    if (property.PropertyDefNameAsEnum == PropertyDefName.SearchMode)
                         SetFindAndReplaceControls(_layoutControl, property.PropertyValue);
 
-                    if (property.PropertyDefNameAsEnum == PropertyDefName.SaveMode)
+                    if (property.PropertyDefNameAsEnum == PropertyDefName.EsSaveMode)
                         SetSaveModeControls(_layoutControl, property.PropertyValue);
 
                     if (property.PropertyDefNameAsEnum == PropertyDefName.ExecutionMode)
@@ -478,7 +478,7 @@ namespace UI
 
             try
             {
-                if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAlgorithm)
+                if (property.PropertyDefNameAsEnum == PropertyDefName.EncAlgorithm)
                     SetEncryptionAlgorithmControls(layoutControl, (string)control.EditValue);
 
                 if (property.PropertyDefNameAsEnum == PropertyDefName.EsOauth2Mode)
@@ -498,7 +498,7 @@ namespace UI
                 }
                                         
 
-                if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAES128Key)
+                if (property.PropertyDefNameAsEnum == PropertyDefName.EncKey)
                 {
                     var value = (string)control.EditValue;
                     // A null value throws here, and the catch below reports it as a field error.
@@ -512,7 +512,7 @@ namespace UI
                     }
                 }
 
-                if (property.PropertyDefNameAsEnum == PropertyDefName.EncryptionAES128InitializationVector)
+                if (property.PropertyDefNameAsEnum == PropertyDefName.EncInitializationVector)
                 {
                     var value = (string)control.EditValue;
                     if (value.Length < 8)
@@ -525,7 +525,7 @@ namespace UI
                     }
                 }
 
-                if (property.PropertyDefNameAsEnum == PropertyDefName.FindAndReplaceMode)
+                if (property.PropertyDefNameAsEnum == PropertyDefName.SearchMode)
                     SetFindAndReplaceControls(layoutControl, (string)control.EditValue);
 
                 if (property.PropertyDef.DataTypeAsEnum == DataType.Color)
@@ -539,7 +539,7 @@ namespace UI
                     }
                 }
 
-                if (property.PropertyDefNameAsEnum == PropertyDefName.SaveMode)
+                if (property.PropertyDefNameAsEnum == PropertyDefName.EsSaveMode)
                     SetSaveModeControls(layoutControl, (string)control.EditValue);
                     
                 if (property.PropertyDefNameAsEnum == PropertyDefName.ExecutionMode)
@@ -588,14 +588,14 @@ namespace UI
             // compared case-insensitively.
             bool visibility = (propertyValue.ToLower() == "custom");
             SetControlVisibility(layoutControl, visibility,
-                new List<PropertyDefName> { PropertyDefName.EsOauth2TokenUrl, PropertyDefName.EsOauth2ClientId, PropertyDefName.EsOauth2ClientSecret });
+                new List<PropertyDefName> { PropertyDefName.ApiOauth2Url, PropertyDefName.EsOauth2ClientId, PropertyDefName.EsOauth2ClientSecret });
         }
 
         void SetEncryptionAlgorithmControls(LayoutControl layoutControl, string propertyValue)
         {
             // Key, IV, URL and information fields are shown for every algorithm except None.
             bool visibility = (propertyValue.ToLower() != EncryptionAlgorithm.None.ToString().ToLower());
-            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.EncryptionAlgorithmInformation, PropertyDefName.EncryptionAES128Key, PropertyDefName.EncryptionAES128InitializationVector, PropertyDefName.EncryptionURL });
+            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.EncryptionAlgorithmInformation, PropertyDefName.EncKey, PropertyDefName.EncInitializationVector, PropertyDefName.EncryptionURL });
         }
 
         void SetEsDownloadModeControls(LayoutControl layoutControl, string propertyValue)
@@ -612,7 +612,7 @@ namespace UI
                             PropertyDefName.EsPort, 
                             PropertyDefName.EsIndex, 
                             PropertyDefName.EsOauth2Mode,
-                            PropertyDefName.EsOauth2TokenUrl,
+                            PropertyDefName.ApiOauth2Url,
                             PropertyDefName.EsOauth2ClientId,
                             PropertyDefName.EsOauth2ClientSecret
                         });
@@ -631,7 +631,7 @@ namespace UI
                             PropertyDefName.EsPort,
                             PropertyDefName.EsIndex,
                             PropertyDefName.EsOauth2Mode,
-                            PropertyDefName.EsOauth2TokenUrl,
+                            PropertyDefName.ApiOauth2Url,
                             PropertyDefName.EsOauth2ClientId,
                             PropertyDefName.EsOauth2ClientSecret
                         });
@@ -646,7 +646,7 @@ namespace UI
                             PropertyDefName.EsPort,
                             PropertyDefName.EsIndex,
                             PropertyDefName.EsOauth2Mode,
-                            PropertyDefName.EsOauth2TokenUrl,
+                            PropertyDefName.ApiOauth2Url,
                             PropertyDefName.EsOauth2ClientId,
                             PropertyDefName.EsOauth2ClientSecret
                         });
@@ -680,16 +680,16 @@ namespace UI
         void SetExecutionModeControls(LayoutControl layoutControl, string propertyValue)
         {
             // Schedule time and both cache fields are shown only for "once". This rule also shows
-            // CacheTime no matter what the cache mode is, so the order of rules matters.
+            // ExpirationInterval no matter what the cache mode is, so the order of rules matters.
             bool visibility = (propertyValue.ToLower() == "once");
-            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.ScheduleTime, PropertyDefName.CacheMode, PropertyDefName.CacheTime });
+            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.ScheduleTime, PropertyDefName.CacheMode, PropertyDefName.ExpirationInterval });
         }
 
         void SetCacheModeControls(LayoutControl layoutControl, string propertyValue)
         {
-            // CacheTime is visible only in "time" mode.
+            // ExpirationInterval is visible only in "time" mode.
             bool visibility = (propertyValue.ToLower() == "time");
-            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.CacheTime });
+            SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.ExpirationInterval });
         }
 
 

@@ -377,7 +377,7 @@ namespace UI
             if ("Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Auth|Cc|Ge|Gh|Gp|Jx|Sd".Contains(DataManager.CurrentTransformation.TransformationDef.Tag))
                 popupMenuSourceAdd.ShowPopup(Control.MousePosition);
             else
-                SourceAdd(DTO.SourceKind.Real);
+                SourceAdd(DTO.SourceKind.General);
         }
 
 
@@ -408,7 +408,7 @@ namespace UI
                 if ("Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Auth|Cc|Ge|Gh|Gp|Jx|Sd".Contains(DataManager.CurrentTransformation.TransformationDef.Tag))
                     popupMenuSourceAdd.ShowPopup(Control.MousePosition);
                 else
-                    SourceAdd(kind: SourceKind.Real);
+                    SourceAdd(kind: SourceKind.General);
             }
             else if ((e.Button.Tag).ToString() == "Delete")
             {
@@ -456,7 +456,7 @@ namespace UI
 
         private void FilterDelete_ItemClick(object sender, ItemClickEventArgs e)
         {
-            _filtersHelperClass.FilterDelete(askBeforeDelete: true);
+            _filtersHelperClass.FilterDelete(warn: true);
         }
 
         private void FilterAdd_RefreshSubMenu(object sender, EventArgs e)

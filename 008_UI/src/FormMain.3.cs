@@ -227,17 +227,17 @@ namespace UI
 
     private void SourceAddGeneral(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
     {
-      SourceAdd(SourceKind.PUPPETEER_GENERAL);
+      SourceAdd(SourceKind.General);
     }
 
     private void SourceAddRestApi(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
     {
-      SourceAdd(SourceKind.PUPPETEER_REST_API);
+      SourceAdd(SourceKind.RestApi);
     }
 
     private void SourceAddOAuth2(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
     {
-      SourceAdd(SourceKind.PUPPETEER_OAUTH2);
+      SourceAdd(SourceKind.OAuth2);
     }
 
     private void Binding_Format(object sender, ConvertEventArgs e)

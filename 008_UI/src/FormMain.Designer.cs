@@ -732,6 +732,7 @@ namespace UI
             superToolTip16.Items.Add(toolTipTitleItem16);
             superToolTip16.Items.Add(toolTipItem16);
             this.iJobCcUndoChanges.SuperTip = superToolTip16;
+            this.iJobCcUndoChanges.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.JobCcReload_ItemClick);
             // 
             // iJobCcReload
             // 

@@ -83,7 +83,7 @@ namespace UI
                 && pictureBox.Dock == DockStyle.None
                 && SelectedFilterIndex >= 0
                 && SelectedFilterIndex < DtoTransformation.Filters.Count
-                && DtoTransformation.Filters[SelectedFilterIndex].FilterDefNameAsEnum == DTO.Enums.FilterDefName.MakeRectangle
+                && DtoTransformation.Filters[SelectedFilterIndex].FilterDefNameAsEnum == DTO.Enums.FilterDefName.Crop
                 )                                
             {
                 // The delta is measured against the press point in picture box coordinates. That
@@ -125,37 +125,37 @@ namespace UI
 
                 if (f == null)
                 {
-                    if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.image)
+                    if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.Image)
                     {
                         if (pictureBox.Image != null) sizeInfo = "Size: " + ClientSize.Width + " x " + ClientSize.Height;
                     }
-                    else if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.webpage)
+                    else if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.WebPage)
                     {
                         if (webBrowser.Document != null)
                             sizeInfo = "Browsersize: " + webBrowser.ClientSize.Width + " x " + webBrowser.ClientSize.Height;
                     }
-                    else if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.exceldocument)
+                    else if (DtoTransformation.TransformationDef.MediaType == DTO.Enums.MediaType.Excel)
                     {
                         sizeInfo = "Excel-sheet";
                     }
                 }
-                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.AddBorder)
+                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Border)
                 {
                     if (pictureBox.Image != null) sizeInfo = "Imagesize: " + pictureBox.Image.Width + " x " + pictureBox.Image.Height;
                 }
-                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.HtmlRenderer)
+                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Browsersize)
                 {
                     if (webBrowser.Document != null)
                         sizeInfo = "Browsersize: " + webBrowser.ClientSize.Width + " x " + webBrowser.ClientSize.Height;
                 }
-                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.MakeRectangle)
+                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Crop)
                 {
                     // The picture box sits at the negative crop offset. Negating Left and Top
                     // gives the crop origin, and the client size gives its extent. For example, a
                     // box at (-40, -25) in a 320 x 200 client reads as 40, 25, 320, 200.
                     if (pictureBox.Image != null) sizeInfo = "Rectangle (x, y, w, h): " + -pictureBox.Left + ", " + -pictureBox.Top + ", " + ClientSize.Width + ", " + ClientSize.Height;
                 }
-                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.RescaleImage)
+                else if (f.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Resize)
                 {
                     if (pictureBox.Image != null) sizeInfo = "Size: " + ClientSize.Width + " x " + ClientSize.Height;
                 }
@@ -213,11 +213,11 @@ namespace UI
             for (int f = 0; f <= SelectedFilterIndex; f++)
             {
                 DTO.Filter df = DtoTransformation.Filters[f];
-                if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.AddBorder)
+                if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Border)
                 {
-                    int borderwidth = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderWidth).PropertyValue);
+                    int borderwidth = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderThickness).PropertyValue);
                     Color bordercolor = BL.Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderColor).PropertyValue);
-                    string borderValue = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderValue).PropertyValue;
+                    string borderValue = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.BorderStyle).PropertyValue;
                     // A zero width or an unresolved colour skips drawing, but the layout below
                     // still applies when this step is selected.
                     if (borderwidth > 0 && bordercolor != Color.Empty)
@@ -242,15 +242,15 @@ namespace UI
                         pictureBox.ResetCursor();
                     }
                 }
-                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.MakeRectangle)
+                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Crop)
                 {
                     // A crop before the selected step is applied to the bitmap. When it is the
                     // selected step, the full image is shown behind a window the user can drag
                     // instead.
                     if (f < SelectedFilterIndex)
                     {
-                        int recLeft = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.WidthLeft).PropertyValue);
-                        int recTop = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.HightTop).PropertyValue);
+                        int recLeft = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropX).PropertyValue);
+                        int recTop = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropY).PropertyValue);
                         int recWidth = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
                         int recHeight = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
                         Rectangle rectangle = new Rectangle(recLeft, recTop, recWidth, recHeight);
@@ -263,8 +263,8 @@ namespace UI
                         // The box is moved by the negative crop origin, so the stored left and top
                         // offsets show at the client's top-left corner. RefreshStatusInfo reverses
                         // this.
-                        pictureBox.Left = -int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.WidthLeft).PropertyValue);
-                        pictureBox.Top = -int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.HightTop).PropertyValue);
+                        pictureBox.Left = -int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropX).PropertyValue);
+                        pictureBox.Top = -int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropY).PropertyValue);
                         ClientSize = new Size(int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue),
                             int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue));
                         pictureBox.Cursor = Cursors.SizeAll;
@@ -273,7 +273,7 @@ namespace UI
                         AutoSizeMode = AutoSizeMode.GrowOnly;
                     }
                 }
-                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.RescaleImage)
+                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Resize)
                 {
                     // Same split as cropping. Earlier steps rescale the bitmap, and the selected
                     // step stretches the image into a client area of the target size so the result
@@ -282,7 +282,7 @@ namespace UI
                     {
                         int myWidth = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
                         int myHeight = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
-                        bool myKeepAspectRatio = bool.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.KeepAspectRatio).PropertyValue);
+                        bool myKeepAspectRatio = bool.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.AspectRatioEnabled).PropertyValue);
                         pictureBox.Image = JalteDor.ImageUtils.ScaleImage(pictureBox.Image, myWidth, myHeight, myKeepAspectRatio);
                     }
                     else
@@ -297,11 +297,11 @@ namespace UI
                         AutoSizeMode = AutoSizeMode.GrowOnly;
                     }
                 }
-                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.RotateImage)
+                else if (df.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Rotate)
                 {
-                    int myRotationDegrees = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.RotationDegrees).PropertyValue);
-                    string myFlipType = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.FlipType).PropertyValue;
-                    Color myFillColor = BL.Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.FillColor).PropertyValue);
+                    int myRotationDegrees = int.Parse(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.RotateAngle).PropertyValue);
+                    string myFlipType = df.GetPropertyByEnum(DTO.Enums.PropertyDefName.RotateResizeMode).PropertyValue;
+                    Color myFillColor = BL.Common.GetColorFromNameOrHexValuestring(df.GetPropertyByEnum(DTO.Enums.PropertyDefName.RotateColor).PropertyValue);
                     pictureBox.Image = JalteDor.ImageUtils.RotateImage(pictureBox.Image, myRotationDegrees, myFlipType, myFillColor);
                     if (f >= SelectedFilterIndex)
                     {
@@ -366,16 +366,16 @@ namespace UI
                     foreach (DTO.Filter filter in DtoTransformation.Filters)
                     {
                         // Each filter adds 5 to the timeout, and a Wait filter adds its
-                        // millisecond value on top. For example, a 30 s source with a Wait filter
-                        // of 2000 and one other filter gives 30 + 5 + 2000 + 5 = 2040. The
+                        // wait time in milliseconds on top. For example, a 30 s source with a Wait filter
+                        // of 2 s and one other filter gives 30 + 5 + 2000 + 5 = 2040. The
                         // renderer itself receives source.TimeoutSec, not this sum.
                         timeOutSec = timeOutSec + 5;
                         if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Wait)
                         {
-                            fullPageLoadWaitTimeMilliSec = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.MilliSeconds).PropertyValue);
+                            fullPageLoadWaitTimeMilliSec = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.WaitTimeSec).PropertyValue) * 1000;
                             timeOutSec = timeOutSec + fullPageLoadWaitTimeMilliSec;
                         }
-                        if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.HtmlRenderer)
+                        if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Browsersize)
                         {
                             myRenderMaxWidth = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
                             myRenderMaxHeight = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
@@ -462,10 +462,10 @@ namespace UI
                     throw new ApplicationException(e.Message, e);
                 }
 
-                // A spreadsheet is only rendered when the first filter is ExportToPdf. Otherwise
+                // A spreadsheet is only rendered when the first filter is ExcelView. Otherwise
                 // the current image is kept and no filters are replayed.
                 if (DtoTransformation.Filters.Count == 0) return;
-                if (DtoTransformation.Filters[0].FilterDefNameAsEnum != DTO.Enums.FilterDefName.ExportToPdf) return;
+                if (DtoTransformation.Filters[0].FilterDefNameAsEnum != DTO.Enums.FilterDefName.ExcelView) return;
 
                 // A modal browser form produces the sheet bitmap. Its result is taken before the
                 // form is disposed.

@@ -25,13 +25,14 @@ namespace MSS
         }
 
         /// <summary>
-        /// Hosts the status of the scheduler given at the address of the setting JobStatusAddress
-        /// (net.tcp; Mono's WCF can't serve named pipes).
+        /// Hosts the status of the scheduler given at the address of the setting JobStatusAddress.
+        /// Basic HTTP: Mono's WCF can't serve named pipes, and its net.tcp stack leaves a
+        /// transaction scope open on the thread that opens the host.
         /// </summary>
         public static ServiceHost Open(Func<Scheduler> scheduler)
         {
             ServiceHost host = new ServiceHost(new JobStatusService(scheduler));
-            host.AddServiceEndpoint(typeof(IJobGetStatusInfo), new NetTcpBinding(), Properties.Settings.Default.JobStatusAddress);
+            host.AddServiceEndpoint(typeof(IJobGetStatusInfo), new BasicHttpBinding(), Properties.Settings.Default.JobStatusAddress);
             host.Open();
             return host;
         }

@@ -43,7 +43,8 @@ namespace DTO.Enums
     {
         Base64,
         AES256,
-        TripleDES
+        TripleDES,
+        None
     }
 
     public static class EncryptionAlgorithmConvertor

@@ -111,5 +111,17 @@ namespace DTO.Enums
         , ExpirationInterval
         , AspectRatioEnabled
         , RecordIfnoValues
+        , FindAndReplace
+        , SubFolder
+        , SubFolderRelativeTo
+        , ScheduleTime
+        , EsOauth2ClientId
+        , EsOauth2ClientSecret
+        , EncryptionAlgorithmInformation
+        , EncryptionURL
+        , EsBulkSize
+        , EsHost
+        , EsPort
+        , EsIndex
     }
 }

@@ -29,8 +29,6 @@ namespace UI.GroupControls
         public GCDestinationSendControl()
         {
             _lookUpEditProtocol.Properties.DataSource = new List<string>(Enum.GetNames(typeof(ProtocolType)));
-            _spinEditTimeout.Properties.MaxValue = 3600;
-            _spinEditPort.Properties.MaxValue = 65535;
             _layoutControl.Root.AddItem("Protocol:", _lookUpEditProtocol);
             _layoutControl.Root.AddItem("Timeout (sec):", _spinEditTimeout);
             _lciIpAddress = _layoutControl.Root.AddItem("IP address:", _textEditIpAddress);

@@ -34,7 +34,7 @@ namespace MSS.Properties {
         }
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("net.tcp://127.0.0.1:8731/JobGetStatusInfo")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8731/JobGetStatusInfo")]
         public string JobStatusAddress {
             get {
                 return ((string)(this["JobStatusAddress"]));
