@@ -115,6 +115,11 @@ namespace Tests
             Set(tf, FilterDefName.TdTable, (PropertyDefName.XdTableName, "tf8_tweets"), (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
             Set(tf, FilterDefName.TdInsertQuery, (PropertyDefName.TdInsertQuery, "INSERT INTO tf8_tweets (id, screen_name, full_text) VALUES (<id>, <user@screen_name>, <full_text>)"));
 
+            Console.WriteLine("DBG0 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
+            Console.WriteLine("DBGv " + BL.Transformations.Twitter2Database.Validate(tf));
+            Console.WriteLine("DBG1 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
+            new BL.ResultStore(tf).Write(new JSONObject("{\"id\": 5, \"full_text\": \"x\"}"), CancellationToken.None);
+            Console.WriteLine("DBG2 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
             using (var cancel = new CancellationTokenSource())
             {
                 var run = Task.Run(() => Run(job, tf, cancel.Token));

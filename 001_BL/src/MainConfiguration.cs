@@ -345,6 +345,7 @@ namespace BL
                 case MainConfigKey.ConsumptionKey:
                 case MainConfigKey.InternetCacheDirectory:
                 case MainConfigKey.ChromiumLocation:
+                case MainConfigKey.WidgetApiKey:
                     break;
 
                 default:

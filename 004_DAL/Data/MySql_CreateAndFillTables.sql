@@ -140,25 +140,27 @@ CREATE TABLE `TwitterAccount` (
 ) DEFAULT CHARSET=utf8mb4;
 
 -- Settings (keys are the names of DTO.Enums.MainConfigKey). An encrypted value given as np$<text> is
--- encrypted by BL.MainConfiguration.ReplaceUnencryptedValues; [INSTALLPATH] is replaced by
--- BL.MainConfiguration.ReplaceSpecialFolders with the program's folder.
+-- encrypted by BL.MainConfiguration.ReplaceUnencryptedValues; [COMMONAPPDATA] is replaced by
+-- BL.MainConfiguration.ReplaceSpecialFolders with the common application-data folder, where the DAL build
+-- makes the four folders. The Twitter consumer key and secret are those of the local Twitter stand-in
+-- (stubs/SocialService/sample-data.json).
 INSERT INTO `MainConfiguration` (`Key`, `Value`, `Encrypted`) VALUES
   ('DatabaseVersion', '0.29', 0),
   ('JobChangeCount', '0', 0),
   ('JobChangePollingInterval', '10', 0),
   ('ServiceConnectTimestamp', '0', 0),
-  ('CacheDirectory', '[INSTALLPATH]/Cache', 0),
+  ('CacheDirectory', '[COMMONAPPDATA]/Cylerio/Media Server/Cache', 0),
   ('CacheExpiringTime', '1439999', 0),
   ('InternetCacheDirectory', '/tmp/MediaServer/InternetCache', 0),
-  ('ExportDirectory', '[INSTALLPATH]/Export', 0),
-  ('Filters', '[INSTALLPATH]/Filters', 0),
-  ('PublicationDirectory', '[INSTALLPATH]/Publication', 0),
+  ('ExportDirectory', '[COMMONAPPDATA]/Cylerio/Media Server/Export', 0),
+  ('Filters', '[COMMONAPPDATA]/Cylerio/Media Server/Filters', 0),
+  ('PublicationDirectory', '[COMMONAPPDATA]/Cylerio/Media Server/Publication', 0),
   ('MaxLogSize', '-1', 0),
   ('SourceReadTimeOut', '30', 0),
   ('DisplayAuthenticationSettings', 'N', 0),
   ('DisplayProxySettings', 'N', 0),
-  ('TwitterConsumerKey', '', 0),
-  ('TwitterConsumerSecret', '', 0),
+  ('TwitterConsumerKey', 'local-consumer-key', 0),
+  ('TwitterConsumerSecret', 'local-consumer-secret', 0),
   ('ConsumptionEnabled', 'Y', 0),
   ('ConsumptionKey', 'np$http://validation.licensing.example/license', 1),
   ('FacebookUrl', 'https://connect-api.example/getPosts/', 0),

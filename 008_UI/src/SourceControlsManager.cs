@@ -24,6 +24,7 @@ using DTO.Enums;
 using System.Threading;
 using Source = DTO.Source;
 using Transformation = DTO.Transformation;
+using MainConfiguration = BL.MainConfiguration;
 
 namespace UI {
     /// <summary>
@@ -315,12 +316,12 @@ namespace UI {
 				// SourcePropertyChanged for "DatabaseType", so both places must be changed
 				// together. With no type chosen every field below the type picker stays hidden.
 				lciDatabase.Visibility = _source.DatabaseTypeAsEnum == null ? LayoutVisibility.Never : LayoutVisibility.Always;
-				lciServer.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				lciServer.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
 				lciServerPort.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
-				lciDbPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.Sqlite ? LayoutVisibility.Always : LayoutVisibility.Never;
+				lciDbPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.Access2007 ? LayoutVisibility.Always : LayoutVisibility.Never;
 				lciWorkgroupfile.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access ? LayoutVisibility.Always : LayoutVisibility.Never;
-				lciUserId.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
-				lciPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				lciUserId.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				lciPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
 			}
 
 			#endregion
@@ -330,7 +331,7 @@ namespace UI {
 			DevExpress.XtraLayout.LayoutControlItem lciEmbedded = null;
 			// Only plain sources offer embedded items; the Esi fields are referenced later only
 			// through null checks, because for other kinds they are never created.
-			if (_source.Kind == SourceKind.Source) {
+			if (_source.Kind == SourceKind.General) {
 				CheckEdit checkEditEmbedded = new CheckEdit();
 				checkEditEmbedded.DataBindings.Add("Checked", _source, "Esi", false, DataSourceUpdateMode.OnPropertyChanged);
 				checkEditEmbedded.Text = "";
@@ -383,7 +384,7 @@ namespace UI {
 
 			// Authentication is shown only when the main configuration switch is exactly "Y"; the
 			// extra "Auth" tag lets a transformation get login fields without a path field.
-			if (MainConfiguration.GetByKeyAsEnum(MainConfigKey.AllowAuthentication).Value == "Y" && "Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Auth|Cc|Ge|Gh|Gp|Mt|Jx|Sd".Contains(transformation.TransformationDef.Tag)) {
+			if (MainConfiguration.GetByKeyAsEnum(MainConfigKey.DisplayAuthenticationSettings).Value == "Y" && "Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Auth|Cc|Ge|Gh|Gp|Mt|Jx|Sd".Contains(transformation.TransformationDef.Tag)) {
                 CheckEdit checkEditAuthenticationEnabled = 
                     new CheckEdit {Text = "", AutoSize = true};
                 checkEditAuthenticationEnabled.DataBindings.Add("Checked", _source, "AuthenticationEnabled", false, DataSourceUpdateMode.OnPropertyChanged);
@@ -429,7 +430,7 @@ namespace UI {
 
 			// Proxy fields need the "AllowProxy" switch set to exactly "Y"; the extra "Proxy" tag
 			// lets a transformation get proxy fields without a path field.
-			if (MainConfiguration.GetByKeyAsEnum(MainConfigKey.AllowProxy).Value == "Y" && "Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Proxy|Cc|Ge|Gh|Gp|Mt|Jx|Sd".Contains(transformation.TransformationDef.Tag)) {
+			if (MainConfiguration.GetByKeyAsEnum(MainConfigKey.DisplayProxySettings).Value == "Y" && "Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Proxy|Cc|Ge|Gh|Gp|Mt|Jx|Sd".Contains(transformation.TransformationDef.Tag)) {
 				CheckEdit checkEditProxyEnabled = new CheckEdit();
 				checkEditProxyEnabled.DataBindings.Add("Checked", _source, "ProxyEnabled", false, DataSourceUpdateMode.OnPropertyChanged);
 				checkEditProxyEnabled.Text = "";
@@ -516,7 +517,7 @@ namespace UI {
 
                 #region Restapi
 
-				if (_source.Kind == SourceKind.Restapi || _source.Kind == SourceKind.OAuth2) {
+				if (_source.Kind == SourceKind.RestApi || _source.Kind == SourceKind.OAuth2) {
 					OAuth2Source oAuth2Source = null;
 					if (_source.Kind == SourceKind.OAuth2) {
 						// Relies on OAuth2-kind sources being OAuth2Source instances; any other
@@ -617,7 +618,7 @@ namespace UI {
                 // Runs after every section, so it overrides the earlier Esi and path visibility
                 // settings for these kinds; OAuth2 has no case and keeps what the sections set.
                 switch (source.Kind) {
-					case SourceKind.Source:
+					case SourceKind.General:
 						if (lciEmbedded != null) {
 							lciEmbedded.Visibility = LayoutVisibility.Always;
 						}
@@ -661,7 +662,7 @@ namespace UI {
 							lciSourcePath.Visibility = LayoutVisibility.Always;
 						}
 						break;
-					case SourceKind.Restapi:
+					case SourceKind.RestApi:
 						if (lciEmbedded != null) {
 							lciEmbedded.Visibility = LayoutVisibility.Never;
 						}
@@ -781,12 +782,12 @@ namespace UI {
 
 			if (e.PropertyName == "DatabaseType") {
 				_lciDatabase.Visibility = _source.DatabaseTypeAsEnum == null ? LayoutVisibility.Never : LayoutVisibility.Always;
-				_lciServer.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				_lciServer.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
 				_lciServerPort.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
-				_lciDbPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.Sqlite ? LayoutVisibility.Always : LayoutVisibility.Never;
+				_lciDbPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.Access2007 ? LayoutVisibility.Always : LayoutVisibility.Never;
 				_lciWorkgroupfile.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access ? LayoutVisibility.Always : LayoutVisibility.Never;
-				_lciUserId.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
-				_lciPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.SqlServer || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				_lciUserId.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
+				_lciPassword.Visibility = _source.DatabaseTypeAsEnum == DatabaseType.Access || _source.DatabaseTypeAsEnum == DatabaseType.MsSql || _source.DatabaseTypeAsEnum == DatabaseType.MySql ? LayoutVisibility.Always : LayoutVisibility.Never;
 			}
 
 			if (e.PropertyName == "Esi") {

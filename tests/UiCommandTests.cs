@@ -1,0 +1,207 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DTO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The job, transformation, source, test and preview commands of the main window (issue 13),
+    /// run on FormMain as the program opens it behind the licence, on a fresh job database.
+    /// </summary>
+    public class UiCommandTests
+    {
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "ui13-tests");
+
+        private static object Call(UI.FormMain form, string method, params object[] args) =>
+            typeof(UI.FormMain).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, args);
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        /// <summary>Clicks a command of the ribbon or a menu.</summary>
+        private static void Click(BarItem item) =>
+            typeof(BarItem).GetMethod("PerformClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { null });
+
+        private static UI.FormMain OpenForm()
+        {
+            var form = new UI.FormMain();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static DTO.Job SaveJob(string name, string transformationDefName, string sourcePath)
+        {
+            var job = new DTO.Job { JobName = name, DefaultDestinationDirectory = Dir };
+            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(transformationDefName), job.DataChangedDetector, true);
+            tf.DestinationDirectory = Path.Combine(Dir, "out");
+            tf.FileName = "*";
+            tf.Sources[0].SourcePath = sourcePath;
+            BL.Job.Save(job, true, true);
+            return job;
+        }
+
+        private static void Show(UI.FormMain form, DTO.Transformation tf)
+        {
+            DTO.Job job = form.CurrentJobCc.Jobs.Single(j => j.Transformations.Exists(t => t.Id == tf.Id));
+            form.DataToScreen(job, job.Transformations.Single(t => t.Id == tf.Id), null, null, typeof(DTO.Transformation), UI.RefreshType.NoneOrAuto);
+        }
+
+        public UiCommandTests()
+        {
+            TestDb.Fresh();
+            if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
+            Directory.CreateDirectory(Dir);
+        }
+
+        [Fact]
+        public void NewJob_WithTransformationsSourceAndFilter_IsSavedAndReloadedUnchanged()
+        {
+            using (var form = OpenForm())
+            {
+                Click(Field<BarItem>(form, "iJobNew"));
+                DTO.Job job = form.CurrentJob;
+                Assert.True(job.HasChanges());
+
+                BarSubItem tfAdd = Field<BarSubItem>(form, "iTfAdd");
+                Click(tfAdd.ItemLinks.Cast<BarItemLink>().Single(l => l.Item.Caption == "File copy").Item);
+                form.CurrentSource.SourcePath = Path.Combine(Dir, "*.txt");
+                Call(form, "SourceAdd", SourceKind.General);
+                Click(tfAdd.ItemLinks.Cast<BarItemLink>().Single(l => l.Item.Caption == "Picture to picture").Item);
+                BarSubItem filterAdd = Field<BarSubItem>(form, "iFilterAdd");
+                Call(form, "FilterAdd_RefreshSubMenu", filterAdd, EventArgs.Empty);
+                Click(filterAdd.ItemLinks.Cast<BarItemLink>().First(l => l.Item.Caption.Contains("esize")).Item);
+
+                Click(Field<BarItem>(form, "iJobCcSave"));
+                Assert.False(form.CurrentJobCc.HasChanges());
+                Assert.True(job.Id > 0);
+
+                Call(form, "JobCcUndoChanges");
+                DTO.Job reloaded = form.CurrentJob;
+                Assert.NotSame(job, reloaded);
+                Assert.Equal(job.JobName, reloaded.JobName);
+                Assert.Equal(new[] { "FileCopy", "PictureToPicture" }, reloaded.Transformations.Select(t => t.TransformationDefName));
+                Assert.Equal(new[] { Path.Combine(Dir, "*.txt"), "" }, reloaded.Transformations[0].Sources.Select(s => s.SourcePath));
+                Assert.Equal(new[] { "Resize" }, reloaded.Transformations[1].Filters.Select(f => f.FilterDefName));
+            }
+        }
+
+        [Fact]
+        public void JobTest_CopiesTheFileAndReportsInTheResultsPanel()
+        {
+            File.WriteAllText(Path.Combine(Dir, "a.txt"), "hello");
+            DTO.Job job = SaveJob("Copy job", "FileCopy", Path.Combine(Dir, "a.txt"));
+            using (var form = OpenForm())
+            {
+                Show(form, job.Transformations[0]);
+                BarCheckItem testButton = Field<BarCheckItem>(form, "iJobTestStartStop");
+                Click(testButton);
+                for (var until = DateTime.Now.AddSeconds(60); testButton.Down && DateTime.Now < until;)
+                    Application.DoEvents();
+                Application.DoEvents();
+
+                Assert.False(testButton.Down);
+                Assert.Equal("hello", File.ReadAllText(Path.Combine(Dir, "out", "a.txt")));
+                string results = Field<RichTextBox>(form, "rtbResults").Text;
+                Assert.Contains("Ended: " + job.Transformations[0].TransformationName, results);
+                Assert.Contains("Ready - job [Copy job] has been tested.", results);
+                Assert.Equal(DTO.Enums.TfStatus.Ready, form.CurrentJob.Transformations[0].StatusAsEnum);
+            }
+        }
+
+        [Fact]
+        public void Sources_AreAddedMovedAndDeleted()
+        {
+            DTO.Job job = SaveJob("Sources", "FileCopy", "/tmp/one.txt");
+            using (var form = OpenForm())
+            {
+                Show(form, job.Transformations[0]);
+                DTO.Transformation tf = form.CurrentJob.Transformations[0];
+                Call(form, "SourceAdd", SourceKind.General);
+                DTO.Source added = form.CurrentSource;
+                Assert.Equal(2, tf.Sources.Count);
+
+                Call(form, "SourceSpinLeft");
+                Assert.Equal(new[] { added, tf.Sources[1] }, tf.Sources);
+                Assert.Equal(new[] { 10, 20 }, tf.Sources.Select(s => s.SequenceNumber));
+                var tabs = form.Controls.Find("xtraTabControlSources", true).OfType<DevExpress.XtraTab.XtraTabControl>().Single();
+                Assert.Same(added, tabs.TabPages[0].Tag);
+
+                form.SourceDelete(false);
+                Assert.Equal(new[] { "/tmp/one.txt" }, tf.Sources.Select(s => s.SourcePath));
+                Assert.Single(tabs.TabPages);
+                Assert.True(form.CurrentJob.HasChanges());
+            }
+        }
+
+        [Fact]
+        public void Transformation_IsMovedToAnotherJob()
+        {
+            DTO.Job jobA = SaveJob("Job A", "FileCopy", "/tmp/a.txt");
+            SaveJob("Job B", "FileCopy", "/tmp/b.txt");
+            using (var form = OpenForm())
+            using (var timer = new Timer { Interval = 200 })
+            {
+                Show(form, jobA.Transformations[0]);
+                timer.Tick += (s, e) =>
+                {
+                    var select = Application.OpenForms.OfType<UI.FormSelectJobs>().FirstOrDefault();
+                    if (select == null) return;
+                    var list = select.Controls.Find("checkedListBoxJobs", true).OfType<CheckedListBox>().Single();
+                    list.SetItemChecked(0, true);
+                    select.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Call(form, "TfMove_ItemClick", null, null);
+
+                DTO.Job a = form.CurrentJobCc.Jobs.Single(j => j.JobName == "Job A");
+                DTO.Job b = form.CurrentJobCc.Jobs.Single(j => j.JobName == "Job B");
+                Assert.Empty(a.Transformations);
+                Assert.Equal(new[] { "/tmp/b.txt", "/tmp/a.txt" }, b.Transformations.Select(t => t.Sources[0].SourcePath));
+                Assert.True(b.HasChanges());
+            }
+        }
+
+        [Fact]
+        public void PictureSource_IsPreviewed()
+        {
+            string picture = Path.Combine(Dir, "p.png");
+            using (var bitmap = new Bitmap(64, 48)) bitmap.Save(picture);
+            DTO.Job job = SaveJob("Pictures", "PictureToPicture", picture);
+            using (var form = OpenForm())
+            {
+                Show(form, job.Transformations[0]);
+                Call(form, "PreviewOriginal_ItemClick", null, null);
+                UI.FormMediaPreview preview = Field<UI.FormMediaPreview>(form, "_formMediaPreview");
+                Assert.True(preview.Visible);
+                Assert.Equal(new Size(64, 48), preview.pictureBox.Image.Size);
+
+                Click(Field<BarItem>(form, "iPreviewClose"));
+                Assert.True(preview.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void UnsavedChanges_AreUndone()
+        {
+            SaveJob("Kept", "FileCopy", "/tmp/a.txt");
+            using (var form = OpenForm())
+            {
+                form.DataToScreen(form.CurrentJobCc.Jobs[0], null, null, null, typeof(DTO.Job), UI.RefreshType.NoneOrAuto);
+                form.CurrentJob.JobName = "Changed";
+                Click(Field<BarItem>(form, "iJobNew"));
+                Assert.True(form.CurrentJobCc.HasChanges());
+
+                Call(form, "JobCcUndoChanges");
+                Assert.Equal(new[] { "Kept" }, form.CurrentJobCc.Jobs.Select(j => j.JobName));
+                Assert.False(form.CurrentJobCc.HasChanges());
+            }
+        }
+    }
+}
