@@ -115,11 +115,6 @@ namespace Tests
             Set(tf, FilterDefName.TdTable, (PropertyDefName.XdTableName, "tf8_tweets"), (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
             Set(tf, FilterDefName.TdInsertQuery, (PropertyDefName.TdInsertQuery, "INSERT INTO tf8_tweets (id, screen_name, full_text) VALUES (<id>, <user@screen_name>, <full_text>)"));
 
-            Console.WriteLine("DBG0 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
-            Console.WriteLine("DBGv " + BL.Transformations.Twitter2Database.Validate(tf));
-            Console.WriteLine("DBG1 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
-            new BL.ResultStore(tf).Write(new JSONObject("{\"id\": 5, \"full_text\": \"x\"}"), CancellationToken.None);
-            Console.WriteLine("DBG2 " + System.Configuration.ConfigurationManager.ConnectionStrings.Count);
             using (var cancel = new CancellationTokenSource())
             {
                 var run = Task.Run(() => Run(job, tf, cancel.Token));
@@ -129,8 +124,6 @@ namespace Tests
                 Assert.True(run.Wait(5000));
             }
 
-            Console.WriteLine("DBG " + Environment.CurrentDirectory + " " + System.Configuration.ConfigurationManager.ConnectionStrings.Count + " " + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
-            foreach (System.Configuration.ConnectionStringSettings c in System.Configuration.ConfigurationManager.ConnectionStrings) Console.WriteLine("DBG " + c.Name);
             Assert.Equal("mediadesk|skywatch", TestDb.Execute("SELECT GROUP_CONCAT(screen_name ORDER BY id SEPARATOR '|') FROM tf8_tweets"));
         }
 

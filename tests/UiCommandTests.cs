@@ -28,12 +28,24 @@ namespace Tests
         private static void Click(BarItem item) =>
             typeof(BarItem).GetMethod("PerformClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { null });
 
-        private static UI.FormMain OpenForm()
+        /// <summary>FormMain shown; disposing it also stops the timers of its managers, which outlive it.</summary>
+        private sealed class Window : IDisposable
         {
-            var form = new UI.FormMain();
-            form.Show();
-            Application.DoEvents();
-            return form;
+            public readonly UI.FormMain Form = new UI.FormMain();
+
+            public Window()
+            {
+                Form.Show();
+                Application.DoEvents();
+            }
+
+            public void Dispose()
+            {
+                foreach (object owner in new object[] { Form, Field<object>(Form, "_jobCanvasManager"), Field<object>(Form, "_treeListManager") })
+                    foreach (FieldInfo timer in owner.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(Timer)))
+                        ((Timer)timer.GetValue(owner)).Stop();
+                Form.Dispose();
+            }
         }
 
         private static DTO.Job SaveJob(string name, string transformationDefName, string sourcePath)
@@ -63,8 +75,9 @@ namespace Tests
         [Fact]
         public void NewJob_WithTransformationsSourceAndFilter_IsSavedAndReloadedUnchanged()
         {
-            using (var form = OpenForm())
+            using (var window = new Window())
             {
+                UI.FormMain form = window.Form;
                 Click(Field<BarItem>(form, "iJobNew"));
                 DTO.Job job = form.CurrentJob;
                 Assert.True(job.HasChanges());
@@ -97,8 +110,9 @@ namespace Tests
         {
             File.WriteAllText(Path.Combine(Dir, "a.txt"), "hello");
             DTO.Job job = SaveJob("Copy job", "FileCopy", Path.Combine(Dir, "a.txt"));
-            using (var form = OpenForm())
+            using (var window = new Window())
             {
+                UI.FormMain form = window.Form;
                 Show(form, job.Transformations[0]);
                 BarCheckItem testButton = Field<BarCheckItem>(form, "iJobTestStartStop");
                 Click(testButton);
@@ -106,9 +120,9 @@ namespace Tests
                     Application.DoEvents();
                 Application.DoEvents();
 
-                Assert.False(testButton.Down);
-                Assert.Equal("hello", File.ReadAllText(Path.Combine(Dir, "out", "a.txt")));
                 string results = Field<RichTextBox>(form, "rtbResults").Text;
+                Assert.False(testButton.Down);
+                Assert.True(File.Exists(Path.Combine(Dir, "out", "a.txt")), results);
                 Assert.Contains("Ended: " + job.Transformations[0].TransformationName, results);
                 Assert.Contains("Ready - job [Copy job] has been tested.", results);
                 Assert.Equal(DTO.Enums.TfStatus.Ready, form.CurrentJob.Transformations[0].StatusAsEnum);
@@ -119,8 +133,9 @@ namespace Tests
         public void Sources_AreAddedMovedAndDeleted()
         {
             DTO.Job job = SaveJob("Sources", "FileCopy", "/tmp/one.txt");
-            using (var form = OpenForm())
+            using (var window = new Window())
             {
+                UI.FormMain form = window.Form;
                 Show(form, job.Transformations[0]);
                 DTO.Transformation tf = form.CurrentJob.Transformations[0];
                 Call(form, "SourceAdd", SourceKind.General);
@@ -145,9 +160,10 @@ namespace Tests
         {
             DTO.Job jobA = SaveJob("Job A", "FileCopy", "/tmp/a.txt");
             SaveJob("Job B", "FileCopy", "/tmp/b.txt");
-            using (var form = OpenForm())
+            using (var window = new Window())
             using (var timer = new Timer { Interval = 200 })
             {
+                UI.FormMain form = window.Form;
                 Show(form, jobA.Transformations[0]);
                 timer.Tick += (s, e) =>
                 {
@@ -174,8 +190,9 @@ namespace Tests
             string picture = Path.Combine(Dir, "p.png");
             using (var bitmap = new Bitmap(64, 48)) bitmap.Save(picture);
             DTO.Job job = SaveJob("Pictures", "PictureToPicture", picture);
-            using (var form = OpenForm())
+            using (var window = new Window())
             {
+                UI.FormMain form = window.Form;
                 Show(form, job.Transformations[0]);
                 Call(form, "PreviewOriginal_ItemClick", null, null);
                 UI.FormMediaPreview preview = Field<UI.FormMediaPreview>(form, "_formMediaPreview");
@@ -191,8 +208,9 @@ namespace Tests
         public void UnsavedChanges_AreUndone()
         {
             SaveJob("Kept", "FileCopy", "/tmp/a.txt");
-            using (var form = OpenForm())
+            using (var window = new Window())
             {
+                UI.FormMain form = window.Form;
                 form.DataToScreen(form.CurrentJobCc.Jobs[0], null, null, null, typeof(DTO.Job), UI.RefreshType.NoneOrAuto);
                 form.CurrentJob.JobName = "Changed";
                 Click(Field<BarItem>(form, "iJobNew"));

@@ -13,7 +13,8 @@ namespace DTO
         Legacy,
         General,
         RestApi,
-        OAuth2
+        OAuth2,
+        Database
     }
 
     public delegate void TfStatusChanged(object sender, EventArgs e);

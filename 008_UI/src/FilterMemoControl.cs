@@ -74,7 +74,7 @@ namespace UI
             f.CheckFileExists = true;
             f.DefaultExt = "xsl";
             f.Filter = "Text files (*.txt)|*.txt|SQL scripts (*.sql)|*.sql|xml transform-files (*.xsl;*.xslt)|*.xsl;*.xslt|All files (*.*)|*.*";
-            f.InitialDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.DirectoryLocationTransformationStyleSheets).Value;
+            f.InitialDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.Filters).Value;
             f.Multiselect = false;
             f.RestoreDirectory = true;
             f.ReadOnlyChecked = true;
@@ -103,7 +103,7 @@ namespace UI
             f.DefaultExt = "xsl";
             f.FileName = @"Filter.xsl";
             f.Filter = "Text files (*.txt)|*.txt|SQL scripts (*.sql)|*.sql|xml transform-files (*.xsl;*.xslt)|*.xsl;*.xslt|All files (*.*)|*.*";
-            f.InitialDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.DirectoryLocationTransformationStyleSheets).Value;
+            f.InitialDirectory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.Filters).Value;
             f.OverwritePrompt = true;
             f.RestoreDirectory = true;
             f.Title = _lciProperty.Text;

@@ -80,7 +80,11 @@ namespace SocialService
                 {
                     var parameters = new NameValueCollection(query);
                     if (request.HttpMethod == "POST")
-                        using (var reader = new StreamReader(request.InputStream)) parameters.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
+                        // Parsed by hand: under Mono, System.Web's HttpUtility swaps the process's configuration
+                        // system, which hides the connection strings of a program hosting this server.
+                        using (var reader = new StreamReader(request.InputStream))
+                            foreach (var pair in reader.ReadToEnd().Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(new[] { '=' }, 2)))
+                                parameters.Add(Uri.UnescapeDataString(pair[0].Replace('+', ' ')), pair.Length > 1 ? Uri.UnescapeDataString(pair[1].Replace('+', ' ')) : "");
                     var account = TwitterAccount(request, parameters);
                     if (account == null)
                     {
@@ -132,8 +136,8 @@ namespace SocialService
                 else if (path == "/dialog/oauth")
                 {
                     var html = "<html><body><h3>Log in to Facebook (local stand-in)</h3><form action=\"/dialog/login\">" +
-                               "<input type=\"hidden\" name=\"client_id\" value=\"" + HttpUtility.HtmlAttributeEncode(query["client_id"]) + "\"/>" +
-                               "<input type=\"hidden\" name=\"redirect_uri\" value=\"" + HttpUtility.HtmlAttributeEncode(query["redirect_uri"]) + "\"/>" +
+                               "<input type=\"hidden\" name=\"client_id\" value=\"" + WebUtility.HtmlEncode(query["client_id"]) + "\"/>" +
+                               "<input type=\"hidden\" name=\"redirect_uri\" value=\"" + WebUtility.HtmlEncode(query["redirect_uri"]) + "\"/>" +
                                "User id <input name=\"user\"/><br/>Password <input type=\"password\" name=\"password\"/><br/><input type=\"submit\" value=\"Log in\"/></form></body></html>";
                     Reply(context, 200, html, "text/html");
                 }

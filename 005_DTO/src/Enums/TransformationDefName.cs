@@ -29,5 +29,6 @@ namespace DTO.Enums
         , RegisterEmbeddedSources
         , GalleryPicasa
         , XmlToProcts
+        , Panopto
     }
 }

@@ -12,6 +12,7 @@ using MediaServerConstants;
 using System.Diagnostics;
 using DTO.Enums;
 using Transformation = DTO.Transformation;
+using MainConfiguration = BL.MainConfiguration;
 
 namespace UI.GroupControls
 {
@@ -248,12 +249,12 @@ namespace UI.GroupControls
         private string TfDestinationDirSelect(string directory)
         {
             // For an empty or blank directory, the job's default destination is used when it is a
-            // valid directory, otherwise the configured base output directory.
+            // valid directory, otherwise the configured publication directory.
             if (String.IsNullOrWhiteSpace(directory)) 
             {
                 if (BL.Common.IsValidDirectory(DataManager.CurrentJob.DefaultDestinationDirectory))
                     directory = DataManager.CurrentJob.DefaultDestinationDirectory;
-                else directory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.BaseOutputDirectory).Value;
+                else directory = MainConfiguration.GetByKeyAsEnum(MainConfigKey.PublicationDirectory).Value;
             }
             return Common.DirectoryPicker(directory, true);
         }

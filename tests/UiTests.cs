@@ -1,0 +1,114 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The start of the configuration program (issue 12): what Main does around the licence check,
+    /// the job-database dialog and the main window. Modal dialogs are answered by a timer that runs
+    /// inside their message loop.
+    /// </summary>
+    public class UiTests
+    {
+        private static readonly Type Program = typeof(UI.FormMain).Assembly.GetType("UI.Program");
+
+        private static bool RunProgramStep(string step, Action<Form> answer)
+        {
+            using (var timer = new Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                    if (form != null) answer(form);
+                };
+                timer.Start();
+                return (bool)Program.GetMethod(step, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
+            }
+        }
+
+        [Fact]
+        public void Licence_DialogIsShownAndThenRefused()
+        {
+            bool licenceDialogShown = false;
+            bool started = RunProgramStep("LicenseSettingsAreCorrect", form =>
+            {
+                licenceDialogShown |= form is Cylerio.CommonLibrary.Licensing.FormLicense;
+                form.Close();
+            });
+            Assert.True(licenceDialogShown);
+            Assert.False(started);
+        }
+
+        [Fact]
+        public void DbCheck_OnEmptyConfiguration_DialogCreatesTablesAndStartUpGoesOn()
+        {
+            var connection = new MySqlConnector.MySqlConnectionStringBuilder(TestDb.ConnectionString);
+            TestDb.Empty();
+            string configFile = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile), "connectionStrings.config");
+            string config = File.ReadAllText(configFile);
+            File.WriteAllText(configFile, "<connectionStrings />");
+            ConfigurationManager.RefreshSection("connectionStrings");
+            try
+            {
+                int dialogs = 0;
+                bool started = RunProgramStep("DbConnectionSettingsAreCorrect", form =>
+                {
+                    if (!(form is UI.FormDbInfo)) { form.Close(); return; }
+                    if (++dialogs > 1) { form.DialogResult = DialogResult.Abort; return; }
+                    Control Find(string name) => form.Controls.Find(name, true).Single();
+                    ((ComboBox)Find("comboBoxDatabaseType")).SelectedItem = "MySql";
+                    Find("textEditServer").Text = connection.Server;
+                    Find("textEditPort").Text = connection.Port.ToString();
+                    Find("textEditDatabase").Text = connection.Database;
+                    Find("textEditUserId").Text = connection.UserID;
+                    Find("textEditPassword").Text = connection.Password;
+                    ((Button)Find("buttonCreateTables")).PerformClick();
+                    ((Button)Find("buttonSave")).PerformClick();
+                });
+                Assert.True(started);
+                Assert.Equal(1, dialogs);
+                Assert.True(BL.DbInfo.GetDbInfo().DbValid);
+            }
+            finally
+            {
+                File.WriteAllText(configFile, config);
+                ConfigurationManager.RefreshSection("connectionStrings");
+            }
+        }
+
+        [Fact]
+        public void FormMain_ShowsTheJobsAndTheSelectedJobsDiagramAndDetails()
+        {
+            TestDb.Fresh();
+            foreach (var name in new[] { "Job A", "Job B" })
+            {
+                var job = new DTO.Job { JobName = name, DefaultDestinationDirectory = "/tmp" };
+                BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName("FileCopy"), job.DataChangedDetector, true);
+                BL.Job.Save(job, true, true);
+            }
+            using (var form = new UI.FormMain())
+            {
+                form.Show();
+                Application.DoEvents();
+                var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+                var jobNodes = tree.Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().ToList();
+                Assert.Equal(new[] { "Job A", "Job B" }, jobNodes.Select(n => ((DTO.Job)n.Tag).JobName));
+
+                tree.FocusedNode = jobNodes[1];
+                for (var until = DateTime.Now.AddSeconds(3); DateTime.Now < until && form.CurrentJob != jobNodes[1].Tag;)
+                    Application.DoEvents();
+
+                var jobB = (DTO.Job)jobNodes[1].Tag;
+                Assert.Same(jobB, form.CurrentJob);
+                var canvas = form.Controls.Find("xtraScrollableControlJobCanvas", true).Single();
+                Assert.Contains(canvas.Controls.OfType<PictureBox>(), p => p.Tag == jobB.Transformations[0]);
+                Assert.Equal("Job B", form.Controls.Find("textEditJobName", true).Single().Text);
+            }
+        }
+    }
+}
