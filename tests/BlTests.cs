@@ -20,7 +20,9 @@ namespace Tests
             // The obligate source is there already.
             tf.Sources.Single().SourceName = "feed";
             tf.Sources.Single().SourcePath = "/tmp/in.xml";
-            BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(FilterDefName.FindAndReplace.ToString()), job.DataChangedDetector);
+            // A find-and-replace filter needs a find string (Xml2Xml.Validate).
+            BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(FilterDefName.FindAndReplace.ToString()), job.DataChangedDetector)
+                .GetPropertyByEnum(PropertyDefName.FindString).PropertyValue = "old";
             return job;
         }
 

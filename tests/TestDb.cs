@@ -26,6 +26,7 @@ namespace Tests
             MySqlConnection.ClearAllPools();
             DAL.DataBaseSupport.DbInfo = null;
             DAL.PropertyDef.ResetList();
+            BL.MainConfiguration.ClearCachedValues();
         }
 
         /// <summary>A database at the current version, built by DAL's CreateDbTables.</summary>

@@ -53,7 +53,7 @@ namespace Tests
             var job = new DTO.Job { JobName = name, DefaultDestinationDirectory = Dir };
             var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(transformationDefName), job.DataChangedDetector, true);
             tf.DestinationDirectory = Path.Combine(Dir, "out");
-            tf.FileName = "*";
+            tf.FileName = "*" + Path.GetExtension(sourcePath);
             tf.Sources[0].SourcePath = sourcePath;
             BL.Job.Save(job, true, true);
             return job;

@@ -364,6 +364,7 @@ namespace UI
                 (xtraTabControlSources.TabPages[i].Tag as DTO.Source).SequenceNumber = i * 10 + 10;
                 // this assignment leads to dataChanged, so source ticks wil be updated.
             }
+            BL.Transformation.SortAndRenumberSources(DataManager.CurrentTransformation);
             DataToScreen(DataManager.CurrentJob, DataManager.CurrentTransformation, DataManager.CurrentSource, DataManager.CurrentFilter, DataManager.CurrentFocusedType, RefreshType.SourcesAndChildren);
         }
 

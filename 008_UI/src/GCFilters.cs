@@ -83,6 +83,8 @@ namespace UI
 
     internal void SetFilters(Transformation transformation, ImageCollection imageCollectionTreeviewSelect, RibbonControl ribbonControl, PopupMenuBase popupMenuFilter)
     {
+      // A moved filter (spin or drag) has a new sequence number; the list follows it.
+      BL.Transformation.SortAndRenumberFilters(transformation);
       // add or move tabs
       for (int i = 0; i < transformation.Filters.Count; i++)
       {

@@ -60,6 +60,7 @@ namespace UI.GroupControls
             _lciIpAddress.Visibility = protocolType == ProtocolType.Tcp ? LayoutVisibility.Always : LayoutVisibility.Never;
             _lciPort.Visibility = protocolType == ProtocolType.Tcp ? LayoutVisibility.Always : LayoutVisibility.Never;
             _httpRequestControl.Visible = protocolType == ProtocolType.Http;
+            _layoutControl.Height = protocolType == ProtocolType.Tcp ? 120 : 64;
         }
 
         private void Protocol_EditValueChanged(object sender, EventArgs e)
