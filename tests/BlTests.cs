@@ -124,7 +124,7 @@ namespace Tests
         {
             TestDb.Fresh();
             BL.MainConfiguration.ClearCachedValues();
-            Assert.DoesNotContain("Cache expiring time is invalid", BL.MainConfiguration.ValidateStoredValues());
+            Assert.Equal("", BL.MainConfiguration.ValidateStoredValues());
             TestDb.Execute("UPDATE MainConfiguration SET Value = 'soon' WHERE `Key` = 'CacheExpiringTime'");
             BL.MainConfiguration.ClearCachedValues();
             Assert.Contains("Cache expiring time is invalid", BL.MainConfiguration.ValidateStoredValues());

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Cylerio.CommonLibrary.Extensions;
 using DAL;
 using DTO.Enums;
 using Xunit;
@@ -79,22 +78,21 @@ namespace Tests
         public void MainConfiguration_EncryptedValueIsReadDecrypted()
         {
             TestDb.Fresh();
-            var key = MainConfiguration.GetByKey(MainConfigKey.ConsumptionKey.ToString());
-            Assert.True(key.Encrypted);
-            // As BL.MainConfiguration.ReplaceUnencryptedValues does with the seeded np$ value.
-            key.Value = key.Value.Substring(3).Encrypted("ENCRYPTION_KEY_PLACEHOLDER");
-            MainConfiguration.UpdateValue(key);
+            Assert.True(MainConfiguration.GetByKey(MainConfigKey.ConsumptionKey.ToString()).Encrypted);
+            BL.MainConfiguration.ReplaceUnencryptedValues();
 
-            Assert.NotEqual("http://validation.licensing.example/license", TestDb.Execute("SELECT `Value` FROM MainConfiguration WHERE `Key` = 'ConsumptionKey'"));
-            Assert.Equal("http://validation.licensing.example/license", MainConfiguration.GetByKey(MainConfigKey.ConsumptionKey.ToString()).Value);
+            Assert.NotEqual("http://127.0.0.1/license", TestDb.Execute("SELECT `Value` FROM MainConfiguration WHERE `Key` = 'ConsumptionKey'"));
+            Assert.Equal("http://127.0.0.1/license", MainConfiguration.GetByKey(MainConfigKey.ConsumptionKey.ToString()).Value);
             Assert.Equal("-1", MainConfiguration.GetByKey("NoSuchKey", "-1").Value);
         }
 
         [Fact]
-        public void TryConvert_UpgradesVersion027To029()
+        public void TryConvert_UpgradesVersion023To029()
         {
             TestDb.Fresh();
-            TestDb.Execute("ALTER TABLE `Source` ADD `TimeoutError` INT NULL; INSERT INTO `Property` (`FilterDefName`, `PropertyDefName`, `FilterID`) VALUES ('Xslt', 'Xslt', 999); UPDATE `MainConfiguration` SET `Value` = '0.27' WHERE `Key` = 'DatabaseVersion'");
+            // The 0.23 shape: tables and columns that later steps drop, no ExecutedItem yet.
+            TestDb.Execute("DROP TABLE `ExecutedItem`; CREATE TABLE `FacebookPermission` (`ID` INT); CREATE TABLE `FacebookAccount` (`ID` INT); CREATE TABLE `EmbeddedItem` (`ID` INT); " +
+                "ALTER TABLE `Source` ADD `FacebookAccountID` INT NULL, ADD `TimeoutError` INT NULL; INSERT INTO `Property` (`FilterDefName`, `PropertyDefName`, `FilterID`) VALUES ('Xslt', 'Xslt', 999); UPDATE `MainConfiguration` SET `Value` = '0.23' WHERE `Key` = 'DatabaseVersion'");
             var info = DataBaseSupport.GetDbInfo();
             Assert.True(info.DbCanBeConverted);
 

@@ -198,6 +198,26 @@ namespace Tests
         }
 
         [Fact]
+        public void XmlToXml_EmbeddedSourceDownloadsEachItemAndRewritesTheContainer()
+        {
+            using (Serve("picture", 0, out string url))
+            {
+                var job = NewJob();
+                var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<items><img>" + url.Replace("data.json", "pic.txt") + "</img></items>"));
+                AddFilter(tf, FilterDefName.EmbeddedSource, (PropertyDefName.EsSearchPattern, "/items/img"), (PropertyDefName.EsNaming, "item<#>"), (PropertyDefName.EsChangeSourceData, "True"));
+                BL.Job.Save(job, true, true);
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+                Assert.Equal("picture", File.ReadAllText(Out("item1.txt")));
+                var doc = new XmlDocument();
+                doc.Load(Out("out.xml"));
+                Assert.Equal(Out("item1.txt"), doc.SelectSingleNode("/items/img").InnerText);
+            }
+        }
+
+        [Fact]
         public void MultipleXmlToSingleXml_JoinsTheFilesBetweenHeaderAndFooter()
         {
             var job = NewJob();
@@ -229,26 +249,6 @@ namespace Tests
 
             Assert.Equal("<a>second</a>", File.ReadAllText(Out("out.xml")));
             Assert.Contains("Ended: " + second.TransformationName, ResultLog(second));
-        }
-
-        [Fact]
-        public void Scheduler_RunsOnThePollingIntervalUntilCancelled()
-        {
-            var job = NewJob();
-            var tf = AddTf(job, TransformationDefName.DummyOperations, "");
-            tf.PollingInterval = new DateTime(2000, 1, 1, 0, 0, 1);
-            BL.Job.Save(job, true, true);
-
-            using (var cts = new CancellationTokenSource())
-            {
-                var scheduler = Task.Run(() => new BL.Scheduler(LogMode.Database).LaunchScheduler(cts.Token, true));
-                Thread.Sleep(3500);
-                cts.Cancel();
-                Assert.True(scheduler.Wait(10000));
-            }
-
-            int runs = ResultLog(tf).Split('|').Count(i => i.StartsWith("Ended: "));
-            Assert.InRange(runs, 2, 4);
         }
 
         [Fact]

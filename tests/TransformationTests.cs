@@ -64,6 +64,7 @@ namespace Tests
             var source = tf.Sources[0];
             source.DatabaseType = DatabaseType.MySql.ToString();
             source.Server = Db.Server;
+            source.ServerPort = (int)Db.Port;
             source.Database = Db.Database;
             source.UserId = Db.UserID;
             source.PassWord = Db.Password;

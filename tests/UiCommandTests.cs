@@ -205,6 +205,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SavingTheOnlyChangedJob_LeavesNothingUnsaved()
+        {
+            SaveJob("Kept", "FileCopy", "/tmp/a.txt");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                form.DataToScreen(form.CurrentJobCc.Jobs[0], null, null, null, typeof(DTO.Job), UI.RefreshType.NoneOrAuto);
+                form.CurrentJob.JobName = "Changed";
+                Assert.True(Field<BarItem>(form, "iJobCcSave").Enabled);
+
+                Click(Field<BarItem>(form, "iJobSave"));
+                Assert.False(form.CurrentJobCc.HasChanges());
+                Assert.False(Field<BarItem>(form, "iJobCcSave").Enabled);
+            }
+        }
+
+        [Fact]
         public void UnsavedChanges_AreUndone()
         {
             SaveJob("Kept", "FileCopy", "/tmp/a.txt");

@@ -375,10 +375,15 @@ namespace BL
 
         /// <summary>
         /// The time a run may take: each source's timeout (or the default read timeout; one default
-        /// timeout without sources) plus the seconds its Wait and JustWait filters pause.
+        /// timeout without sources) plus 5 seconds per filter plus the seconds its Wait and JustWait
+        /// filters pause; -1 (no limit) for a stream, which runs until it is cancelled.
         /// </summary>
         public static int EstimateWaitTimeSec(DTO.Transformation transformation)
         {
+            if (transformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.TwitterToDatabase)
+            {
+                return -1;
+            }
             int defaultTimeoutSec;
             if (!int.TryParse(MainConfiguration.GetByKeyAsEnum(MainConfigKey.SourceReadTimeOut).Value, out defaultTimeoutSec))
             {
@@ -386,7 +391,7 @@ namespace BL
             }
             int waitSec = transformation.Filters.Where(f => f.FilterDefNameAsEnum == FilterDefName.Wait || f.FilterDefNameAsEnum == FilterDefName.JustWait)
                 .Sum(f => int.TryParse(f.GetPropertyByEnum(PropertyDefName.WaitTimeSec)?.PropertyValue, out int sec) ? sec : 0);
-            return (transformation.Sources.Count == 0 ? defaultTimeoutSec : transformation.Sources.Sum(s => s.TimeoutSec > 0 ? s.TimeoutSec : defaultTimeoutSec)) + waitSec;
+            return (transformation.Sources.Count == 0 ? defaultTimeoutSec : transformation.Sources.Sum(s => s.TimeoutSec > 0 ? s.TimeoutSec : defaultTimeoutSec)) + 5 * transformation.Filters.Count + waitSec;
         }
 
         /// <summary>A destination without its own sign-in is written directly; one with it goes through a mapped share.</summary>

@@ -162,7 +162,7 @@ INSERT INTO `MainConfiguration` (`Key`, `Value`, `Encrypted`) VALUES
   ('TwitterConsumerKey', 'local-consumer-key', 0),
   ('TwitterConsumerSecret', 'local-consumer-secret', 0),
   ('ConsumptionEnabled', 'Y', 0),
-  ('ConsumptionKey', 'np$http://validation.licensing.example/license', 1),
+  ('ConsumptionKey', 'np$http://127.0.0.1/license', 1),
   ('FacebookUrl', 'https://connect-api.example/getPosts/', 0),
   ('WidgetApiKey', '', 0),
   ('ChromiumLocation', '/usr/bin/chromium', 0);

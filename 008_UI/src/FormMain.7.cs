@@ -140,14 +140,16 @@ namespace UI
 
         /// <summary>
         /// Shows a job's state: its tree icon and, for the current job, the save, undo and
-        /// enable buttons. A changed job also marks the job list as changed.
+        /// enable buttons. The job list counts as changed while any of its jobs has changes.
         /// </summary>
         private void JobReflectStatus(Job job)
         {
             if (job == null) return;
             _treeListManager.TreeListSetJobIcon(job);
-            if (job.HasChanges() && DataManager.CurrentJobCc != null)
+            if (DataManager.CurrentJobCc?.Jobs.Exists(j => j.HasChanges()) == true)
                 DataManager.CurrentJobCc.SetChanged();
+            else
+                DataManager.CurrentJobCc?.AcceptChanges();
             if (job == DataManager.CurrentJob)
             {
                 iJobSave.Enabled = job.HasChanges();
