@@ -181,6 +181,8 @@ namespace Microsoft.Office.Interop.Excel
         private readonly List<Worksheet> _worksheets;
         internal Sheets(List<Worksheet> worksheets) { _worksheets = worksheets; }
 
+        public int Count { get { return _worksheets.Count; } }
+
         public object this[object index]
         {
             get
@@ -207,7 +209,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly Workbook _workbook;
         internal readonly Dictionary<Point, string> Cells = new Dictionary<Point, string>();
-        internal string Name { get; private set; }
+        public string Name { get; private set; }
 
         internal Worksheet(Workbook workbook, string name, XElement sheet, List<string> sharedStrings)
         {
@@ -296,6 +298,23 @@ namespace Microsoft.Office.Interop.Excel
         public void Select()
         {
             _worksheet.Workbook.Application.Selection = this;
+        }
+
+        /// <summary>The range's address, e.g. "A1:G15" (one cell: "B3").</summary>
+        public string Address
+        {
+            get
+            {
+                Func<int, int, string> cell = (column, row) =>
+                {
+                    string letters = "";
+                    for (; column > 0; column = (column - 1) / 26)
+                        letters = (char)('A' + (column - 1) % 26) + letters;
+                    return letters + row.ToString(CultureInfo.InvariantCulture);
+                };
+                string first = cell(_cells.Left, _cells.Top), last = cell(_cells.Right - 1, _cells.Bottom - 1);
+                return first == last ? first : first + ":" + last;
+            }
         }
 
         /// <summary>

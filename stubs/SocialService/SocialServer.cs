@@ -1,6 +1,6 @@
 // Stand-in for the Twitter and Facebook services (can't be reached here): a small HTTP server on
 // 127.0.0.1 that answers from the data it is given (see sample-data.json):
-//   Twitter  GET  /1.1/search/tweets.json            statuses whose text holds every word of q (from:name = author)
+//   Twitter  GET  /1.1/search/tweets.json            statuses matching q (words, "phrases", OR, -term, from:, to:, lang:, since:, -filter:retweets/replies)
 //            GET  /1.1/application/rate_limit_status.json  the account's limits for the asked categories
 //            POST /1.1/statuses/filter.json            stream: matching statuses one per line, then keep-alive lines
 //            each request must carry a valid OAuth 1.0a signature of a known account, else 401.
@@ -19,7 +19,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -95,7 +94,7 @@ namespace SocialService
                         Use(account, "search", "/search/tweets");
                         var q = parameters["q"] ?? "";
                         var count = int.TryParse(parameters["count"], out var c) ? c : 15;
-                        var statuses = Statuses().Where(s => Matches(s, q.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).Take(count).ToList();
+                        var statuses = Statuses().Where(s => Matches(s, q)).Take(count).ToList();
                         Reply(context, 200, new JObject
                         {
                             ["statuses"] = new JArray(statuses),
@@ -205,9 +204,38 @@ namespace SocialService
 
         static string TextOf(JObject status) => ((string)status["full_text"] ?? (string)status["text"] ?? "").ToLowerInvariant();
 
-        static bool Matches(JObject status, IEnumerable<string> words) => words.All(w => w.StartsWith("from:", StringComparison.OrdinalIgnoreCase)
-            ? string.Equals((string)status["user"]?["screen_name"], w.Substring(5), StringComparison.OrdinalIgnoreCase)
-            : TextOf(status).Contains(w.ToLowerInvariant()));
+        /// <summary>
+        /// Twitter's search operators: words and "phrases" must all be in the text, a OR b, -term
+        /// excludes, from:/to:/lang:/since:, -filter:retweets and -filter:replies; geocode: is not
+        /// checked (the data has no positions for most statuses).
+        /// </summary>
+        static bool Matches(JObject status, string query)
+        {
+            var terms = System.Text.RegularExpressions.Regex.Matches(query, "-?\"[^\"]*\"|\\S+").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).ToList();
+            var groups = new List<List<string>>();
+            for (int i = 0; i < terms.Count; i++)
+            {
+                if (terms[i] == "OR" && groups.Count > 0 && i + 1 < terms.Count) groups[groups.Count - 1].Add(terms[++i]);
+                else groups.Add(new List<string> { terms[i] });
+            }
+            return groups.All(g => g.Any(t => t.StartsWith("-") && t.Length > 1 ? !Term(status, t.Substring(1)) : Term(status, t)));
+        }
+
+        static bool Term(JObject status, string term)
+        {
+            int colon = term.IndexOf(':');
+            string op = colon > 0 ? term.Substring(0, colon).ToLowerInvariant() : "", value = colon > 0 ? term.Substring(colon + 1) : term;
+            switch (op)
+            {
+                case "from": return string.Equals((string)status["user"]?["screen_name"], value, StringComparison.OrdinalIgnoreCase);
+                case "to": return string.Equals((string)status["in_reply_to_screen_name"], value, StringComparison.OrdinalIgnoreCase);
+                case "lang": return string.Equals((string)status["lang"], value, StringComparison.OrdinalIgnoreCase);
+                case "since": return DateTime.ParseExact((string)status["created_at"], "ddd MMM dd HH:mm:ss '+0000' yyyy", CultureInfo.InvariantCulture) >= DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                case "filter": return value == "retweets" ? status["retweeted_status"] != null : value == "replies" ? status["in_reply_to_status_id"] != null : TextOf(status).Contains(term.ToLowerInvariant());
+                case "geocode": return true;
+                default: return TextOf(status).Contains(term.Trim('"').ToLowerInvariant());
+            }
+        }
 
         void Stream(HttpListenerContext context, NameValueCollection parameters)
         {
@@ -216,7 +244,7 @@ namespace SocialService
             var language = (parameters["language"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             var statuses = Statuses().Reverse().Where(s =>
                 (track.Length == 0 && follow.Length == 0
-                 || track.Any(phrase => Matches(s, phrase.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)))
+                 || track.Any(phrase => Matches(s, phrase))
                  || follow.Contains((string)s["user"]?["id_str"]))
                 && (language.Length == 0 || language.Contains((string)s["lang"]))).ToList();
             var response = context.Response;
