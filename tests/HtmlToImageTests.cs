@@ -2,10 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -37,33 +33,11 @@ namespace Tests
         [Fact]
         public void UrlAndOutfileRendersOrReportsFailedRender()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            var server = new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var context = listener.GetContext();
-                        var page = Encoding.UTF8.GetBytes("<html><body><h1>Hello</h1></body></html>");
-                        context.Response.ContentType = "text/html";
-                        context.Response.OutputStream.Write(page, 0, page.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            }) { IsBackground = true };
-            server.Start();
+            var listener = JobTests.Serve("<html><body><h1>Hello</h1></body></html>", 0, out string url);
             var outfile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bmp");
             try
             {
-                var process = Run("http://127.0.0.1:" + port + "/", outfile, "no", "5");
+                var process = Run(url, outfile, "no", "5");
                 Assert.Equal(0, process.ExitCode);
                 if (File.Exists(outfile))
                 {

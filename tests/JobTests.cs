@@ -76,15 +76,19 @@ namespace Tests
             processor.StartExecute(CancellationToken.None);
         }
 
-        private static string ResultLog(DTO.Transformation tf)
+        internal static string ResultLog(DTO.Transformation tf)
         {
             return TestDb.Execute("SELECT GROUP_CONCAT(Info ORDER BY Id SEPARATOR '|') FROM ResultLog WHERE TransformationId = " + tf.Id) as string ?? "";
         }
 
         /// <summary>A local web server answering every request with the body after the delay.</summary>
-        private static HttpListener Serve(string body, int delayMs, out string url)
+        internal static HttpListener Serve(string body, int delayMs, out string url)
         {
-            int port = new Random().Next(20000, 40000);
+            // A port the system gives as free; a random one may be in use.
+            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
             url = "http://127.0.0.1:" + port + "/data.json";
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

@@ -56,8 +56,11 @@ namespace Tests
         [Fact]
         public void Start_EndsAtTheLicenceWithItsExitCode()
         {
+            var log = Path.Combine(Path.GetTempPath(), "Cylerio.CommonLibrary.log");
+            var logged = File.Exists(log) ? File.ReadAllText(log).Length : 0;
             var service = new MSS.MediaServerService();
-            Assert.ThrowsAny<Exception>(() => service.PublicStart());
+            var e = Assert.ThrowsAny<Exception>(() => service.PublicStart());
+            Assert.Contains("Error: " + e.Message, File.ReadAllText(log).Substring(logged));
             Assert.Equal(13816, service.ExitCode);
             Assert.False(service.IsRunning);
         }

@@ -3,10 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using BL.Enums;
 using DTO.Enums;
 using Xunit;
@@ -51,11 +48,6 @@ namespace Tests
             processor.StartExecute(CancellationToken.None);
         }
 
-        private static string ResultLog(DTO.Transformation tf)
-        {
-            return TestDb.Execute("SELECT GROUP_CONCAT(Info ORDER BY Id SEPARATOR '|') FROM ResultLog WHERE TransformationId = " + tf.Id) as string ?? "";
-        }
-
         private static void SetChromium(string path)
         {
             var setting = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.ChromiumLocation);
@@ -63,27 +55,8 @@ namespace Tests
             BL.MainConfiguration.UpdateValue(setting);
         }
 
-        /// <summary>A page on 127.0.0.1, larger than the browser, so the picture has the browser's size.</summary>
-        private static HttpListener ServePage(out string url)
-        {
-            int port = new Random().Next(20000, 40000);
-            url = "http://127.0.0.1:" + port + "/page.html";
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = listener.GetContext(); } catch { return; }
-                    byte[] bytes = Encoding.UTF8.GetBytes("<html><body style='margin:0'><div style='width:2000px;height:2000px;background:#3060c0'>Page</div></body></html>");
-                    context.Response.ContentType = "text/html";
-                    try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); } catch { }
-                }
-            });
-            return listener;
-        }
+        /// <summary>A page larger than the browser, so the picture has the browser's size.</summary>
+        private const string Page = "<html><body style='margin:0'><div style='width:2000px;height:2000px;background:#3060c0'>Page</div></body></html>";
 
         private static DTO.Transformation WithBrowserSize(DTO.Transformation tf, int width, int height)
         {
@@ -97,7 +70,7 @@ namespace Tests
         public void HtmlToPicture_WithChromium_TakesThePictureAtTheBrowserSize()
         {
             SetChromium("/usr/bin/chromium");
-            using (ServePage(out string url))
+            using (JobTests.Serve(Page, 0, out string url))
             {
                 var tf = WithBrowserSize(NewTf(out var job, TransformationDefName.HtmlToPicture, "page.png", url), 320, 200);
 
@@ -113,7 +86,7 @@ namespace Tests
         public void HtmlToPicture_WithTheBuiltInRenderer_ReachesItsEnd()
         {
             SetChromium("");
-            using (ServePage(out string url))
+            using (JobTests.Serve(Page, 0, out string url))
             {
                 var tf = WithBrowserSize(NewTf(out var job, TransformationDefName.HtmlToPicture, "page.png", url), 320, 200);
                 tf.Sources[0].TimeoutSec = 3;
@@ -128,8 +101,8 @@ namespace Tests
                 if (File.Exists(Path.Combine(_dir, "out", "page.png")))
                     Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
                 else
-                    Assert.Contains("Unable to create image of webpage: " + url, ResultLog(tf));
-                Assert.Contains("Ended", ResultLog(tf));
+                    Assert.Contains("Unable to create image of webpage: " + url, JobTests.ResultLog(tf));
+                Assert.Contains("Ended", JobTests.ResultLog(tf));
             }
         }
 
@@ -145,7 +118,7 @@ namespace Tests
 
             Run(job, tf);
 
-            Assert.True(tf.StatusAsEnum == TfStatus.Ready, tf.StatusInfo + ResultLog(tf));
+            Assert.True(tf.StatusAsEnum == TfStatus.Ready, tf.StatusInfo + JobTests.ResultLog(tf));
             using (var image = Image.FromFile(Path.Combine(_dir, "out", "book.png")))
                 Assert.True(image.Width > 100 && image.Height > 20, image.Size.ToString());
         }

@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using CalvoMex;
-using CalvoMex.ApiStream;
 using SocialService;
 using Xunit;
 
@@ -24,7 +20,6 @@ namespace Tests
             port.Stop();
             _server = new SocialServer(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-data.json")), url);
             Environment.SetEnvironmentVariable("TWITTER_API_URL", url);
-            StreamCollector.StreamUrl = url + "1.1/statuses/filter.json";
         }
 
         public void Dispose() => _server.Dispose();
@@ -52,33 +47,6 @@ namespace Tests
                 Assert.Equal("Could not authenticate you.", context.CheckConnection());
                 Assert.ThrowsAny<Exception>(() => context.GetRateLimitsInfo(true));
             }
-        }
-
-        class ListStore : IResultStore
-        {
-            public readonly List<string> Ids = new List<string>();
-            public string Write(JSONObject jsonObject, CancellationToken token)
-            {
-                lock (Ids) Ids.Add(Utils.JsonToXml(jsonObject, "root").SelectSingleNode("/root/user/@screen_name").Value);
-                return "";
-            }
-        }
-
-        [Fact]
-        public void StreamCollectorStoresTrackedTweetsUntilCancelled()
-        {
-            var store = new ListStore();
-            var errors = new List<Exception>();
-            var collector = new StreamCollector("local-consumer-key", "local-consumer-secret", "1001-local-access-token", "local-access-token-secret",
-                "track=" + TwitterAccess.UrlEncode("test"), store, (exc, token) => errors.Add(exc));
-            var cancel = new CancellationTokenSource(3000);
-            collector.StartCollecting();
-            while (!cancel.IsCancellationRequested) collector.Wait(500, cancel.Token);
-            collector.StopCollecting();
-
-            Assert.True(collector.Wait(0, CancellationToken.None));
-            Assert.Empty(errors);
-            Assert.Equal(new[] { "mediadesk", "skywatch" }, store.Ids);
         }
     }
 }

@@ -95,20 +95,42 @@ namespace Tests
             Assert.Equal(2, job.Transformations.Count);
         }
 
+        /// <summary>Clicks the button of the viewer and answers its question with OK.</summary>
+        private static void ClickAndConfirm(Form form, string handler)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Modal);
+                if (box == null) return;
+                timer.Stop();
+                box.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+            Call(form, handler, null, EventArgs.Empty);
+            timer.Dispose();
+        }
+
         [Fact]
-        public void ResultLogViewer_ShowsTheLogAndClearsIt()
+        public void LogViewers_ShowTheLogAndClearIt()
         {
             TestDb.Fresh();
             var job = SaveNfsJob();
             BL.ResultLog.Insert(new DTO.ResultLog { TransformationId = job.Transformations[0].Id, DateTime = DateTime.Now, Info = "done", Severity = 1 });
-            using (var form = new UI.FormResultLogViewer())
+            BL.EventLog.Insert(new DTO.EventLog { DateTime = DateTime.Now, Info = "started", Data = "", Severity = 1 });
+            using (var resultLog = new UI.FormResultLogViewer())
+            using (var eventLog = new UI.FormEventLogViewer())
             {
-                var grid = Field<DataGridView>(form, "dgvResultLog");
-                Assert.Equal("done", Assert.Single(grid.Rows.Cast<DataGridViewRow>()).Cells["Info"].Value);
+                var resultGrid = Field<DataGridView>(resultLog, "dgvResultLog");
+                var eventGrid = Field<DataGridView>(eventLog, "dgvEventLog");
+                Assert.Equal("done", Assert.Single(resultGrid.Rows.Cast<DataGridViewRow>()).Cells["Info"].Value);
+                Assert.Equal("started", Assert.Single(eventGrid.Rows.Cast<DataGridViewRow>()).Cells["Info"].Value);
 
-                Call(form, "ClearList");
-                Assert.Equal(0, grid.Rows.Count);
+                ClickAndConfirm(resultLog, "ButtonClearList_Click");
+                ClickAndConfirm(eventLog, "ButtonClearList_Click");
+                Assert.Equal(0, resultGrid.Rows.Count + eventGrid.Rows.Count);
                 Assert.Empty(BL.ResultLog.GetAllWithParents());
+                Assert.Empty(BL.EventLog.GetAll());
             }
         }
 
@@ -118,6 +140,33 @@ namespace Tests
             using (var form = new UI.FormAbout())
             {
                 Assert.Equal("Version 4.7.0.0", Field<Label>(form, "labelVersion").Text);
+            }
+        }
+
+        [Fact]
+        public void TwitterSettings_AddedAccountIsStoredAndListed()
+        {
+            TestDb.Fresh();
+            using (var form = new UI.FormTwitterSettings("local-consumer-key", "local-consumer-secret"))
+            {
+                Field<DevExpress.XtraEditors.TextEdit>(form, "textEditAccountName").Text = "local";
+                Field<DevExpress.XtraEditors.TextEdit>(form, "textEditAccessToken").Text = "1001-local-access-token";
+                Field<DevExpress.XtraEditors.TextEdit>(form, "textEditAccessTokenSecret").Text = "local-access-token-secret";
+                Call(form, "ButtonAdd_Click", null, EventArgs.Empty);
+
+                Assert.Equal("1001-local-access-token", Assert.Single(BL.TwitterAccount.GetAllOrderByAccountName()).AccessToken);
+                Assert.Equal(1, Field<ListBox>(form, "listBoxTwitterAccounts").Items.Count);
+            }
+        }
+
+        [Fact]
+        public void ServiceStart_WithoutServiceManager_StatusBarSaysNotAvailable()
+        {
+            TestDb.Fresh();
+            using (var form = new UI.FormMain())
+            {
+                Assert.Throws<TargetInvocationException>(() => Call(form, "ServiceStart"));
+                Assert.StartsWith("Service status: not available (", Field<DevExpress.XtraBars.BarStaticItem>(form, "iStatusService").Caption);
             }
         }
 

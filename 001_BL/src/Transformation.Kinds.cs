@@ -19,6 +19,9 @@ namespace BL
                 case TransformationDefName.FacebookToXml: messages = Facebook2Xml.Validate(transformation); break;
                 case TransformationDefName.FileCopy: messages = FileCopy.Validate(transformation); break;
                 case TransformationDefName.HtmlToPicture: messages = Webpage2Picture.Validate(transformation); break;
+                case TransformationDefName.JsonToXml: messages = JsonToXml.Validate(transformation); break;
+                case TransformationDefName.MultipleTextToSingleText: messages = MultiText2Text.Validate(transformation, true); break;
+                case TransformationDefName.MultipleXmlToSingleXml: messages = MultiText2Text.Validate(transformation, false); break;
                 case TransformationDefName.PictureToPicture: messages = Picture2Picture.Validate(transformation); break;
                 case TransformationDefName.TwitterToDatabase: messages = Twitter2Database.Validate(transformation); break;
                 case TransformationDefName.TwitterToXml: messages = Twitter2Xml.Validate(transformation); break;

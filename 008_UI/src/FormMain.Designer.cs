@@ -180,7 +180,8 @@ namespace UI
             this.layoutConverter1 = new DevExpress.XtraLayout.Converter.LayoutConverter(this.components);
             this.imageCollection_16x16color = new DevExpress.Utils.ImageCollection(this.components);
             this.imageCollection_32x32color = new DevExpress.Utils.ImageCollection(this.components);
-            this.dockManager = new DevExpress.XtraBars.Docking.DockManager(this.components);
+            this.dockManager = new UI.CustomDockManager();
+            this.components.Add(this.dockManager);
             this.dockPanelRtbResults = new DevExpress.XtraBars.Docking.DockPanel();
             this.controlContainerForRtbResults = new DevExpress.XtraBars.Docking.ControlContainer();
             this.rtbResults = new System.Windows.Forms.RichTextBox();

@@ -140,21 +140,14 @@ namespace UI
 
 			try
 			{
-				ClearList();
+				// Reloading after the delete shows any entries added since.
+				global::BL.ResultLog.DeleteAll();
+				PopulateDataGrid();
 			}
 			catch (Exception ex)
 			{
 				XtraMessageBox.Show(BL.Common.ExceptionToString(ex), Constants.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-		}
-
-		/// <summary>
-		/// Reloading after the delete shows any entries added since.
-		/// </summary>
-		private void ClearList()
-		{
-			global::BL.ResultLog.DeleteAll();
-			PopulateDataGrid();
 		}
 
 		private void FormResultLogViewer_Load(object sender, EventArgs e)

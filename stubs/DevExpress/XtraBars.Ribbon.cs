@@ -146,7 +146,7 @@ namespace DevExpress.XtraBars.Ribbon
   /// </summary>
   public class RibbonControl : Control, ISupportInitialize
   {
-    readonly ToolStrip _header = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top };
+    readonly ToolStrip _header = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, AutoSize = false };
     readonly FlowLayoutPanel _body = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
     int _initCount;
     bool _collapsed;
@@ -195,7 +195,7 @@ namespace DevExpress.XtraBars.Ribbon
       set { _selectedPage = value; Rebuild(); }
     }
 
-    int PreferredRibbonHeight => _header.PreferredSize.Height + (_collapsed ? 0 : 92);
+    int PreferredRibbonHeight => _header.Height + (_collapsed ? 0 : 92);
 
     /// <summary>The visible pages in tab order: the ribbon's own pages, then those of visible categories.</summary>
     internal IEnumerable<RibbonPage> VisiblePages =>
@@ -252,6 +252,8 @@ namespace DevExpress.XtraBars.Ribbon
       {
         foreach (var group in _selectedPage.Groups) _body.Controls.Add(CreateGroupView(group));
       }
+      // Sized from its items: Mono's auto size of a strip filled before it is shown keeps the empty strip's height.
+      _header.Height = _header.Items.Cast<ToolStripItem>().Select(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical).DefaultIfEmpty(20).Max() + _header.Padding.Vertical + 2;
       ResumeLayout(true);
       Height = PreferredRibbonHeight;
     }

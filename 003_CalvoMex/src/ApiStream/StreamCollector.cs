@@ -47,7 +47,7 @@ namespace CalvoMex.ApiStream
             _handleException = handleException;
         }
 
-        public bool IsCollecting => !_stopped.WaitOne(0);
+        private bool IsCollecting => !_stopped.WaitOne(0);
 
         /// <summary>
         /// Starts reading on a background thread. Without a handler each object is written to the

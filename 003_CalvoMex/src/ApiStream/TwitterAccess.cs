@@ -23,7 +23,7 @@ namespace CalvoMex.ApiStream
         /// <summary>
         /// Builds the Authorization header for a request with the given form or query parameters.
         /// </summary>
-        public static string GetAuthorizationHeader(string method, string url, IDictionary<string, string> parameters,
+        internal static string GetAuthorizationHeader(string method, string url, IDictionary<string, string> parameters,
             string consumerKey, string consumerSecret, string accessToken, string accessTokenSecret)
         {
             var oauth = new SortedDictionary<string, string>(StringComparer.Ordinal)
@@ -48,7 +48,7 @@ namespace CalvoMex.ApiStream
         /// <summary>
         /// Splits "a=1&amp;b=2" (values already encoded) into decoded pairs.
         /// </summary>
-        public static Dictionary<string, string> ParseParameters(string parameters)
+        internal static Dictionary<string, string> ParseParameters(string parameters)
         {
             return (parameters ?? "").Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(p => p.Split(new[] { '=' }, 2))
