@@ -45,6 +45,32 @@ namespace Tests
         }
 
         [Fact]
+        public void SecondCopy_SaysAnotherIsRunningAndEnds()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UI.exe");
+            using (var first = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) }))
+            using (var probe = new FileStream(Path.Combine(Path.GetTempPath(), "Np$Msct3.1"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+            {
+                try
+                {
+                    // The first copy holds the instance lock once it shows its licence dialog.
+                    for (var until = DateTime.Now.AddSeconds(30); DateTime.Now < until; System.Threading.Thread.Sleep(200))
+                        try { probe.Lock(0, 1); probe.Unlock(0, 1); } catch (IOException) { break; }
+                    var shown = new System.Collections.Generic.List<Form>();
+                    using (var timer = new Timer { Interval = 300 })
+                    {
+                        timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList().ForEach(f => { shown.Add(f); f.Close(); });
+                        timer.Start();
+                        Program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
+                    }
+                    Assert.NotEmpty(shown);
+                    Assert.DoesNotContain(shown, f => f is Cylerio.CommonLibrary.Licensing.FormLicense);
+                }
+                finally { first.Kill(); }
+            }
+        }
+
+        [Fact]
         public void DbCheck_OnEmptyConfiguration_DialogCreatesTablesAndStartUpGoesOn()
         {
             var connection = new MySqlConnector.MySqlConnectionStringBuilder(TestDb.ConnectionString);

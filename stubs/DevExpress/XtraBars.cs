@@ -276,7 +276,6 @@ namespace DevExpress.XtraBars
       if (_menu.Items.Count > 0) _menu.Show(point);
     }
 
-    public void HidePopup() => _menu.Close();
 
     public void BeginInit() { }
     public void EndInit() { }

@@ -57,9 +57,8 @@ namespace DevExpress.XtraTab.ViewInfo
 
   public class CustomHeaderButtonEventArgs : EventArgs
   {
-    public CustomHeaderButtonEventArgs(CustomHeaderButton button, XtraTabPage page) { Button = button; ActivePage = page; }
+    public CustomHeaderButtonEventArgs(CustomHeaderButton button) { Button = button; }
     public CustomHeaderButton Button { get; }
-    public XtraTabPage ActivePage { get; }
   }
 
   public delegate void CustomHeaderButtonEventHandler(object sender, CustomHeaderButtonEventArgs e);
@@ -86,8 +85,7 @@ namespace DevExpress.XtraTab
 
   public class TabPageChangedEventArgs : EventArgs
   {
-    public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page) { PrevPage = prevPage; Page = page; }
-    public XtraTabPage PrevPage { get; }
+    public TabPageChangedEventArgs(XtraTabPage page) { Page = page; }
     public XtraTabPage Page { get; }
   }
 
@@ -165,11 +163,10 @@ namespace DevExpress.XtraTab
       set
       {
         if (value == _selected || (value != null && TabPages.IndexOf(value) < 0)) return;
-        var prev = _selected;
         _selected = value;
         foreach (var page in TabPages) page.Visible = page == _selected;
         Invalidate();
-        SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prev, value));
+        SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(value));
       }
     }
 
@@ -198,7 +195,7 @@ namespace DevExpress.XtraTab
       {
         _selected = null;
         SelectedTabPage = TabPages.FirstOrDefault();
-        if (_selected == null) SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(page, null));
+        if (_selected == null) SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(null));
       }
       Invalidate();
     }
@@ -262,7 +259,7 @@ namespace DevExpress.XtraTab
         foreach (var (button, rect) in ButtonHeaders())
           if (rect.Contains(e.Location) && button.Enabled)
           {
-            CustomHeaderButtonClick?.Invoke(this, new CustomHeaderButtonEventArgs(button, _selected));
+            CustomHeaderButtonClick?.Invoke(this, new CustomHeaderButtonEventArgs(button));
             base.OnMouseDown(e);
             return;
           }

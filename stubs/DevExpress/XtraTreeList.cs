@@ -110,8 +110,7 @@ namespace DevExpress.XtraTreeList
 
   public class FocusedNodeChangedEventArgs : EventArgs
   {
-    public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) { OldNode = oldNode; Node = node; }
-    public TreeListNode OldNode { get; }
+    public FocusedNodeChangedEventArgs(TreeListNode node) { Node = node; }
     public TreeListNode Node { get; }
   }
 
@@ -241,9 +240,8 @@ namespace DevExpress.XtraTreeList
     void SetFocused(TreeListNode node)
     {
       if (node == _focused) return;
-      var old = _focused;
       _focused = node;
-      FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+      FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
     }
 
     protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
