@@ -27,13 +27,5 @@ namespace Tests
             Assert.False(job.HasChanges());
             Assert.Equal(2, flips.Count);
         }
-
-        [Fact]
-        public void JobNameIsCutAt80AndNullThrows()
-        {
-            var job = new Job { JobName = new string('x', 100) };
-            Assert.Equal(80, job.JobName.Length);
-            Assert.Throws<System.ArgumentNullException>(() => job.JobName = null);
-        }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using DTO;
 using DTO.Enums;
 using Cylerio.CommonLibrary.Extensions;
+using BL.Transformations;
 
 namespace BL
 {
@@ -13,7 +14,7 @@ namespace BL
     /// The rules of a transformation: creating, copying, linking, validating and repairing it, and
     /// its destination folder. DAL.Transformation does the storage.
     /// </summary>
-    public static partial class Transformation
+    public static class Transformation
     {
         /// <summary>When set, no transformation checks whether its sources changed since the last fetch.</summary>
         public static bool IgnoreCheckSourceTimestamp { get; set; }
@@ -209,16 +210,30 @@ namespace BL
 
         #region validation and repair
 
-        /// <summary>Checks the transformation by its kind; "" when valid.</summary>
+        /// <summary>Checks the transformation by its kind, in the classes under Transformations; "" when valid.</summary>
         public static string Validate(DTO.Transformation transformation)
         {
-            string messages = "";
-            ValidateByKind(transformation, ref messages);
-            return messages;
+            switch (transformation.TransformationDef.TransformationDefNameAsEnum)
+            {
+                case TransformationDefName.ChnToChannel: return Chn2Channel.Validate(transformation);
+                case TransformationDefName.DatabaseToXml: return Database2Xml.Validate(transformation);
+                case TransformationDefName.DummyOperations: return DummyOperations.Validate(transformation);
+                case TransformationDefName.ExcelToPicture: return Excel2Picture.Validate(transformation);
+                case TransformationDefName.FacebookToXml: return Facebook2Xml.Validate(transformation);
+                case TransformationDefName.FileCopy: return FileCopy.Validate(transformation);
+                case TransformationDefName.HtmlToPicture: return Webpage2Picture.Validate(transformation);
+                case TransformationDefName.JsonToXml: return JsonToXml.Validate(transformation);
+                case TransformationDefName.MultipleTextToSingleText: return MultiText2Text.Validate(transformation, true);
+                case TransformationDefName.MultipleXmlToSingleXml: return MultiText2Text.Validate(transformation, false);
+                case TransformationDefName.PictureToPicture: return Picture2Picture.Validate(transformation);
+                case TransformationDefName.TwitterToDatabase: return Twitter2Database.Validate(transformation);
+                case TransformationDefName.TwitterToXml: return Twitter2Xml.Validate(transformation);
+                case TransformationDefName.XmlToChn: return Xml2Chn.Validate(transformation);
+                case TransformationDefName.XmlToDatabase: return Xml2Database.Validate(transformation);
+                case TransformationDefName.XmlToXml: return Xml2Xml.Validate(transformation);
+                default: return "";
+            }
         }
-
-        /// <summary>The validation of each kind of transformation (Transformation.Kinds.cs).</summary>
-        static partial void ValidateByKind(DTO.Transformation transformation, ref string messages);
 
         public static string ValidateFileDestination(DTO.Transformation transformation, bool forceFilenameExtension = false)
         {
@@ -320,12 +335,8 @@ namespace BL
                     property.PropertyDef = filter.FilterDef.PropertyDefs.Find(d => d.PropertyDefName == property.PropertyDefName);
                 }
             }
-            string messages = "";
-            PrepareForImportByKind(transformation, ref messages);
-            return messages;
+            return transformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.XmlToXml ? Xml2Xml.PrepareForImport(transformation) : "";
         }
-
-        static partial void PrepareForImportByKind(DTO.Transformation transformation, ref string messages);
 
         public static bool IsRestApiSourceAllowed(DTO.Transformation transformation)
         {

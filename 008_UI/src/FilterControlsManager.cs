@@ -593,8 +593,8 @@ namespace UI
 
         void SetEncryptionAlgorithmControls(LayoutControl layoutControl, string propertyValue)
         {
-            // Key, IV, URL and information fields are shown for every algorithm except None.
-            bool visibility = (propertyValue.ToLower() != EncryptionAlgorithm.None.ToString().ToLower());
+            // Key, IV, URL and information fields are shown for every algorithm except Base64, which has no key.
+            bool visibility = (propertyValue.ToLower() != EncryptionAlgorithm.Base64.ToString().ToLower());
             SetControlVisibility(layoutControl, visibility, new List<PropertyDefName> { PropertyDefName.EncryptionAlgorithmInformation, PropertyDefName.EncKey, PropertyDefName.EncInitializationVector, PropertyDefName.EncryptionURL });
         }
 

@@ -17,7 +17,6 @@ namespace UI
     /// </summary>
     public class FormDbInfo : XtraForm
     {
-        private readonly bool _calledFromMainForm;
         private readonly ComboBox comboBoxDatabaseType = new ComboBox { Name = "comboBoxDatabaseType", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
         private readonly TextEdit textEditServer = new TextEdit { Name = "textEditServer", Dock = DockStyle.Fill };
         private readonly TextEdit textEditPort = new TextEdit { Name = "textEditPort", Dock = DockStyle.Fill };
@@ -32,7 +31,6 @@ namespace UI
 
         public FormDbInfo(bool calledFromMainForm)
         {
-            _calledFromMainForm = calledFromMainForm;
             Text = Constants.ApplicationName + " - Job configuration database";
             Name = "FormDbInfo";
             StartPosition = FormStartPosition.CenterScreen;

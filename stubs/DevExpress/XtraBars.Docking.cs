@@ -65,7 +65,7 @@ namespace DevExpress.XtraBars.Docking
   /// <summary>A button in a dock panel's header; a click raises the panel's CustomButtonClick.</summary>
   public class CustomHeaderButton : IButton, IButtonProperties
   {
-    public CustomHeaderButton(string caption, ButtonStyle style) { Caption = caption; Style = style; }
+    public CustomHeaderButton(string caption, ButtonStyle style) { Caption = caption; }
 
     public CustomHeaderButton(string caption, Image image, int imageIndex, HorizontalImageLocation imageLocation, ButtonStyle style,
       string toolTip, bool useCaption, int visibleIndex, bool enabled, object superTip, bool visible, bool @checked, bool useImage,
@@ -80,7 +80,6 @@ namespace DevExpress.XtraBars.Docking
     }
 
     public string Caption { get; set; }
-    public ButtonStyle Style { get; set; }
     public Image Image { get; set; }
     public string ToolTip { get; set; }
     public bool Enabled { get; set; } = true;

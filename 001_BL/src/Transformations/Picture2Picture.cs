@@ -104,7 +104,7 @@ namespace BL.Transformations
                     }
                     else if (_filter.FilterDefNameAsEnum == FilterDefName.Border)
                     {
-                        //no settings to check
+                        //ignore
                     }
                     else
                     {

@@ -97,7 +97,7 @@ namespace BL.Transformations
 
                         EncryptionAlgorithm encryptionAlgorithm = EncryptionAlgorithm.Base64;
                         // The conversion throws on unknown names. The message is recorded and the
-                        // algorithm stays None, so the key and IV checks below are skipped.
+                        // algorithm stays Base64, so the key and IV checks below are skipped.
                         try
                         {
                             encryptionAlgorithm = EncryptionAlgorithmConvertor.ToEnum(filter.GetPropertyByEnum(PropertyDefName.EncAlgorithm).PropertyValue);
@@ -199,7 +199,7 @@ namespace BL.Transformations
                             // Rewrites the stored algorithm as the enum's name, so later string
                             // comparisons against enum names match.
                             prop.PropertyValue = EncryptionAlgorithmConvertor.ToEnum(prop.PropertyValue).ToString();
-                            // When the algorithm is None, the key, IV and mode properties are
+                            // When the algorithm is Base64, the key, IV and mode properties are
                             // added with their defaults. Later code that looks them up then finds
                             // a property instead of null.
                             if (prop.PropertyValue == EncryptionAlgorithm.Base64.ToString())

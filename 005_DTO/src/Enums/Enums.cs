@@ -43,8 +43,7 @@ namespace DTO.Enums
     {
         Base64,
         AES256,
-        TripleDES,
-        None
+        TripleDES
     }
 
     public static class EncryptionAlgorithmConvertor

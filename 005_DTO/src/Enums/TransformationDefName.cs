@@ -28,7 +28,6 @@ namespace DTO.Enums
         , SendData
         , RegisterEmbeddedSources
         , GalleryPicasa
-        , XmlToProcts
         , Panopto
     }
 }
