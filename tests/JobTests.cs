@@ -239,14 +239,16 @@ namespace Tests
         }
 
         [Fact]
-        public void Scheduler_RunsTheDependantAfterItsTransformation()
+        public void Scheduler_RunsTheAutoLinkedDependantAfterItsTransformation()
         {
             var job = NewJob();
             var first = AddTf(job, TransformationDefName.FileCopy, "mid.xml", In("in.xml", "<a>first</a>"));
-            var second = AddTf(job, TransformationDefName.XmlToXml, "out.xml", Out("mid.xml"));
+            var second = AddTf(job, TransformationDefName.XmlToXml, "out.xml");
+            second.Sources.Clear();
             AddFilter(second, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "first"), (PropertyDefName.ReplaceString, "second"));
             BL.Job.Save(job, true, true);
-            second.DependentTransformationId = first.Id;
+            BL.Transformation.Connect(first, second);
+            BL.Transformation.MakeLinkAuto(first, second);
             BL.Job.Save(job, true, true);
 
             new BL.Scheduler(LogMode.Database).LaunchScheduler(CancellationToken.None, false);
@@ -294,7 +296,7 @@ namespace Tests
             AddFilter(failing, FilterDefName.ThrowException, (PropertyDefName.Message, "Broken on purpose"));
             var dependant = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("in.txt", "x"));
             BL.Job.Save(job, true, true);
-            dependant.DependentTransformationId = failing.Id;
+            BL.Transformation.Connect(failing, dependant);
             BL.Job.Save(job, true, true);
 
             new BL.Scheduler(LogMode.Database).LaunchScheduler(CancellationToken.None, false);

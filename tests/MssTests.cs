@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using DTO.Enums;
@@ -42,10 +41,10 @@ namespace Tests
             return job;
         }
 
-        private Task StartScheduler(out BL.Scheduler scheduler)
+        private Task StartScheduler()
         {
-            var s = scheduler = new BL.Scheduler(BL.Enums.LogMode.Database);
-            return _task = Task.Factory.StartNew(() => s.LaunchScheduler(_cts.Token, true), TaskCreationOptions.LongRunning);
+            var scheduler = new BL.Scheduler(BL.Enums.LogMode.Database);
+            return _task = Task.Factory.StartNew(() => scheduler.LaunchScheduler(_cts.Token, true), TaskCreationOptions.LongRunning);
         }
 
         private static bool WaitFor(Func<bool> condition)
@@ -69,7 +68,7 @@ namespace Tests
         public void Scheduler_RunsEnabledFileCopyJobOnItsPollingIntervalUntilCancelled()
         {
             SaveFileCopyJob();
-            var task = StartScheduler(out _);
+            var task = StartScheduler();
             var copy = Path.Combine(_dir, "out", "copy.txt");
             Func<string, bool> copied = text => { try { return File.ReadAllText(copy) == text; } catch (IOException) { return false; } };
             Assert.True(WaitFor(() => copied("one")));
@@ -99,18 +98,27 @@ namespace Tests
         }
 
         [Fact]
-        public void JobStatus_IsAnsweredOverWcf()
+        public void Scheduler_TakesInSavedJobChangesEveryJobChangePollingInterval()
         {
+            var interval = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.JobChangePollingInterval);
+            interval.Value = "1";
+            BL.MainConfiguration.UpdateValue(interval);
             var job = SaveFileCopyJob();
-            StartScheduler(out var scheduler);
-            using (var host = MSS.JobStatusService.Open(() => scheduler))
-            {
-                var factory = new ChannelFactory<BL.IJobGetStatusInfo>(new BasicHttpBinding(), "http://127.0.0.1:8731/JobGetStatusInfo");
-                var proxy = factory.CreateChannel();
-                Assert.True(WaitFor(() => proxy.JobGetStatusInfo(job.Id).StartsWith("Copy: Ready")));
-                Assert.Equal("", proxy.JobGetStatusInfo(job.Id + 1));
-                factory.Close();
-            }
+            StartScheduler();
+            var changed = Path.Combine(_dir, "out", "changed.txt");
+            Assert.True(WaitFor(() => File.Exists(Path.Combine(_dir, "out", "copy.txt"))));
+
+            job.Transformations[0].FileName = "changed.txt";
+            BL.Job.Save(job, true, true);
+            Assert.True(WaitFor(() => File.Exists(changed)));
+
+            job.Enabled = false;
+            BL.Job.Save(job, true, true);
+            Thread.Sleep(3000);
+            File.Delete(changed);
+            File.WriteAllText(Path.Combine(_dir, "in.txt"), "two");
+            Thread.Sleep(3000);
+            Assert.False(File.Exists(changed));
         }
     }
 }

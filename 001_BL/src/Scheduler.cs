@@ -10,8 +10,8 @@ namespace BL
 {
     /// <summary>
     /// Runs the transformations of the enabled jobs: each one when its polling interval comes
-    /// round, and each one that depends on another right after that one ended well. Results go
-    /// to the log of the given mode.
+    /// round, and the one that depends on a transformation's output right after that one ended
+    /// well. Results go to the log of the given mode.
     /// </summary>
     public class Scheduler
     {
@@ -26,38 +26,54 @@ namespace BL
         /// <summary>
         /// Loads the enabled jobs and runs their transformations by execution level until the
         /// token is cancelled; a cancel also cancels the running transformations, which are
-        /// waited for. With keepRunning false every transformation runs once (those that depend
-        /// on another after it) and the method returns when none is left to run.
+        /// waited for. With keepRunning false every transformation runs once (one that depends
+        /// on another's output after it) and the method returns when none is left to run. Every
+        /// JobChangePollingInterval seconds a changed JobChangeCount takes in the saved job changes:
+        /// changed, disabled and deleted jobs leave once their running transformations ended,
+        /// new and changed jobs join.
         /// </summary>
         public void LaunchScheduler(CancellationToken token, bool keepRunning)
         {
             _logWriter.WriteMessage(0, "Scheduler started", "", SeverityFlag.Information);
             try
             {
-                foreach (DTO.Job job in Job.GetAllEnabled(4))
-                {
-                    Job.CalcExecLevels(job);
-                    foreach (DTO.Transformation transformation in job.Transformations.OrderBy(t => t.ExecLevel).ThenBy(t => t.SequenceNumber))
-                    {
-                        transformation.StatusAsEnum = TfStatus.WaitingToStart;
-                        // A transformation that depends on another waits for it.
-                        DateTime? startTime = transformation.DependentTransformationId.GetValueOrDefault(0) == 0 ? DateTime.Now : (DateTime?)null;
-                        _priorityItems.Add(new PriorityItem(job, transformation, startTime, false, false));
-                    }
-                }
-
+                List<DTO.Job> jobs = null;
+                int jobChangeCount = -1;
+                DateTime jobChangeCheck = DateTime.MinValue;
                 while (!token.IsCancellationRequested)
                 {
+                    if (DateTime.Now >= jobChangeCheck)
+                    {
+                        int count = int.Parse(MainConfiguration.GetByKeyAsEnum(MainConfigKey.JobChangeCount).Value);
+                        if (count != jobChangeCount)
+                        {
+                            jobChangeCount = count;
+                            jobs = Job.GetAllEnabled(4);
+                            _priorityItems.Where(i => !jobs.Exists(j => j.Id == i.Job.Id && j.ChangeCount == i.Job.ChangeCount)).ToList().ForEach(i => i.ToBeRemoved = true);
+                        }
+                        jobChangeCheck = DateTime.Now.AddSeconds(int.Parse(MainConfiguration.GetByKeyAsEnum(MainConfigKey.JobChangePollingInterval).Value));
+                    }
+                    foreach (DTO.Job job in jobs.Where(j => !_priorityItems.Exists(i => i.Job.Id == j.Id)))
+                    {
+                        Job.CalcExecLevels(job);
+                        foreach (DTO.Transformation transformation in job.Transformations.OrderByDescending(t => t.ExecLevel).ThenBy(t => t.SequenceNumber))
+                        {
+                            transformation.StatusAsEnum = TfStatus.WaitingToStart;
+                            // The transformation that another names (DependentTransformationId) reads its output: it waits for it.
+                            DateTime? startTime = job.Transformations.Exists(t => t.DependentTransformationId == transformation.Id) ? (DateTime?)null : DateTime.Now;
+                            _priorityItems.Add(new PriorityItem(job, transformation, startTime, false, false));
+                        }
+                    }
                     foreach (PriorityItem item in _priorityItems.Where(i => i.IsRunning && i.Task.IsCompleted).ToList())
                     {
                         EndItem(item, keepRunning);
                     }
-                    foreach (PriorityItem item in _priorityItems.Where(i => !i.IsRunning && i.StartTime <= DateTime.Now)
-                                 .OrderBy(i => i.Transformation.ExecLevel).ThenBy(i => i.StartTime).ToList())
+                    foreach (PriorityItem item in _priorityItems.Where(i => !i.IsRunning && !i.ToBeRemoved && i.StartTime <= DateTime.Now)
+                                 .OrderByDescending(i => i.Transformation.ExecLevel).ThenBy(i => i.StartTime).ToList())
                     {
                         StartItem(item);
                     }
-                    foreach (PriorityItem item in _priorityItems.Where(i => i.ToBeRemoved).ToList())
+                    foreach (PriorityItem item in _priorityItems.Where(i => i.ToBeRemoved && !i.IsRunning).ToList())
                     {
                         _priorityItems.Remove(item);
                         item.Dispose();
@@ -93,16 +109,6 @@ namespace BL
             }
         }
 
-        /// <summary>
-        /// The status of the job's transformations in this scheduler, one line each (name: status
-        /// info); empty when the job is not scheduled. Answers IJobGetStatusInfo (MSS hosts it).
-        /// </summary>
-        public string JobGetStatusInfo(int jobId)
-        {
-            return string.Join(Environment.NewLine, _priorityItems.ToArray().Where(i => i != null && i.Job.Id == jobId)
-                .Select(i => i.Transformation.TransformationName + ": " + i.Transformation.Status + " " + i.Transformation.StatusInfo));
-        }
-
         /// <summary>Runs the item's transformation on a task of its own.</summary>
         private void StartItem(PriorityItem item)
         {
@@ -119,8 +125,8 @@ namespace BL
 
         /// <summary>
         /// Plans the next run by the polling interval (its time of day, e.g. 00:15:00 for every
-        /// quarter of an hour) and, when the transformation ended well, starts those that depend
-        /// on it; after a failure they are not run.
+        /// quarter of an hour) and, when the transformation ended well, starts the one that reads
+        /// its output (its DependentTransformationId); after a failure that one is not run.
         /// </summary>
         private void EndItem(PriorityItem item, bool keepRunning)
         {
@@ -137,7 +143,7 @@ namespace BL
                 }
             }
 
-            List<PriorityItem> dependants = _priorityItems.Where(i => i.Job == item.Job && i.Transformation.DependentTransformationId == transformation.Id).ToList();
+            List<PriorityItem> dependants = _priorityItems.Where(i => i.Job == item.Job && i.Transformation.Id == transformation.DependentTransformationId).ToList();
             if (transformation.StatusAsEnum == TfStatus.Ready)
             {
                 dependants.ForEach(i => i.StartTime = DateTime.Now);

@@ -95,10 +95,11 @@ namespace UI
         #region Tests
 
         /// <summary>
-        /// Tests the current job in the background: the transformations that depend on no other
-        /// run in sequence order, each followed by those that depend on it once it ended well
-        /// (after a failure these are skipped). Status shows in the diagram, messages in the
-        /// results panel; the test button comes up again when the test is done.
+        /// Tests the current job in the background: the transformations that no other names as
+        /// its DependentTransformationId run in sequence order, each followed by the one it names
+        /// (which reads its output) once it ended well (after a failure that one is skipped).
+        /// Status shows in the diagram, messages in the results panel; the test button comes up
+        /// again when the test is done.
         /// </summary>
         private void JobTestStart()
         {
@@ -121,7 +122,7 @@ namespace UI
             _timerRefreshTfStatus.Enabled = true;
             Task task = Task.Factory.StartNew(() =>
             {
-                foreach (DTO.Transformation transformation in transformations.Where(t => !transformations.Exists(u => u.Id == t.DependentTransformationId.GetValueOrDefault(0) && u != t)))
+                foreach (DTO.Transformation transformation in transformations.Where(t => !transformations.Exists(u => u.DependentTransformationId == t.Id && u != t)))
                 {
                     TfTestWithDependants(job, transformation, transformations, token);
                 }
@@ -141,7 +142,7 @@ namespace UI
             var transformationProcessor = new BL.TransformationProcessor(job, transformation);
             transformationProcessor.OnResultready += DisplayTestResult;
             transformationProcessor.StartExecute(token);
-            foreach (DTO.Transformation dependant in transformations.Where(t => t != transformation && t.DependentTransformationId == transformation.Id))
+            foreach (DTO.Transformation dependant in transformations.Where(t => t != transformation && t.Id == transformation.DependentTransformationId))
             {
                 if (transformation.StatusAsEnum == TfStatus.Ready && !token.IsCancellationRequested)
                 {

@@ -57,11 +57,6 @@ namespace MSS
         private ConsumptionChecker _consumptionChecker;
 
         private ServerTimeStampUpdater _serverTimeStampUpdater;
-
-        /// <summary>
-        /// Answers the UI's job status calls (IJobGetStatusInfo)
-        /// </summary>
-        private System.ServiceModel.ServiceHost _jobStatusHost;
         
         #endregion
 
@@ -151,8 +146,6 @@ namespace MSS
                     _mainTask.Wait(200, _ctsService.Token);
                 }
 
-                _jobStatusHost = JobStatusService.Open(() => _scheduler);
-
                 try
                 {
                     DTO.MainConfiguration mc = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ConsumptionEnabled);
@@ -228,11 +221,6 @@ namespace MSS
             if (_serverTimeStampUpdater != null)
             {
                 _serverTimeStampUpdater.Dispose();
-            }
-
-            if (_jobStatusHost != null)
-            {
-                _jobStatusHost.Close();
             }
 
             //Wait for tasks to be finished before shutting down

@@ -32,13 +32,5 @@ namespace MSS.Properties {
                 this["ConsumptionEnabled"] = value;
             }
         }
-        [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8731/JobGetStatusInfo")]
-        public string JobStatusAddress {
-            get {
-                return ((string)(this["JobStatusAddress"]));
-            }
-        }
     }
 }
