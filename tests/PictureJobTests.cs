@@ -123,6 +123,18 @@ namespace Tests
                 Assert.True(image.Width > 100 && image.Height > 20, image.Size.ToString());
         }
 
+        [Fact]
+        public void ExcelToPicture_WithAMissingWorkbook_EndsInAnErrorNamingIt()
+        {
+            string workbook = Path.Combine(_dir, "in", "missing.xlsx");
+            var tf = NewTf(out var job, TransformationDefName.ExcelToPicture, "book.png", workbook);
+
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+            Assert.Contains(workbook, tf.StatusInfo);
+        }
+
         /// <summary>A one-sheet workbook (sheet "Data": Name/Count, Apples/3).</summary>
         private static void WriteWorkbook(string path)
         {

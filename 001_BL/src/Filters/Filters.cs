@@ -732,7 +732,7 @@ namespace BL.Filters
 
     public static class WebpageFilters
     {
-        internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, RealSource realSource, CancellationToken token)
+        internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, RealSource realSource, CancellationToken token, Action<string> takePicture = null)
         {
             token.ThrowIfCancellationRequested();
 
@@ -764,15 +764,21 @@ namespace BL.Filters
             }
 
             realSource.TargetPath = Path.Combine(targetDirectory, realTargetFileName);
-            var fileName = Path.GetTempFileName();
+            // A name that exists only once a picture was written there.
+            var fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             try
             {
                 var htmlToImageConV8 = MainConfiguration.GetByKeyAsEnum(MainConfigKey.ChromiumLocation);
 
-                // When no Chromium path is configured, the built-in renderer is used, and any
-                // message it returns is treated as an error. A configured path that does not exist
-                // fails the run instead of falling back to the built-in renderer.
-                if (htmlToImageConV8.Value.IsNullOrBlanc())
+                // Unless the caller takes the picture: when no Chromium path is configured, the
+                // built-in renderer is used, and any message it returns is treated as an error. A
+                // configured path that does not exist fails the run instead of falling back to the
+                // built-in renderer.
+                if (takePicture != null)
+                {
+                    takePicture(fileName);
+                }
+                else if (htmlToImageConV8.Value.IsNullOrBlanc())
                 {
                     var message = new Transformations.Do_Html2Picture(dtoTransformation, token).Start(realSource.SourcePath, fileName, accessSource);
                     if (!message.IsNullOrBlanc())
@@ -806,48 +812,13 @@ namespace BL.Filters
     public static class ExcelFilters
     {
         /// <summary>
-        /// Takes a picture of the workbook's sheet (ExcelView filter) through Excel, applies the
-        /// picture filters and returns the path of the saved picture.
+        /// Takes a picture of the workbook's sheet (ExcelView filter) through Excel; naming, picture
+        /// filters and the move are WebpageFilters'.
         /// </summary>
         internal static string ApplyFilters(DTO.Transformation dtoTransformation, DTO.Source accessSource, RealSource realSource, CancellationToken token)
         {
-            token.ThrowIfCancellationRequested();
-
-            var targetDirectory = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ?
-                                  dtoTransformation.DestinationDirectory :
-                                  MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
-
-            string realTargetFileName;
-            if (accessSource.Esi == false)
-            {
-                realTargetFileName = Common.ApplyWildcardNaming(realSource.SourcePath, dtoTransformation.FileName, realSource.SourceNumber);
-            }
-            else
-            {
-                realTargetFileName = Common.ApplyEsiNaming(realSource.SourcePath, realSource);
-            }
-            if (!Path.HasExtension(realTargetFileName))
-            {
-                realTargetFileName += ".jpg";
-            }
-
-            realSource.TargetPath = Path.Combine(targetDirectory, realTargetFileName);
-            var fileName = Path.GetTempFileName();
-            try
-            {
-                new Transformations.Do_Xls2Picture(dtoTransformation, token).Start(accessSource, dtoTransformation.Id, realSource.SourcePath, fileName);
-
-                // filters
-                MediaFilters.ApplyFilterSteps(fileName, realSource.TargetPath, dtoTransformation, token);
-
-                realSource.TargetPath = Transformation.MoveToDestinationFolder(dtoTransformation, realSource.TargetPath, realTargetFileName);
-            }
-            finally
-            {
-                File.Delete(fileName);
-            }
-
-            return realSource.TargetPath;
+            return WebpageFilters.ApplyFilters(dtoTransformation, accessSource, realSource, token,
+                fileName => new Transformations.Do_Xls2Picture(dtoTransformation, token).Start(accessSource, dtoTransformation.Id, realSource.SourcePath, fileName));
         }
     }
 }
