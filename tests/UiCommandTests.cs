@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -236,6 +237,125 @@ namespace Tests
                 Call(form, "JobCcUndoChanges");
                 Assert.Equal(new[] { "Kept" }, form.CurrentJobCc.Jobs.Select(j => j.JobName));
                 Assert.False(form.CurrentJobCc.HasChanges());
+            }
+        }
+
+        [Fact]
+        public void DiagramCaption_ShowsTheJobNameWithoutWritingItBack()
+        {
+            DTO.Job saved = SaveJob("Weather feed", "FileCopy", "/tmp/a.txt");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, saved.Transformations[0]);
+                Control caption = form.Controls.Find("gcJobDiagram", true).Single();
+                Assert.Equal("Job Diagram (Weather feed)", caption.Text);
+
+                form.ValidateChildren(ValidationConstraints.None);
+                Assert.Equal("Weather feed", form.CurrentJob.JobName);
+                form.CurrentJob.JobName = "Rain feed";
+                Assert.Equal("Job Diagram (Rain feed)", caption.Text);
+            }
+        }
+
+        [Fact]
+        public void SelectingTheJobWhileItsTransformationIsCurrent_ShowsTheJob()
+        {
+            DTO.Job saved = SaveJob("Job", "FileCopy", "/tmp/a.txt");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, saved.Transformations[0]);
+                form.DataToScreen(form.CurrentJob, null, null, null, typeof(DTO.Job), UI.RefreshType.NoneOrAuto);
+                Assert.Equal(typeof(DTO.Job), form.CurrentFocusedType);
+            }
+        }
+
+        [Fact]
+        public void ShowingOrRedrawingATransformation_LeavesItsOrderedListsAsTheyAre()
+        {
+            DTO.Job saved = SaveJob("Lists", "XmlToDatabase", "/tmp/a.xml");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, saved.Transformations[0]);
+                DTO.Transformation tf = form.CurrentJob.Transformations[0];
+                var filters = tf.Filters.GetEnumerator();
+                var sources = tf.Sources.GetEnumerator();
+                Assert.True(filters.MoveNext() && sources.MoveNext());
+
+                form.DataToScreen(form.CurrentJob, tf, null, null, typeof(DTO.Transformation), UI.RefreshType.TfsAndChildren);
+                Call(form, "Sources_TabPageMoved", null, EventArgs.Empty);
+                Assert.True(filters.MoveNext());
+                Assert.False(sources.MoveNext());
+            }
+        }
+
+        [Fact]
+        public void NewAndCopiedJobsAndNewFilters_AreShownSelectedInTheTree()
+        {
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+                Click(Field<BarItem>(form, "iJobNew"));
+                Assert.Same(form.CurrentJob, tree.FocusedNode.Tag);
+                Assert.Same(form.CurrentJobCc, tree.FocusedNode.ParentNode.Tag);
+
+                Click(Field<BarSubItem>(form, "iTfAdd").ItemLinks.Cast<BarItemLink>().Single(l => l.Item.Caption == "Picture to picture").Item);
+                Assert.Same(form.CurrentJob, tree.FocusedNode.ParentNode.Tag);
+                BarSubItem filterAdd = Field<BarSubItem>(form, "iFilterAdd");
+                Call(form, "FilterAdd_RefreshSubMenu", filterAdd, EventArgs.Empty);
+                Click(filterAdd.ItemLinks.Cast<BarItemLink>().First(l => l.Item.Caption.Contains("esize")).Item);
+                Assert.Equal("Resize", ((DTO.Filter)tree.FocusedNode.Tag).FilterDefName);
+
+                Click(Field<BarItem>(form, "iJobCopy"));
+                Assert.Same(form.CurrentJob, tree.FocusedNode.Tag);
+                Assert.EndsWith("(copy)", form.CurrentJob.JobName);
+                Assert.Same(form.CurrentJob.Transformations[0], tree.FocusedNode.Nodes[0].Tag);
+            }
+        }
+
+        [Fact]
+        public void CopiedJob_KeepsOneAutoLinkedSource()
+        {
+            var job = new DTO.Job { JobName = "Linked", DefaultDestinationDirectory = Dir };
+            DTO.TransformationDef fileCopy = DAL.TransformationDef.GetByTransformationDefName("FileCopy");
+            DTO.Transformation upper = BL.Job.AddNewTransformation(job, fileCopy, job.DataChangedDetector, true);
+            DTO.Transformation lower = BL.Job.AddNewTransformation(job, fileCopy, job.DataChangedDetector, true);
+            upper.FileName = "*.txt";
+            BL.Job.Save(job, true, true);
+            BL.Transformation.Connect(upper, lower);
+            BL.Transformation.MakeLinkAuto(upper, lower);
+            BL.Job.Save(job, true, true);
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, lower);
+                Click(Field<BarItem>(form, "iJobCopy"));
+                Click(Field<BarItem>(form, "iJobCcSave"));
+
+                DTO.Job copy = form.CurrentJobCc.Jobs.Single(j => j.JobName == "Linked (copy)");
+                List<DTO.Source> linked = copy.Transformations.Single(t => t.DependentTransformationId == null).Sources.Skip(1).ToList();
+                Assert.Single(linked);
+                Assert.True(linked[0].AutoLink);
+            }
+        }
+
+        [Fact]
+        public void RestApiAndOAuth2Sources_AreOfferedForTheKindsThatReadThem()
+        {
+            DTO.Job json = SaveJob("Json", "JsonToXml", "/tmp/a.json");
+            DTO.Job text = SaveJob("Text", "MultipleTextToSingleText", "/tmp/a.txt");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, json.Transformations[0]);
+                Assert.Equal(BarItemVisibility.Always, Field<BarItem>(form, "barButtonItemRestApi").Visibility);
+                Assert.Equal(BarItemVisibility.Always, Field<BarItem>(form, "barButtonItemOAuth2").Visibility);
+
+                Show(form, text.Transformations[0]);
+                Assert.Equal(BarItemVisibility.Never, Field<BarItem>(form, "barButtonItemRestApi").Visibility);
             }
         }
     }

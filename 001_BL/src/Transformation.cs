@@ -188,6 +188,13 @@ namespace BL
             string extension = Path.GetExtension(transformation.FileName ?? "");
             transformation.FileName = Common.CreateValidFilename(transformation.TransformationName + "-" + dependent.TransformationName, '_') + extension;
             transformation.AutoLink = true;
+            // A copied job's linked source comes as a plain one with the same path: it is taken.
+            DTO.Source copied = dependent.Sources.Find(s => s.SourcePath == Path.Combine(transformation.DestinationDirectory ?? "", transformation.FileName));
+            if (copied != null)
+            {
+                copied.AutoLink = true;
+                return;
+            }
             dependent.Sources.Add(new DTO.Source(dependent.DataChangedDetector)
             {
                 TransformationId = dependent.Id,
@@ -338,10 +345,11 @@ namespace BL
             return transformation.TransformationDef.TransformationDefNameAsEnum == TransformationDefName.XmlToXml ? Xml2Xml.PrepareForImport(transformation) : "";
         }
 
+        /// <summary>The XML and JSON kinds that read their source through SourceProcessor, which fetches REST and OAuth2 sources.</summary>
         public static bool IsRestApiSourceAllowed(DTO.Transformation transformation)
         {
             return transformation.TransformationDef.DirectSourcesAllowed
-                   && (transformation.TransformationDef.MediaType == MediaType.Xml || transformation.TransformationDef.MediaType == MediaType.Text);
+                   && new[] { TransformationDefName.XmlToXml, TransformationDefName.XmlToChn, TransformationDefName.XmlToDatabase, TransformationDefName.JsonToXml }.Contains(transformation.TransformationDef.TransformationDefNameAsEnum);
         }
 
         public static bool IsOauth2SourceAllowed(DTO.Transformation transformation)
@@ -355,7 +363,9 @@ namespace BL
 
         public static void SortAndRenumberSources(DTO.Transformation transformation)
         {
-            transformation.Sources.Sort((s1, s2) => s1.SequenceNumber.CompareTo(s2.SequenceNumber));
+            // A list already in order is left as it is, so a test thread reading it goes on.
+            if (!transformation.Sources.SequenceEqual(transformation.Sources.OrderBy(s => s.SequenceNumber)))
+                transformation.Sources.Sort((s1, s2) => s1.SequenceNumber.CompareTo(s2.SequenceNumber));
             for (int i = 0; i < transformation.Sources.Count; i++)
             {
                 transformation.Sources[i].SequenceNumber = (i + 1) * 10;
@@ -364,7 +374,9 @@ namespace BL
 
         public static void SortAndRenumberFilters(DTO.Transformation transformation)
         {
-            transformation.Filters.Sort((f1, f2) => f1.SequenceNumber.CompareTo(f2.SequenceNumber));
+            // A list already in order is left as it is, so a test thread reading it goes on.
+            if (!transformation.Filters.SequenceEqual(transformation.Filters.OrderBy(f => f.SequenceNumber)))
+                transformation.Filters.Sort((f1, f2) => f1.SequenceNumber.CompareTo(f2.SequenceNumber));
             for (int i = 0; i < transformation.Filters.Count; i++)
             {
                 transformation.Filters[i].SequenceNumber = (i + 1) * 10;

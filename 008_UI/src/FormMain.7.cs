@@ -254,7 +254,10 @@ namespace UI
             bool jobChanged = job != DataManager.CurrentJob;
             bool transformationChanged = transformation != DataManager.CurrentTransformation;
             if (jobChanged) refreshType |= RefreshType.Tfs;
-            if (transformationChanged) refreshType |= RefreshType.Tf;
+            if (transformationChanged && transformation != null) refreshType |= RefreshType.Tf;
+            // A job or filter that has no node yet (new, imported, copied) gets one, with its children.
+            if (job != null && _treeListManager.TreeList.FindNode(n => n.Tag == job) == null) refreshType |= RefreshType.JobAndChildren;
+            if (filter != null && _treeListManager.TreeList.FindNode(n => n.Tag == filter) == null) refreshType |= RefreshType.FiltersAndChildren;
 
             // Filling the editors must not write back into the objects shown.
             DataManager.ObserveChanges = false;
@@ -318,9 +321,12 @@ namespace UI
                         gcJobDiagram.Text = "Job diagram";
                     else
                     {
-                        var binding = new Binding("Text", job, "JobName", true);
+                        // The caption only shows the name; Mono's binding follows no PropertyChanged, so the job tells of renames.
+                        var binding = new Binding("Text", job, "JobName", true, DataSourceUpdateMode.Never);
                         binding.Format += Binding_Format;
                         gcJobDiagram.DataBindings.Add(binding);
+                        job.PropertyChanged -= Job_CaptionChanged;
+                        job.PropertyChanged += Job_CaptionChanged;
                     }
                 }
                 _jobCanvasManager.JobCanvasRefresh(job, transformation, source, filter, focusedType, refreshType);
@@ -361,6 +367,11 @@ namespace UI
                 ResumeLayout();
                 DataManager.ObserveChanges = true;
             }
+        }
+
+        private void Job_CaptionChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (sender == DataManager.CurrentJob) gcJobDiagram.DataBindings["Text"]?.ReadValue();
         }
 
         /// <summary>
