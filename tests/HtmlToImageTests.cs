@@ -31,22 +31,17 @@ namespace Tests
         }
 
         [Fact]
-        public void UrlAndOutfileRendersOrReportsFailedRender()
+        public void UrlAndOutfileReportsThatThePageDidNotLoad()
         {
-            var listener = JobTests.Serve("<html><body><h1>Hello</h1></body></html>", 0, out string url);
+            var listener = TestHelpers.Serve("<html><body><h1>Hello</h1></body></html>", 0, out string url);
             var outfile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bmp");
             try
             {
                 var process = Run(url, outfile, "no", "5");
                 Assert.Equal(0, process.ExitCode);
-                if (File.Exists(outfile))
-                {
-                    using (var image = Image.FromFile(outfile)) Assert.True(image.Width > 0);
-                }
-                else
-                {
-                    Assert.Contains("Unable to load webpage", process.StandardOutput.ReadToEnd());
-                }
+                // Mono's WebBrowser renders no page: the program says so and writes no picture.
+                Assert.Contains("Unable to load webpage", process.StandardOutput.ReadToEnd());
+                Assert.False(File.Exists(outfile));
             }
             finally
             {

@@ -1,17 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Xml;
 using BL.Enums;
 using DTO.Enums;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
-    /// <summary>Running jobs: the file and text transformations, the scheduler and the result log (issue 5).</summary>
+    /// <summary>Running jobs: the file and text transformations, the scheduler and the result log.</summary>
     public class JobTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "jobtests-" + Guid.NewGuid().ToString("N"));
@@ -22,10 +21,7 @@ namespace Tests
             BL.Transformation.IgnoreCheckSourceTimestamp = false;
             BL.CommonIO.SaveToDb = true;
             Directory.CreateDirectory(Path.Combine(_dir, "in"));
-            var cache = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory);
-            cache.Value = Path.Combine(_dir, "cache");
-            BL.MainConfiguration.UpdateValue(cache);
-            Directory.CreateDirectory(cache.Value);
+            SetSetting(MainConfigKey.CacheDirectory, Directory.CreateDirectory(Path.Combine(_dir, "cache")).FullName);
         }
 
         public void Dispose()
@@ -42,79 +38,12 @@ namespace Tests
 
         private string Out(string name) => Path.Combine(_dir, "out", name);
 
-        private static DTO.Job NewJob()
-        {
-            return new DTO.Job { JobName = "Job", DefaultDestinationDirectory = "", Enabled = true };
-        }
-
-        private DTO.Transformation AddTf(DTO.Job job, TransformationDefName kind, string fileName, params string[] sourcePaths)
-        {
-            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(kind.ToString()), job.DataChangedDetector, true);
-            tf.DestinationDirectory = kind == TransformationDefName.DummyOperations ? "" : Path.Combine(_dir, "out");
-            tf.FileName = fileName;
-            for (int i = 0; i < sourcePaths.Length; i++)
-            {
-                if (i >= tf.Sources.Count) BL.Transformation.AddSourceAsCopy(tf, tf.Sources[0]);
-                tf.Sources[i].SourcePath = sourcePaths[i];
-            }
-            return tf;
-        }
-
-        private static DTO.Filter AddFilter(DTO.Transformation tf, FilterDefName name, params (PropertyDefName, string)[] values)
-        {
-            var filter = tf.Filters.FirstOrDefault(f => f.FilterDefNameAsEnum == name)
-                         ?? BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(name.ToString()), tf.DataChangedDetector);
-            foreach (var (property, value) in values) filter.GetPropertyByEnum(property).PropertyValue = value;
-            return filter;
-        }
-
-        /// <summary>Runs one transformation as the scheduler does, its results going to the result log.</summary>
-        private static void Run(DTO.Job job, DTO.Transformation tf)
-        {
-            var processor = new BL.TransformationProcessor(job, tf);
-            processor.OnResultready += new BL.LogWriter(LogMode.Database).WriteMessage;
-            processor.StartExecute(CancellationToken.None);
-        }
-
-        internal static string ResultLog(DTO.Transformation tf)
-        {
-            return TestDb.Execute("SELECT GROUP_CONCAT(Info ORDER BY Id SEPARATOR '|') FROM ResultLog WHERE TransformationId = " + tf.Id) as string ?? "";
-        }
-
-        /// <summary>A local web server answering every request with the body after the delay.</summary>
-        internal static HttpListener Serve(string body, int delayMs, out string url)
-        {
-            // A port the system gives as free; a random one may be in use.
-            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            url = "http://127.0.0.1:" + port + "/data.json";
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = listener.GetContext(); } catch { return; }
-                    Thread.Sleep(delayMs);
-                    // {0} and {1} in the body become the request's verb and body.
-                    string request = new StreamReader(context.Request.InputStream).ReadToEnd();
-                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body.Replace("{0}", context.Request.HttpMethod).Replace("{1}", request));
-                    try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); } catch { }
-                }
-            });
-            return listener;
-        }
-
         [Fact]
         public void FileCopy_CopiesEachMatchingFile_AndLogsTheRun()
         {
             In("a.txt", "A");
             In("b.txt", "B");
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var tf = AddTf(job, TransformationDefName.FileCopy, "*.txt", In("*.txt"));
             BL.Job.Save(job, true, true);
 
@@ -129,11 +58,11 @@ namespace Tests
         [Fact]
         public void XmlToXml_AppliesXsltThenFindAndReplace()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<items><item>Hello</item><item>Bye</item></items>"));
-            AddFilter(tf, FilterDefName.Xslt, (PropertyDefName.Xslt,
+            Set(tf, FilterDefName.Xslt, (PropertyDefName.Xslt,
                 "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'><news><xsl:for-each select='items/item'><title><xsl:value-of select='.'/> world</title></xsl:for-each></news></xsl:template></xsl:stylesheet>"));
-            AddFilter(tf, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "world"), (PropertyDefName.ReplaceString, "there"));
+            Set(tf, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "world"), (PropertyDefName.ReplaceString, "there"));
             BL.Job.Save(job, true, true);
 
             Run(job, tf);
@@ -147,13 +76,13 @@ namespace Tests
         [Fact]
         public void XmlToXml_UnchangedSourceIsNotWrittenAgain()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<a>1</a>"));
             tf.CheckSourceTimestamp = true;
             BL.Job.Save(job, true, true);
             Run(job, tf);
             Assert.Equal("<a>1</a>", File.ReadAllText(Out("out.xml")));
-            Assert.IsType<DateTime>(TestDb.Execute("SELECT LastFetched FROM Source WHERE Id = " + tf.Sources[0].Id));
+            Assert.IsType<DateTime>(TestDb.Execute("SELECT LastFetched FROM Source WHERE Id = @p0", tf.Sources[0].Id));
 
             File.WriteAllText(Out("out.xml"), "kept");
             Run(job, tf);
@@ -170,7 +99,7 @@ namespace Tests
         {
             using (Serve("{\"news\":{\"title\":\"Hello\",\"id\":7}}", 0, out string url))
             {
-                var job = NewJob();
+                var job = NewJob(Out(""));
                 var tf = AddTf(job, TransformationDefName.JsonToXml, "news.xml", url);
                 BL.Job.Save(job, true, true);
 
@@ -189,9 +118,9 @@ namespace Tests
         {
             using (Serve("{\"verb\":\"{0}\",\"body\":\"{1}\"}", 0, out string url))
             {
-                var job = NewJob();
+                var job = NewJob(Out(""));
                 var tf = AddTf(job, TransformationDefName.JsonToXml, "api.xml", url);
-                AddFilter(tf, FilterDefName.ApiParameters, (PropertyDefName.ApiVerb, "POST"), (PropertyDefName.ApiBody, "q=news"));
+                Set(tf, FilterDefName.ApiParameters, (PropertyDefName.ApiVerb, "POST"), (PropertyDefName.ApiBody, "q=news"));
                 BL.Job.Save(job, true, true);
 
                 Run(job, tf);
@@ -206,9 +135,9 @@ namespace Tests
         {
             using (Serve("picture", 0, out string url))
             {
-                var job = NewJob();
+                var job = NewJob(Out(""));
                 var tf = AddTf(job, TransformationDefName.XmlToXml, "out.xml", In("in.xml", "<items><img>" + url.Replace("data.json", "pic.txt") + "</img></items>"));
-                AddFilter(tf, FilterDefName.EmbeddedSource, (PropertyDefName.EsSearchPattern, "/items/img"), (PropertyDefName.EsNaming, "item<#>"), (PropertyDefName.EsChangeSourceData, "True"));
+                Set(tf, FilterDefName.EmbeddedSource, (PropertyDefName.EsSearchPattern, "/items/img"), (PropertyDefName.EsNaming, "item<#>"), (PropertyDefName.EsChangeSourceData, "True"));
                 BL.Job.Save(job, true, true);
 
                 Run(job, tf);
@@ -224,10 +153,10 @@ namespace Tests
         [Fact]
         public void MultipleXmlToSingleXml_JoinsTheFilesBetweenHeaderAndFooter()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var tf = AddTf(job, TransformationDefName.MultipleXmlToSingleXml, "all.xml",
                 In("a.xml", "<?xml version=\"1.0\"?><item>é</item>"), In("b.xml", "<item>b</item>"));
-            AddFilter(tf, FilterDefName.SurroundWith, (PropertyDefName.Header, "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><all>"), (PropertyDefName.Footer, "</all>"));
+            Set(tf, FilterDefName.SurroundWith, (PropertyDefName.Header, "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><all>"), (PropertyDefName.Footer, "</all>"));
             BL.Job.Save(job, true, true);
 
             Run(job, tf);
@@ -241,10 +170,10 @@ namespace Tests
         [Fact]
         public void Scheduler_RunsTheDependantAfterItsTransformation()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var first = AddTf(job, TransformationDefName.FileCopy, "mid.xml", In("in.xml", "<a>first</a>"));
             var second = AddTf(job, TransformationDefName.XmlToXml, "out.xml", Out("mid.xml"));
-            AddFilter(second, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "first"), (PropertyDefName.ReplaceString, "second"));
+            Set(second, FilterDefName.FindAndReplace, (PropertyDefName.FindString, "first"), (PropertyDefName.ReplaceString, "second"));
             BL.Job.Save(job, true, true);
             second.DependentTransformationId = first.Id;
             BL.Job.Save(job, true, true);
@@ -258,7 +187,7 @@ namespace Tests
         [Fact]
         public void MissingSource_EndsWithError()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var tf = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("missing.txt"));
             BL.Job.Save(job, true, true);
 
@@ -274,7 +203,7 @@ namespace Tests
         {
             using (Serve("{\"a\":1}", 3000, out string url))
             {
-                var job = NewJob();
+                var job = NewJob(Out(""));
                 var tf = AddTf(job, TransformationDefName.JsonToXml, "a.xml", url);
                 tf.Sources[0].TimeoutSec = 1;
                 BL.Job.Save(job, true, true);
@@ -289,9 +218,10 @@ namespace Tests
         [Fact]
         public void FailingTransformation_StopsItsDependants()
         {
-            var job = NewJob();
+            var job = NewJob(Out(""));
             var failing = AddTf(job, TransformationDefName.DummyOperations, "");
-            AddFilter(failing, FilterDefName.ThrowException, (PropertyDefName.Message, "Broken on purpose"));
+            failing.DestinationDirectory = "";
+            Set(failing, FilterDefName.ThrowException, (PropertyDefName.Message, "Broken on purpose"));
             var dependant = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("in.txt", "x"));
             BL.Job.Save(job, true, true);
             dependant.DependentTransformationId = failing.Id;

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
@@ -10,6 +8,7 @@ using DTO.Enums;
 using MySqlConnector;
 using SocialService;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
@@ -17,22 +16,17 @@ namespace Tests
     public class SocialJobTests : IDisposable
     {
         private readonly SocialServer _server;
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "tf8-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "socialjobtests-" + Guid.NewGuid().ToString("N"));
         private static readonly MySqlConnectionStringBuilder Db = new MySqlConnectionStringBuilder(TestDb.ConnectionString);
 
         public SocialJobTests()
         {
             TestDb.Fresh();
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            _server = new SocialServer(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-data.json")), url);
-            Environment.SetEnvironmentVariable("TWITTER_API_URL", url);
+            _server = StartSocialServer(out var url);
             StreamCollector.StreamUrl = url + "1.1/statuses/filter.json";
             TestDb.Execute("UPDATE MainConfiguration SET `Value` = CASE `Key` WHEN 'TwitterConsumerKey' THEN 'local-consumer-key' " +
-                           "WHEN 'TwitterConsumerSecret' THEN 'local-consumer-secret' ELSE '" + url + "' END " +
-                           "WHERE `Key` IN ('TwitterConsumerKey', 'TwitterConsumerSecret', 'FacebookUrl')");
+                           "WHEN 'TwitterConsumerSecret' THEN 'local-consumer-secret' ELSE @p0 END " +
+                           "WHERE `Key` IN ('TwitterConsumerKey', 'TwitterConsumerSecret', 'FacebookUrl')", url);
             BL.MainConfiguration.ClearCachedValues();
         }
 
@@ -45,9 +39,7 @@ namespace Tests
 
         private DTO.Transformation NewTf(TransformationDefName kind, string accessTokenSecret, out DTO.Job job)
         {
-            job = new DTO.Job { JobName = "tf8", DefaultDestinationDirectory = _dir };
-            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(kind.ToString()), job.DataChangedDetector, true);
-            tf.FileName = "out.xml";
+            var tf = TestHelpers.NewTf(out job, kind, _dir, "out.xml");
             if (accessTokenSecret != null)
             {
                 var account = new DTO.TwitterAccount { AccountName = "mediadesk", AccessToken = "1001-local-access-token", AccessTokenSecret = accessTokenSecret };
@@ -55,18 +47,6 @@ namespace Tests
                 tf.Sources[0].TwitterAccountId = account.Id;
             }
             return tf;
-        }
-
-        private static void Set(DTO.Transformation tf, FilterDefName name, params (PropertyDefName property, string value)[] values)
-        {
-            var filter = tf.Filters.Find(f => f.FilterDefName == name.ToString());
-            foreach (var v in values)
-                filter.GetPropertyByEnum(v.property).PropertyValue = v.value;
-        }
-
-        private static void Run(DTO.Job job, DTO.Transformation tf, CancellationToken token)
-        {
-            new BL.TransformationProcessor(job, tf).StartExecute(token);
         }
 
         private DTO.Transformation TwitterSearch(string accessTokenSecret, out DTO.Job job)
@@ -83,7 +63,7 @@ namespace Tests
             foreach (var format in new[] { "json", "rss", "atom" })
             {
                 Set(tf, FilterDefName.TwitterSearch, (PropertyDefName.TwitterOutputFormat, format));
-                Run(job, tf, CancellationToken.None);
+                Run(job, tf);
 
                 Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
                 var xml = File.ReadAllText(Path.Combine(_dir, "out.xml"));
@@ -97,7 +77,7 @@ namespace Tests
         public void TwitterToXml_RefusedCredentialsFailTheStep()
         {
             var tf = TwitterSearch("wrong-secret", out var job);
-            Run(job, tf, CancellationToken.None);
+            Run(job, tf);
 
             Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
             Assert.Contains("Could not authenticate you.", tf.StatusInfo);
@@ -107,13 +87,13 @@ namespace Tests
         [Fact]
         public void TwitterToDatabase_StoresTrackedTweetsUntilCancelled()
         {
-            TestDb.Execute("CREATE TABLE tf8_tweets (id BIGINT PRIMARY KEY, screen_name VARCHAR(50), full_text VARCHAR(300))");
+            TestDb.Execute("CREATE TABLE tweets (id BIGINT PRIMARY KEY, screen_name VARCHAR(50), full_text VARCHAR(300))");
             var tf = NewTf(TransformationDefName.TwitterToDatabase, "local-access-token-secret", out var job);
             Set(tf, FilterDefName.TwitterStreamParameters, (PropertyDefName.TwitterStreamTrack, "test"), (PropertyDefName.TwitterStreamLanguage, "en"));
             Set(tf, FilterDefName.DbConnection, (PropertyDefName.XdDbType, "MySQL"), (PropertyDefName.XdServer, Db.Server), (PropertyDefName.XdServerPort, Db.Port.ToString()),
                 (PropertyDefName.XdDatabase, Db.Database), (PropertyDefName.XdUserId, Db.UserID), (PropertyDefName.XdPassword, Db.Password));
-            Set(tf, FilterDefName.TdTable, (PropertyDefName.XdTableName, "tf8_tweets"), (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
-            Set(tf, FilterDefName.TdInsertQuery, (PropertyDefName.TdInsertQuery, "INSERT INTO tf8_tweets (id, screen_name, full_text) VALUES (<id>, <user@screen_name>, <full_text>)"));
+            Set(tf, FilterDefName.TdTable, (PropertyDefName.XdTableName, "tweets"), (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
+            Set(tf, FilterDefName.TdInsertQuery, (PropertyDefName.TdInsertQuery, "INSERT INTO tweets (id, screen_name, full_text) VALUES (<id>, <user@screen_name>, <full_text>)"));
 
             using (var cancel = new CancellationTokenSource())
             {
@@ -124,7 +104,7 @@ namespace Tests
                 Assert.True(run.Wait(5000));
             }
 
-            Assert.Equal("mediadesk|skywatch", TestDb.Execute("SELECT GROUP_CONCAT(screen_name ORDER BY id SEPARATOR '|') FROM tf8_tweets"));
+            Assert.Equal("mediadesk|skywatch", TestDb.Execute("SELECT GROUP_CONCAT(screen_name ORDER BY id SEPARATOR '|') FROM tweets"));
         }
 
         [Fact]
@@ -132,7 +112,7 @@ namespace Tests
         {
             var tf = NewTf(TransformationDefName.FacebookToXml, null, out var job);
             Set(tf, FilterDefName.FacebookGraphApi, (PropertyDefName.FacebookGraphParameter, "2001?fields=name&access_token=EAAlocal-user-token"));
-            Run(job, tf, CancellationToken.None);
+            Run(job, tf);
 
             Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
             var doc = new XmlDocument();

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using CalvoMex;
 using SocialService;
 using Xunit;
@@ -14,12 +11,7 @@ namespace Tests
 
         public SocialTests()
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            _server = new SocialServer(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-data.json")), url);
-            Environment.SetEnvironmentVariable("TWITTER_API_URL", url);
+            _server = TestHelpers.StartSocialServer(out _);
         }
 
         public void Dispose() => _server.Dispose();

@@ -36,14 +36,18 @@ namespace Tests
             DAL.DataBaseSupport.CreateDbTables(DAL.DataBaseSupport.GetDbInfo());
         }
 
-        /// <summary>Runs SQL on the test database (for setting up states the program can't make).</summary>
-        public static object Execute(string sql)
+        /// <summary>Runs SQL on the test database (for setting up states the program can't make); the values are @p0, @p1, ...</summary>
+        public static object Execute(string sql, params object[] values)
         {
             using (var connection = new MySqlConnection(ConnectionString))
             {
                 connection.Open();
                 using (var command = new MySqlCommand(sql, connection))
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        command.Parameters.AddWithValue("@p" + i, values[i]);
                     return command.ExecuteScalar();
+                }
             }
         }
     }

@@ -3,19 +3,19 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using DTO.Enums;
 using MySqlConnector;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
     /// <summary>Database, picture, channel and send-data steps, each run by TransformationProcessor.</summary>
     public class TransformationTests : IDisposable
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "tf6-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "transformationtests-" + Guid.NewGuid().ToString("N"));
         private static readonly MySqlConnectionStringBuilder Db = new MySqlConnectionStringBuilder(TestDb.ConnectionString);
 
         public TransformationTests()
@@ -29,28 +29,6 @@ namespace Tests
             try { Directory.Delete(_dir, true); } catch (IOException) { }
         }
 
-        private DTO.Transformation NewTf(TransformationDefName kind, string fileName, string sourcePath, out DTO.Job job)
-        {
-            job = new DTO.Job { JobName = "tf6", DefaultDestinationDirectory = Path.Combine(_dir, "out") };
-            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(kind.ToString()), job.DataChangedDetector, true);
-            tf.FileName = fileName;
-            tf.Sources[0].SourcePath = sourcePath;
-            return tf;
-        }
-
-        private static void Set(DTO.Transformation tf, FilterDefName name, params (PropertyDefName property, string value)[] values)
-        {
-            var filter = tf.Filters.Find(f => f.FilterDefName == name.ToString())
-                         ?? BL.Transformation.AddFilter(tf, BL.FilterDef.GetByFilterDefName(name.ToString()), tf.DataChangedDetector);
-            foreach (var v in values)
-                filter.GetPropertyByEnum(v.property).PropertyValue = v.value;
-        }
-
-        private static void Run(DTO.Job job, DTO.Transformation tf)
-        {
-            new BL.TransformationProcessor(job, tf).StartExecute(CancellationToken.None);
-        }
-
         private string Write(string name, string content)
         {
             var path = Path.Combine(_dir, name);
@@ -60,7 +38,7 @@ namespace Tests
 
         private DTO.Transformation DatabaseToXml(string sql, out DTO.Job job)
         {
-            var tf = NewTf(TransformationDefName.DatabaseToXml, "news.xml", "", out job);
+            var tf = NewTf(out job, TransformationDefName.DatabaseToXml, Path.Combine(_dir, "out"), "news.xml", "");
             var source = tf.Sources[0];
             source.DatabaseType = DatabaseType.MySql.ToString();
             source.Server = Db.Server;
@@ -76,8 +54,8 @@ namespace Tests
         [Fact]
         public void DatabaseToXml_WritesTheRowsUnderTheTableTag()
         {
-            TestDb.Execute("CREATE TABLE tf6_news (id INT, title VARCHAR(50)); INSERT INTO tf6_news VALUES (1, 'Rain'), (2, 'Sun');");
-            var tf = DatabaseToXml("SELECT id, title FROM tf6_news ORDER BY id;", out var job);
+            TestDb.Execute("CREATE TABLE news (id INT, title VARCHAR(50)); INSERT INTO news VALUES (1, 'Rain'), (2, 'Sun');");
+            var tf = DatabaseToXml("SELECT id, title FROM news ORDER BY id;", out var job);
             Run(job, tf);
 
             Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
@@ -89,36 +67,36 @@ namespace Tests
         [Fact]
         public void DatabaseToXml_BadSqlFailsTheStep()
         {
-            var tf = DatabaseToXml("SELECT nothing FROM tf6_missing", out var job);
+            var tf = DatabaseToXml("SELECT nothing FROM no_such_table", out var job);
             Run(job, tf);
 
             Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
-            Assert.Contains("tf6_missing", tf.StatusInfo);
+            Assert.Contains("no_such_table", tf.StatusInfo);
             Assert.False(File.Exists(Path.Combine(_dir, "out", "news.xml")));
         }
 
         [Fact]
         public void XmlToDatabase_InsertsNewRowsAndUpdatesKnownOnes()
         {
-            TestDb.Execute("CREATE TABLE tf6_items (id INT PRIMARY KEY, name VARCHAR(50)); INSERT INTO tf6_items VALUES (2, 'Old');");
+            TestDb.Execute("CREATE TABLE items (id INT PRIMARY KEY, name VARCHAR(50)); INSERT INTO items VALUES (2, 'Old');");
             var source = Write("items.xml", "<items><item><id>1</id><name>One</name></item><item><id>2</id><name>Two</name></item></items>");
-            var tf = NewTf(TransformationDefName.XmlToDatabase, null, source, out var job);
+            var tf = NewTf(out var job, TransformationDefName.XmlToDatabase, Path.Combine(_dir, "out"), null, source);
             Set(tf, FilterDefName.DbConnection, (PropertyDefName.XdDbType, "MySQL"), (PropertyDefName.XdServer, Db.Server), (PropertyDefName.XdServerPort, Db.Port.ToString()),
                 (PropertyDefName.XdDatabase, Db.Database), (PropertyDefName.XdUserId, Db.UserID), (PropertyDefName.XdPassword, Db.Password));
-            Set(tf, FilterDefName.DbTable, (PropertyDefName.XdTableName, "tf6_items"), (PropertyDefName.XdRecordElement, "<item>"),
+            Set(tf, FilterDefName.DbTable, (PropertyDefName.XdTableName, "items"), (PropertyDefName.XdRecordElement, "<item>"),
                 (PropertyDefName.XdIdColumn, "[id]"), (PropertyDefName.XdIdElement, "<id>"), (PropertyDefName.XdIdDatatype, "numeric"));
-            Set(tf, FilterDefName.DbInsertQuery, (PropertyDefName.XdInsertQuery, "INSERT INTO tf6_items (id, name) VALUES (<id>, '<name>')"));
-            Set(tf, FilterDefName.DbUpdateQuery, (PropertyDefName.XdUpdateQuery, "UPDATE tf6_items SET name = '<name>'"));
+            Set(tf, FilterDefName.DbInsertQuery, (PropertyDefName.XdInsertQuery, "INSERT INTO items (id, name) VALUES (<id>, '<name>')"));
+            Set(tf, FilterDefName.DbUpdateQuery, (PropertyDefName.XdUpdateQuery, "UPDATE items SET name = '<name>'"));
 
             Run(job, tf);
 
             Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
-            Assert.Equal("One|Two", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM tf6_items"));
+            Assert.Equal("One|Two", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM items"));
         }
 
         private DTO.Transformation PictureToPicture(string source, out DTO.Job job)
         {
-            var tf = NewTf(TransformationDefName.PictureToPicture, "out.png", source, out job);
+            var tf = NewTf(out job, TransformationDefName.PictureToPicture, Path.Combine(_dir, "out"), "out.png", source);
             Set(tf, FilterDefName.Crop, (PropertyDefName.CropX, "10"), (PropertyDefName.CropY, "10"), (PropertyDefName.Width, "60"), (PropertyDefName.Height, "40"));
             Set(tf, FilterDefName.Resize, (PropertyDefName.Width, "120"), (PropertyDefName.Height, "80"), (PropertyDefName.AspectRatioEnabled, "False"));
             Set(tf, FilterDefName.Rotate, (PropertyDefName.RotateAngle, "90"), (PropertyDefName.RotateResizeMode, "Resize canvas"), (PropertyDefName.RotateColor, "Black"));
@@ -165,7 +143,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(templates, "channeltemplate.chn"), "channel=News\n[slide item]\ntitle={{title}}\nimage={{enclosure/@url}}\n");
             File.WriteAllText(Path.Combine(templates, "logo.png"), "logo");
             var source = Write("feed.xml", "<rss><item><title>Rain</title><enclosure url='a.jpg'/></item><ad>skip</ad><item><title>Sun</title><enclosure url='b.jpg'/></item></rss>");
-            var tf = NewTf(TransformationDefName.XmlToChn, "news.chn", source, out var job);
+            var tf = NewTf(out var job, TransformationDefName.XmlToChn, Path.Combine(_dir, "out"), "news.chn", source);
             Set(tf, FilterDefName.ChannelTemplate, (PropertyDefName.Directory, templates));
 
             Run(job, tf);
@@ -176,18 +154,9 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(_dir, "out", "logo.png")));
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private DTO.Transformation SendData(string source, int port, out DTO.Job job)
         {
-            var tf = NewTf(TransformationDefName.SendData, null, source, out job);
+            var tf = NewTf(out job, TransformationDefName.SendData, Path.Combine(_dir, "out"), null, source);
             tf.SendData.ProtocolType = DTO.Enums.ProtocolType.Http;
             tf.SendData.TimeoutSec = 10;
             tf.SendData.RestApiData.Url = "http://127.0.0.1:" + port + "/in/";

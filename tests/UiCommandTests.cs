@@ -7,22 +7,17 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DTO;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
     /// <summary>
-    /// The job, transformation, source, test and preview commands of the main window (issue 13),
+    /// The job, transformation, source, test and preview commands of the main window,
     /// run on FormMain as the program opens it behind the licence, on a fresh job database.
     /// </summary>
     public class UiCommandTests
     {
-        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "ui13-tests");
-
-        private static object Call(UI.FormMain form, string method, params object[] args) =>
-            typeof(UI.FormMain).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, args);
-
-        private static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "uicommandtests");
 
         /// <summary>Clicks a command of the ribbon or a menu.</summary>
         private static void Click(BarItem item) =>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DTO.Enums;
 using Xunit;
@@ -17,7 +16,7 @@ namespace Tests
         public void WorksheetChoices_AreTheSheetsOfTheSource_ElseTheErrorShowsAtTheControl()
         {
             string path = Path.Combine(Path.GetTempPath(), "uifilter-" + Guid.NewGuid().ToString("N") + ".xlsx");
-            typeof(PictureJobTests).GetMethod("WriteWorkbook", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
+            TestHelpers.WriteWorkbook(path);
             var tf = new DTO.Transformation { Sources = new List<DTO.Source> { new DTO.Source { SourcePath = path } } };
             using (var control = new Control())
             using (var errors = new ErrorProvider())

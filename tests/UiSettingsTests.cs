@@ -5,25 +5,16 @@ using System.Reflection;
 using System.Windows.Forms;
 using DTO.Enums;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
     /// <summary>
-    /// FormMain's settings, import/export, log and about commands (issue 14), through the forms
+    /// FormMain's settings, import/export, log and about commands, through the forms
     /// and BL calls the ribbon handlers open, without their modal dialogs.
     /// </summary>
     public class UiSettingsTests
     {
-        private static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        private static T Field<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         private static string StoredValue(MainConfigKey key)
         {
             BL.MainConfiguration.ClearCachedValues();

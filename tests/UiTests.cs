@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The start of the configuration program (issue 12): what Main does around the licence check,
+    /// The start of the configuration program: what Main does around the licence check,
     /// the job-database dialog and the main window. Modal dialogs are answered by a timer that runs
     /// inside their message loop.
     /// </summary>
