@@ -328,7 +328,7 @@ namespace BL
                     throw new MyFatalException();
             }
             // A step that set its own status, such as an error or a partial result, keeps it; only
-            // an untouched Running status becomes Ok.
+            // an untouched Running status becomes Ready.
             if (dtoTransformation.StatusAsEnum == TfStatus.Running) // Not changed
             {
                 dtoTransformation.StatusAsEnum = TfStatus.Ready;

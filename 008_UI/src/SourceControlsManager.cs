@@ -428,7 +428,7 @@ namespace UI {
 
 			#region Proxy
 
-			// Proxy fields need the "AllowProxy" switch set to exactly "Y"; the extra "Proxy" tag
+			// Proxy fields need the "DisplayProxySettings" setting set to exactly "Y"; the extra "Proxy" tag
 			// lets a transformation get proxy fields without a path field.
 			if (MainConfiguration.GetByKeyAsEnum(MainConfigKey.DisplayProxySettings).Value == "Y" && "Ep|Hp|Pp|Rx|Rc|Mx|Xc|Xd|Ff|Dd|Xx|Proxy|Cc|Ge|Gh|Gp|Mt|Jx|Sd".Contains(transformation.TransformationDef.Tag)) {
 				CheckEdit checkEditProxyEnabled = new CheckEdit();

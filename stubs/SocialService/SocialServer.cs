@@ -206,8 +206,8 @@ namespace SocialService
 
         /// <summary>
         /// Twitter's search operators: words and "phrases" must all be in the text, a OR b, -term
-        /// excludes, from:/to:/lang:/since:, -filter:retweets and -filter:replies; geocode: is not
-        /// checked (the data has no positions for most statuses).
+        /// excludes, from:/to:/lang:/since:, -filter:retweets and -filter:replies, geocode:latitude,longitude,radius
+        /// (km or mi) around the status's coordinates.
         /// </summary>
         static bool Matches(JObject status, string query)
         {
@@ -232,9 +232,21 @@ namespace SocialService
                 case "lang": return string.Equals((string)status["lang"], value, StringComparison.OrdinalIgnoreCase);
                 case "since": return DateTime.ParseExact((string)status["created_at"], "ddd MMM dd HH:mm:ss '+0000' yyyy", CultureInfo.InvariantCulture) >= DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                 case "filter": return value == "retweets" ? status["retweeted_status"] != null : value == "replies" ? status["in_reply_to_status_id"] != null : TextOf(status).Contains(term.ToLowerInvariant());
-                case "geocode": return true;
+                case "geocode": return Near(status, value.Split(','));
                 default: return TextOf(status).Contains(term.Trim('"').ToLowerInvariant());
             }
+        }
+
+        /// <summary>The status's coordinates ([longitude, latitude]) lie within the radius around the latitude and longitude.</summary>
+        static bool Near(JObject status, string[] geocode)
+        {
+            var point = status["coordinates"]?["coordinates"] as JArray;
+            if (point == null || geocode.Length != 3) return false;
+            double D(string text) => double.Parse(text, CultureInfo.InvariantCulture);
+            double rad = Math.PI / 180, lat1 = D(geocode[0]) * rad, lat2 = (double)point[1] * rad, dLat = lat2 - lat1, dLon = ((double)point[0] - D(geocode[1])) * rad;
+            double radius = D(geocode[2].Substring(0, geocode[2].Length - 2)) * (geocode[2].EndsWith("mi") ? 1.609344 : 1);
+            double a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin(dLon / 2), 2);
+            return 2 * 6371 * Math.Asin(Math.Sqrt(a)) <= radius;
         }
 
         void Stream(HttpListenerContext context, NameValueCollection parameters)

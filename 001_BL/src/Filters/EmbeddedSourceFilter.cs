@@ -116,7 +116,7 @@ namespace BL.Filters
                     }
 
                     // When the transformation's own folder cannot be reached directly, files are
-                    // staged in the configured news-item folder and moved later.
+                    // staged in the configured cache folder (CacheDirectory) and moved later.
                     string destinationPath = Transformation.IsDestinationFolderDirectAccessible(dtoTransformation) ? dtoTransformation.DestinationDirectory : MainConfiguration.GetByKeyAsEnum(MainConfigKey.CacheDirectory).Value;
                     realSource.TargetPath = Path.Combine(destinationPath, targetFileName);
 

@@ -105,26 +105,26 @@ namespace BL.Transformations
                     // An Excel without a window of its own (Hwnd 0) is not embedded.
                     if (_excelHandle != IntPtr.Zero)
                     {
-                    // Reparenting puts the Excel frame inside this control. It then follows the
-                    // control's size and the hidden host form's position.
-                    SetParent(_excelHandle, this.Handle);
+                        // Reparenting puts the Excel frame inside this control. It then follows the
+                        // control's size and the hidden host form's position.
+                        SetParent(_excelHandle, this.Handle);
 
-                    var value = GetWindowLong(_excelHandle, GWL_STYLE);
-                    value = (value ^ WS_CAPTION);
-                    value = (value ^ WS_THICKFRAME);
-                    value = (value ^ WS_SIZEBOX);
-                    SetWindowLong(_excelHandle, GWL_STYLE, value);
-                    // Places the embedded window at the control's origin with the control's
-                    // current size, so that it covers the whole control.
-                    SetWindowPos(_excelHandle, new IntPtr(0), 0, 0, Width, Height, SWP_DRAWFRAME);
+                        var value = GetWindowLong(_excelHandle, GWL_STYLE);
+                        value = (value ^ WS_CAPTION);
+                        value = (value ^ WS_THICKFRAME);
+                        value = (value ^ WS_SIZEBOX);
+                        SetWindowLong(_excelHandle, GWL_STYLE, value);
+                        // Places the embedded window at the control's origin with the control's
+                        // current size, so that it covers the whole control.
+                        SetWindowPos(_excelHandle, new IntPtr(0), 0, 0, Width, Height, SWP_DRAWFRAME);
 
-                    var pid = 0;
+                        var pid = 0;
 
-                    // The process id is taken from the window rather than from Activator, so
-                    // CloseExcel can kill exactly this Excel instance if Quit does not end it.
-                    GetWindowThreadProcessId(_excelHandle, out pid);
+                        // The process id is taken from Excel's window, so
+                        // CloseExcel can kill exactly this Excel instance if Quit does not end it.
+                        GetWindowThreadProcessId(_excelHandle, out pid);
 
-                    _process = Process.GetProcessById(pid);
+                        _process = Process.GetProcessById(pid);
                     }
                     // This is set only after every step has succeeded, so a failed start is redone
                     // from scratch on the next attempt or the next OpenFile.

@@ -14,7 +14,7 @@ namespace BL.Transformations {
         internal static void Process(DTO.Job dtoJob, DTO.Transformation dtoTransformation, CancellationToken token, bool overwriteTarget) {
             // Validate
             if (!Validate(dtoTransformation).IsNullOrBlanc()) {
-                // Validate has already set the Failed status and message, so returning here leaves
+                // Validate has already set the Error status and message, so returning here leaves
                 // that status in place.
                 return;
             }

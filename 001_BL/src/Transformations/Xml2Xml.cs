@@ -118,7 +118,7 @@ namespace BL.Transformations
                             messages.AppendLine("Invalid padding mode: " + fieldValue);
                         }
 
-                        // Key and IV lengths are checked only for Rijndael. A key of 8 to 32
+                        // Key and IV lengths are checked only for AES256. A key of 8 to 32
                         // characters and an IV of 8 to 16 pass, so a 20-character key passes and a
                         // 40-character key fails.
                         if (encryptionAlgorithm == EncryptionAlgorithm.AES256)
