@@ -6,6 +6,7 @@ namespace DevExpress.XtraGrid
   public enum ColumnSortMode { Default }
 }
 
+namespace DevExpress.Utils.Menu { public static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.DXErrorProvider { public static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.ButtonPanel { public static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.ViewInfo { public static class NamespaceMarker { } }

@@ -31,7 +31,6 @@ namespace DevExpress.Utils
   {
     public bool UseFont { get; set; }
     public bool UseBackColor { get; set; }
-    public bool UseForeColor { get; set; }
     public bool UseImage { get; set; }
     public bool UseTextOptions { get; set; }
   }
@@ -40,20 +39,18 @@ namespace DevExpress.Utils
   public class AppearanceObject
   {
     Font _font;
-    Color _backColor, _foreColor;
-    public event EventHandler Changed;
+    Color _backColor;
+    internal event EventHandler Changed;
     public AppearanceOptions Options { get; } = new AppearanceOptions();
     public TextOptions TextOptions { get; } = new TextOptions();
     public Image Image { get; set; }
     public Font Font { get => _font ?? Control.DefaultFont; set { _font = value; Options.UseFont = true; Changed?.Invoke(this, EventArgs.Empty); } }
     public Color BackColor { get => _backColor; set { _backColor = value; Options.UseBackColor = true; Changed?.Invoke(this, EventArgs.Empty); } }
-    public Color ForeColor { get => _foreColor; set { _foreColor = value; Options.UseForeColor = true; Changed?.Invoke(this, EventArgs.Empty); } }
 
     internal void ApplyTo(Control control)
     {
       if (_font != null) control.Font = _font;
       if (Options.UseBackColor && !_backColor.IsEmpty) control.BackColor = _backColor;
-      if (Options.UseForeColor && !_foreColor.IsEmpty) control.ForeColor = _foreColor;
     }
   }
 

@@ -189,7 +189,7 @@ namespace DevExpress.XtraBars.Ribbon
     public int MaxItemId { get; set; }
 
     /// <summary>The page whose groups show; the first visible page unless a tab was chosen.</summary>
-    public RibbonPage SelectedPage
+    internal RibbonPage SelectedPage
     {
       get => _selectedPage;
       set { _selectedPage = value; Rebuild(); }

@@ -201,7 +201,7 @@ namespace DevExpress.XtraBars
     internal BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
 
     public BarItem Item { get; }
-    public bool BeginGroup { get; set; }
+    internal bool BeginGroup { get; }
     public string Caption => Item.Caption;
 
     /// <summary>The link's own super tip; links here carry none, the item's SuperTip applies.</summary>

@@ -76,9 +76,8 @@ namespace DevExpress.XtraEditors.Controls
   public class LookUpColumnInfo
   {
     public LookUpColumnInfo(string fieldName) : this(fieldName, fieldName) { }
-    public LookUpColumnInfo(string fieldName, string caption) { FieldName = fieldName; Caption = caption; }
-    public string FieldName { get; set; }
-    public string Caption { get; set; }
+    public LookUpColumnInfo(string fieldName, string caption) { FieldName = fieldName; }
+    internal string FieldName { get; }
   }
 
   public class LookUpColumnInfoCollection : Collection<LookUpColumnInfo>
