@@ -58,8 +58,7 @@ namespace DevExpress.Utils
 
   public class KeyShortcut
   {
-    public KeyShortcut(Keys key) { Key = key; }
-    public Keys Key { get; }
+    public KeyShortcut(Keys key) { }
   }
 
   public class BaseToolTipItem

@@ -16,8 +16,7 @@ namespace DevExpress.XtraBars
 
   public class BarShortcut
   {
-    public BarShortcut(Keys key) { Key = key; }
-    public Keys Key { get; }
+    public BarShortcut(Keys key) { }
   }
 
   public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
