@@ -16,8 +16,7 @@ namespace DevExpress.XtraBars
 
   public class BarShortcut
   {
-    public BarShortcut(Keys key) { Key = key; }
-    public Keys Key { get; }
+    public BarShortcut(Keys key) { }
   }
 
   public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
@@ -201,7 +200,7 @@ namespace DevExpress.XtraBars
     internal BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
 
     public BarItem Item { get; }
-    public bool BeginGroup { get; set; }
+    internal bool BeginGroup { get; }
     public string Caption => Item.Caption;
 
     /// <summary>The link's own super tip; links here carry none, the item's SuperTip applies.</summary>
