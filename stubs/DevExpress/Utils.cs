@@ -113,14 +113,14 @@ namespace DevExpress.Utils
   public class ToolTipControlInfo
   {
     public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
-    public object Object { get; set; }
-    public string Text { get; set; }
+    internal object Object { get; }
+    internal string Text { get; }
     public SuperToolTip SuperTip { get; set; }
   }
 
   public class ToolTipControllerShowEventArgs : EventArgs
   {
-    public ToolTipControllerShowEventArgs(object selectedObject, SuperToolTip superTip) { SelectedObject = selectedObject; SuperTip = superTip; }
+    internal ToolTipControllerShowEventArgs(object selectedObject, SuperToolTip superTip) { SelectedObject = selectedObject; SuperTip = superTip; }
     public object SelectedObject { get; }
     public SuperToolTip SuperTip { get; }
   }
@@ -132,7 +132,7 @@ namespace DevExpress.Utils
     readonly ToolTip _toolTip = new ToolTip();
     Form _hintOwner;
 
-    public ToolTipController() { }
+    internal ToolTipController() { }
     public ToolTipController(IContainer container) { container?.Add(this); }
 
     public int AutoPopDelay { get => _toolTip.AutoPopDelay; set => _toolTip.AutoPopDelay = value; }
@@ -182,12 +182,10 @@ namespace DevExpress.Utils
     readonly List<Image> _images = new List<Image>();
     readonly List<string> _keys = new List<string>();
 
-    public int Count => _images.Count;
+    internal int Count => _images.Count;
     public List<string> Keys => _keys;
     public Image this[int index] => index >= 0 && index < _images.Count ? _images[index] : null;
     public Image this[string key] => this[_keys.IndexOf(key)];
-
-    public void Add(Image image) => Insert(_images.Count, image, "");
 
     internal void Insert(int index, Image image, string key)
     {
@@ -208,7 +206,6 @@ namespace DevExpress.Utils
 
   public class ImageCollection : Component, ISupportInitialize
   {
-    public ImageCollection() { }
     public ImageCollection(IContainer container) { container?.Add(this); }
 
     public ImageCollectionImages Images { get; } = new ImageCollectionImages();

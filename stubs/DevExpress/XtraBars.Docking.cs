@@ -30,7 +30,7 @@ namespace DevExpress.XtraBars.Docking2010
 
   public class ButtonEventArgs : EventArgs
   {
-    public ButtonEventArgs(IButton button) { Button = button; }
+    internal ButtonEventArgs(IButton button) { Button = button; }
     public IButton Button { get; }
   }
 
@@ -72,19 +72,15 @@ namespace DevExpress.XtraBars.Docking
       SerializableAppearanceObject appearance, object tag, object groupTag, int groupIndex)
       : this(caption, style)
     {
-      Image = image;
       ToolTip = toolTip;
       Enabled = enabled;
       Visible = visible;
-      Tag = tag;
     }
 
-    public string Caption { get; set; }
-    public Image Image { get; set; }
-    public string ToolTip { get; set; }
-    public bool Enabled { get; set; } = true;
-    public bool Visible { get; set; } = true;
-    public object Tag { get; set; }
+    public string Caption { get; }
+    internal string ToolTip { get; }
+    internal bool Enabled { get; } = true;
+    internal bool Visible { get; } = true;
     public IButtonProperties Properties => this;
   }
 
@@ -93,9 +89,6 @@ namespace DevExpress.XtraBars.Docking
     readonly List<IButton> _buttons = new List<IButton>();
     readonly Action _changed;
     internal CustomHeaderButtonCollection(Action changed) { _changed = changed; }
-
-    public int Count => _buttons.Count;
-    public IButton this[int index] => _buttons[index];
 
     public void Add(IButton button)
     {
@@ -116,11 +109,7 @@ namespace DevExpress.XtraBars.Docking
   /// <summary>The client area of a dock panel, filling what the header leaves.</summary>
   public class ControlContainer : Panel { }
 
-  public class DockPanelCancelEventArgs : CancelEventArgs
-  {
-    public DockPanelCancelEventArgs(DockPanel panel) { Panel = panel; }
-    public DockPanel Panel { get; }
-  }
+  public class DockPanelCancelEventArgs : CancelEventArgs { }
 
   public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
 
@@ -319,13 +308,13 @@ namespace DevExpress.XtraBars.Docking
     readonly DockManager _manager;
     internal DockPanelCollection(DockManager manager) { _manager = manager; }
 
-    public int Count => _panels.Count;
+    internal int Count => _panels.Count;
     public DockPanel this[int index] => _panels[index];
 
     /// <summary>The panel of that name, or null.</summary>
     public DockPanel this[string name] => _panels.FirstOrDefault(p => p.Name == name);
 
-    public void Add(DockPanel panel)
+    internal void Add(DockPanel panel)
     {
       if (_panels.Contains(panel)) return;
       _panels.Add(panel);
@@ -428,7 +417,7 @@ namespace DevExpress.XtraBars.Docking
 
     internal bool RaiseClosingPanel(DockPanel panel)
     {
-      var e = new DockPanelCancelEventArgs(panel);
+      var e = new DockPanelCancelEventArgs();
       ClosingPanel?.Invoke(this, e);
       return !e.Cancel;
     }

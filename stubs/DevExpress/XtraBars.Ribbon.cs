@@ -25,13 +25,11 @@ namespace DevExpress.XtraBars.Ribbon
 
   public class RibbonBarManager : BarManager
   {
-    internal RibbonBarManager(RibbonControl ribbon) { Ribbon = ribbon; }
-    public RibbonControl Ribbon { get; }
+    internal RibbonBarManager() { }
   }
 
   public class ApplicationMenu : PopupMenu
   {
-    public ApplicationMenu() { }
     public ApplicationMenu(IContainer container) : base(container) { }
     public bool ShowRightPane { get; set; }
   }
@@ -154,7 +152,7 @@ namespace DevExpress.XtraBars.Ribbon
 
     public RibbonControl()
     {
-      Manager = new RibbonBarManager(this);
+      Manager = new RibbonBarManager();
       Pages = new RibbonPageCollection(this, null);
       PageCategories = new RibbonPageCategoryCollection(this);
       PageHeaderItemLinks = new BarItemLinkCollection(Rebuild);

@@ -23,9 +23,8 @@ namespace DevExpress.XtraBars
 
   public class ItemClickEventArgs : EventArgs
   {
-    public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
+    internal ItemClickEventArgs(BarItem item) { Item = item; }
     public BarItem Item { get; }
-    public BarItemLink Link { get; }
   }
 
   /// <summary>
@@ -67,7 +66,7 @@ namespace DevExpress.XtraBars
     internal virtual void PerformClick(BarItemLink link)
     {
       if (!_enabled) return;
-      ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
+      ItemClick?.Invoke(this, new ItemClickEventArgs(this));
     }
 
     /// <summary>Makes a tool strip item for a link: a large button in a ribbon group, a menu item in menus.</summary>
@@ -215,7 +214,6 @@ namespace DevExpress.XtraBars
     internal BarItemLinkCollection(Action changed) { _changed = changed; }
 
     public int Count => _links.Count;
-    public BarItemLink this[int index] => _links[index];
 
     public BarItemLink Add(BarItem item) => Add(item, false);
 
@@ -256,8 +254,7 @@ namespace DevExpress.XtraBars
   {
     readonly ContextMenuStrip _menu = new ContextMenuStrip();
 
-    public PopupMenuBase() { ItemLinks = new BarItemLinkCollection(null); }
-    public PopupMenuBase(IContainer container) : this() { container?.Add(this); }
+    internal PopupMenuBase(IContainer container) { ItemLinks = new BarItemLinkCollection(null); container?.Add(this); }
 
     public BarItemLinkCollection ItemLinks { get; }
     public string Name { get; set; } = "";
@@ -288,7 +285,6 @@ namespace DevExpress.XtraBars
 
   public class PopupMenu : PopupMenuBase
   {
-    public PopupMenu() { }
     public PopupMenu(IContainer container) : base(container) { }
 
     public RibbonControl Ribbon { get; set; }
@@ -299,7 +295,7 @@ namespace DevExpress.XtraBars
   {
     readonly Dictionary<Control, PopupMenuBase> _contextMenus = new Dictionary<Control, PopupMenuBase>();
 
-    public BarManager() { }
+    internal BarManager() { }
     public BarManager(IContainer container) { container?.Add(this); }
 
     public bool AllowCustomization { get; set; }

@@ -16,7 +16,6 @@ namespace DevExpress.XtraEditors.Controls
     bool _visible = true;
     internal event EventHandler Changed;
 
-    public EditorButton() : this(ButtonPredefines.Ellipsis) { }
     public EditorButton(ButtonPredefines kind) { Kind = kind; }
     public EditorButton(ButtonPredefines kind, string toolTip) : this(kind) { ToolTip = toolTip; }
     public EditorButton(ButtonPredefines kind, Image image, SuperToolTip superTip) : this(kind) { Image = image; SuperTip = superTip; }
@@ -27,13 +26,13 @@ namespace DevExpress.XtraEditors.Controls
       Caption = caption; Width = width; Enabled = enabled; _visible = visible; Image = image; ToolTip = toolTip; Tag = tag; SuperTip = superTip;
     }
 
-    public ButtonPredefines Kind { get; set; }
-    public string Caption { get; set; } = "";
-    public int Width { get; set; } = -1;
-    public bool Enabled { get; set; } = true;
+    internal ButtonPredefines Kind { get; }
+    internal string Caption { get; } = "";
+    internal int Width { get; } = -1;
+    internal bool Enabled { get; } = true;
     public bool Visible { get => _visible; set { _visible = value; Changed?.Invoke(this, EventArgs.Empty); } }
     public Image Image { get; set; }
-    public string ToolTip { get; set; } = "";
+    internal string ToolTip { get; } = "";
     public object Tag { get; set; }
     public SuperToolTip SuperTip { get; set; }
 
@@ -67,7 +66,7 @@ namespace DevExpress.XtraEditors.Controls
 
   public class ButtonPressedEventArgs : EventArgs
   {
-    public ButtonPressedEventArgs(EditorButton button) { Button = button; }
+    internal ButtonPressedEventArgs(EditorButton button) { Button = button; }
     public EditorButton Button { get; }
   }
 

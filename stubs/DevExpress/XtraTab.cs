@@ -24,17 +24,16 @@ namespace DevExpress.XtraTab.Buttons
     public CustomHeaderButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, ImageLocation imageLocation,
       Image image, AppearanceObject appearance, string toolTip, object tag, SuperToolTip superTip, bool enableImageTransparency)
     {
-      Kind = kind; Caption = caption; Width = width; Enabled = enabled; _visible = visible; Image = image; ToolTip = toolTip; Tag = tag; SuperTip = superTip;
+      Kind = kind; Caption = caption; Width = width; Enabled = enabled; _visible = visible; ToolTip = toolTip; Tag = tag; SuperTip = superTip;
     }
 
-    public ButtonPredefines Kind { get; set; }
-    public string Caption { get; set; }
-    public int Width { get; set; }
-    public bool Enabled { get; set; }
-    public Image Image { get; set; }
-    public string ToolTip { get; set; }
-    public object Tag { get; set; }
-    public SuperToolTip SuperTip { get; set; }
+    internal ButtonPredefines Kind { get; }
+    internal string Caption { get; }
+    internal int Width { get; }
+    internal bool Enabled { get; }
+    internal string ToolTip { get; }
+    public object Tag { get; }
+    internal SuperToolTip SuperTip { get; }
     public bool Visible { get => _visible; set { _visible = value; Changed?.Invoke(this, EventArgs.Empty); } }
   }
 
@@ -57,7 +56,7 @@ namespace DevExpress.XtraTab.ViewInfo
 
   public class CustomHeaderButtonEventArgs : EventArgs
   {
-    public CustomHeaderButtonEventArgs(CustomHeaderButton button) { Button = button; }
+    internal CustomHeaderButtonEventArgs(CustomHeaderButton button) { Button = button; }
     public CustomHeaderButton Button { get; }
   }
 
@@ -85,7 +84,7 @@ namespace DevExpress.XtraTab
 
   public class TabPageChangedEventArgs : EventArgs
   {
-    public TabPageChangedEventArgs(XtraTabPage page) { Page = page; }
+    internal TabPageChangedEventArgs(XtraTabPage page) { Page = page; }
     public XtraTabPage Page { get; }
   }
 
@@ -100,9 +99,8 @@ namespace DevExpress.XtraTab
 
     public int Count => _pages.Count;
     public XtraTabPage this[int index] => _pages[index];
-    public int IndexOf(XtraTabPage page) => _pages.IndexOf(page);
+    internal int IndexOf(XtraTabPage page) => _pages.IndexOf(page);
 
-    public XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; Add(page); return page; }
     public void Add(XtraTabPage page) => Insert(_pages.Count, page);
 
     public void Insert(int index, XtraTabPage page)

@@ -49,7 +49,7 @@ namespace DevExpress.XtraTreeList
     bool _own;
     internal TreeListGraphicsInfo(TreeList treeList) { _treeList = treeList; }
 
-    public Graphics Graphics { get; private set; }
+    internal Graphics Graphics { get; private set; }
 
     public void AddGraphics(Graphics graphics)
     {
@@ -100,19 +100,14 @@ namespace DevExpress.XtraTreeList
 
   public class CellValueChangedEventArgs : EventArgs
   {
-    public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value) { Column = column; Node = node; Value = value; }
-    public TreeListColumn Column { get; }
+    internal CellValueChangedEventArgs(TreeListNode node, object value) { Node = node; Value = value; }
     public TreeListNode Node { get; }
     public object Value { get; }
   }
 
   public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
-  public class FocusedNodeChangedEventArgs : EventArgs
-  {
-    public FocusedNodeChangedEventArgs(TreeListNode node) { Node = node; }
-    public TreeListNode Node { get; }
-  }
+  public class FocusedNodeChangedEventArgs : EventArgs { }
 
   public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
 
@@ -241,7 +236,7 @@ namespace DevExpress.XtraTreeList
     {
       if (node == _focused) return;
       _focused = node;
-      FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
+      FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs());
     }
 
     protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
@@ -253,7 +248,7 @@ namespace DevExpress.XtraTreeList
       if (node != null && e.Label != null && !e.CancelEdit)
       {
         node.SetValueCore(0, e.Label);
-        CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(Columns.Count > 0 ? Columns[0] : null, node, e.Label));
+        CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(node, e.Label));
       }
       HiddenEditor?.Invoke(this, EventArgs.Empty);
     }
@@ -318,12 +313,12 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     internal TreeNode TreeNode { get; }
-    public TreeList TreeList { get; }
-    public int Id { get; }
+    internal TreeList TreeList { get; }
+    internal int Id { get; }
     public object Tag { get; set; }
     public TreeListNodes Nodes { get; }
     public TreeListNode ParentNode { get; internal set; }
-    public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
+    internal int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
 
     public int ImageIndex { get => _imageIndex; set { _imageIndex = value; UpdateImages(); } }
     public int SelectImageIndex { get => _selectImageIndex; set { _selectImageIndex = value; UpdateImages(); } }
@@ -346,8 +341,6 @@ namespace DevExpress.XtraTreeList.Nodes
       }
       set => SetValue(columnId, value);
     }
-
-    public object GetValue(object columnId) => this[columnId];
 
     public void SetValue(object columnId, object value) => SetValueCore(ColumnIndex(columnId), value);
 
@@ -385,7 +378,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public int Count => _nodes.Count;
     public TreeListNode this[int index] => _nodes[index];
-    public TreeListNode ParentNode => _owner;
 
     TreeNodeCollection ViewNodes => _owner != null ? _owner.TreeNode.Nodes : ((TreeView)_treeList).Nodes;
 
@@ -449,7 +441,7 @@ namespace DevExpress.XtraTreeList.Nodes.Operations
 {
   public abstract class TreeListOperation
   {
-    public abstract void Execute(TreeListNode node);
+    internal abstract void Execute(TreeListNode node);
   }
 
   /// <summary>Measures the widest cell of a column: text plus indent and image, over the nodes it is run on.</summary>
@@ -462,7 +454,7 @@ namespace DevExpress.XtraTreeList.Nodes.Operations
 
     public int BestWidth { get; private set; }
 
-    public override void Execute(TreeListNode node)
+    internal override void Execute(TreeListNode node)
     {
       var text = node[_column.AbsoluteIndex]?.ToString() ?? "";
       var graphics = _treeList.ViewInfo.GInfo.Graphics;
@@ -489,9 +481,9 @@ namespace DevExpress.XtraTreeList.Columns
     public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
     public ColumnSortMode SortMode { get; set; }
     public SortOrder SortOrder { get; set; }
-    public int Width { get; set; } = 75;
-    public int AbsoluteIndex { get; internal set; } = -1;
-    public TreeList TreeList { get; internal set; }
+    internal int Width { get; set; } = 75;
+    internal int AbsoluteIndex { get; set; } = -1;
+    internal TreeList TreeList { get; set; }
 
     /// <summary>Sets Width to the widest cell of the column.</summary>
     public void BestFit()
@@ -509,10 +501,10 @@ namespace DevExpress.XtraTreeList.Columns
     readonly TreeList _treeList;
     internal TreeListColumnCollection(TreeList treeList) { _treeList = treeList; }
 
-    public int Count => _columns.Count;
+    internal int Count => _columns.Count;
     public TreeListColumn this[int index] => _columns[index];
 
-    public void Add(TreeListColumn column)
+    internal void Add(TreeListColumn column)
     {
       column.TreeList = _treeList;
       column.AbsoluteIndex = _columns.Count;

@@ -15,17 +15,17 @@ namespace Facebook
 {
     public class FacebookApiException : Exception
     {
-        public FacebookApiException(string message) : base(message) { }
+        internal FacebookApiException(string message) : base(message) { }
     }
 
     public class FacebookOAuthException : FacebookApiException
     {
-        public FacebookOAuthException(string message) : base(message) { }
+        internal FacebookOAuthException(string message) : base(message) { }
     }
 
     public class FacebookApiLimitException : FacebookApiException
     {
-        public FacebookApiLimitException(string message) : base(message) { }
+        internal FacebookApiLimitException(string message) : base(message) { }
     }
 
     /// <summary>A Graph object; ToString gives it back as JSON.</summary>

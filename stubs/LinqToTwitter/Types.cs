@@ -24,7 +24,7 @@ namespace LinqToTwitter
 
     public class TwitterQueryException : Exception
     {
-        public TwitterQueryException(string message) : base(message) { }
+        internal TwitterQueryException(string message) : base(message) { }
     }
 
     public class Help
