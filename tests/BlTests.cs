@@ -85,6 +85,14 @@ namespace Tests
         }
 
         [Fact]
+        public void DummyOperations_AddedToAJobWithADefaultDirectory_IsValid()
+        {
+            var job = new DTO.Job { JobName = "Waits", DefaultDestinationDirectory = Path.GetTempPath() };
+            var tf = BL.Job.AddNewTransformation(job, DAL.TransformationDef.GetByTransformationDefName(TransformationDefName.DummyOperations.ToString()), job.DataChangedDetector, true);
+            Assert.Equal("", BL.Transformation.Validate(tf));
+        }
+
+        [Fact]
         public void Import_FromNewerVersion_IsRefused()
         {
             TestDb.Fresh();

@@ -65,6 +65,12 @@ namespace Tests
             form.DataToScreen(job, job.Transformations.Single(t => t.Id == tf.Id), null, null, typeof(DTO.Transformation), UI.RefreshType.NoneOrAuto);
         }
 
+        /// <summary>The editor of a property in the filter panel's shown tab.</summary>
+        private static DevExpress.XtraEditors.BaseEdit FilterEditor(UI.FormMain form, DTO.Enums.PropertyDefName name) =>
+            form.Controls.Find("xtraTabControlFilters", true).OfType<DevExpress.XtraTab.XtraTabControl>().Single().SelectedTabPage
+                .Controls.OfType<DevExpress.XtraLayout.LayoutControl>().Single().Controls.OfType<DevExpress.XtraEditors.BaseEdit>()
+                .Single(e => (e.Tag as DTO.Property)?.PropertyDefNameAsEnum == name);
+
         public UiCommandTests()
         {
             TestDb.Fresh();
@@ -201,6 +207,52 @@ namespace Tests
 
                 Click(Field<BarItem>(form, "iPreviewClose"));
                 Assert.True(preview.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void PreviewApply_ShowsTheNewCropInTheFilterPanel()
+        {
+            string picture = Path.Combine(Dir, "p.png");
+            using (var bitmap = new Bitmap(200, 150)) bitmap.Save(picture);
+            DTO.Job job = SaveJob("Crop", "PictureToPicture", picture);
+            BL.Transformation.AddFilter(job.Transformations[0], BL.FilterDef.GetByFilterDefName("Crop"), job.DataChangedDetector);
+            BL.Job.Save(job, true, true);
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, job.Transformations[0]);
+                Call(form, "PreviewFiltered", 1);
+                UI.FormMediaPreview preview = Field<UI.FormMediaPreview>(form, "_formMediaPreview");
+                preview.pictureBox.Left = -30;
+                preview.ClientSize = new Size(102, 50);
+
+                Call(form, "PreviewApply");
+                Assert.Equal("30", Convert.ToString(FilterEditor(form, DTO.Enums.PropertyDefName.CropX).EditValue));
+                Assert.Equal("102", Convert.ToString(FilterEditor(form, DTO.Enums.PropertyDefName.Width).EditValue));
+                Click(Field<BarItem>(form, "iPreviewClose"));
+            }
+        }
+
+        [Fact]
+        public void FilterDelete_WhileTheDeletedFiltersEditorHasFocus_LeavesTheShownFilterCurrent()
+        {
+            DTO.Job job = SaveJob("Filters", "XmlToXml", "/tmp/in.xml");
+            foreach (string name in new[] { "Encryption", "Xslt" })
+                BL.Transformation.AddFilter(job.Transformations[0], BL.FilterDef.GetByFilterDefName(name), job.DataChangedDetector);
+            BL.Job.Save(job, true, true);
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, job.Transformations[0]);
+                var key = FilterEditor(form, DTO.Enums.PropertyDefName.EncKey);
+                form.Activate();
+                key.Focus();
+                Application.DoEvents();
+                Assert.True(key.ContainsFocus);
+
+                form.FilterDelete(false);
+                Assert.Equal("Xslt", UI.DataManager.CurrentFilter.FilterDefName);
             }
         }
 

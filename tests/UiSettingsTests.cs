@@ -63,6 +63,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AppSettings_OkWhileARefusedValueIsEdited_KeepsTheDialogOpen()
+        {
+            TestDb.Fresh();
+            using (var form = new UI.FormConfiguration())
+            {
+                form.Show();
+                var grid = Field<DataGridView>(form, "dgvSettings");
+                grid.CurrentCell = SettingRow(form, MainConfigKey.JobChangePollingInterval).Cells[1];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "0";
+                ClickAndConfirm(form, "ButtonOK_Click");
+                Assert.False(form.IsDisposed);
+                Assert.Equal("0", grid.EditingControl.Text);
+            }
+        }
+
+        [Fact]
         public void ImportFromNewsfeedServer20_MakesOneDisabledJobWithATransformationPerJob()
         {
             TestDb.Fresh();

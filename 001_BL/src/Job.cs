@@ -64,7 +64,7 @@ namespace BL
             dtoTransformation.TransformationDefName = dtoTransformationDef.TransformationDefName;
             dtoTransformation.TransformationDef = dtoTransformationDef; // Use existing object
             // this is the main destination directory, maybe not necessary in transformation, but currently it is.
-            if (dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.XmlToDatabase && dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterToDatabase)
+            if (dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.XmlToDatabase && dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.TwitterToDatabase && dtoTransformationDef.TransformationDefNameAsEnum != TransformationDefName.DummyOperations)
             {
                 dtoTransformation.DestinationDirectory = dtoJob.DefaultDestinationDirectory;
             }

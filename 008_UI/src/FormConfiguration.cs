@@ -111,7 +111,8 @@ namespace UI
                 string storedValuesMessage;
                 using (new Common.WaitCursor(this))
                 {
-                    dgvSettings.EndEdit();
+                    if (!dgvSettings.EndEdit())
+                        return;
                     message = SaveChanges();
                     storedValuesMessage = message.IsNullOrBlanc() ? BL.MainConfiguration.ValidateStoredValues() : "";
                     // Values encrypted by the validation are read again, decrypted, on next use.
@@ -195,7 +196,7 @@ namespace UI
             panelButtons.Controls.Add(buttonOK);
             panelButtons.Controls.Add(buttonCancel);
             panelButtons.Dock = DockStyle.Bottom;
-            panelButtons.Height = 32;
+            panelButtons.Size = new Size(624, 32);
             panelButtons.Name = "panelButtons";
             //
             // buttonOK

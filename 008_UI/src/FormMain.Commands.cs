@@ -388,7 +388,10 @@ namespace UI
             filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue = size.Width.ToString();
             filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue = size.Height.ToString();
             if (_formMediaPreview.DtoTransformation == DataManager.CurrentTransformation)
+            {
                 DataToScreen(DataManager.CurrentJob, DataManager.CurrentTransformation, DataManager.CurrentSource, filter, typeof(DTO.Filter), RefreshType.Filter);
+                gcFilters.RefreshFilterControls();
+            }
         }
 
         /// <summary>"Auto apply": the preview's changes go to its filter as they happen.</summary>

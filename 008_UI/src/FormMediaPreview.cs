@@ -210,6 +210,9 @@ namespace UI
             AutoScroll = true;
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            pictureBox.SizeMode = PictureBoxSizeMode.AutoSize;
+            pictureBox.Dock = DockStyle.None;
+            pictureBox.Location = new Point(0, 0);
             for (int f = 0; f <= SelectedFilterIndex; f++)
             {
                 DTO.Filter df = DtoTransformation.Filters[f];

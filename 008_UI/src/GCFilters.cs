@@ -158,6 +158,21 @@ namespace UI
       myFilterControlsManager.LayoutControl.Dock = DockStyle.Fill;
     }
 
+    /// <summary>Shows the filter's values again: its properties raise no change event.</summary>
+    internal void RefreshFilterControls()
+    {
+      foreach (FilterControlsManager filterControlsManager in _filterControlsManagerList)
+      {
+        foreach (Control control in filterControlsManager.LayoutControl.Controls)
+        {
+          foreach (Binding binding in control.DataBindings)
+          {
+            binding.ReadValue();
+          }
+        }
+      }
+    }
+
     internal void SelectTabPage(Filter filter)
     {
       XtraTabControlFilters.SelectedTabPage = XtraTabControlFilters.TabPages.FirstOrDefault(x => x.Tag.Equals(filter));
@@ -226,8 +241,9 @@ namespace UI
 
     private void Filter_TabEnter(object sender, EventArgs e)
     {
-      // With no selected tab, CurrentFilter keeps its previous value.
-      if (XtraTabControlFilters.SelectedTabPage == null)
+      // With no selected tab, or the tab of a filter being deleted (its focused editor leaving
+      // hands the focus to this control), CurrentFilter keeps its value.
+      if (XtraTabControlFilters.SelectedTabPage == null || !DataManager.CurrentTransformation.Filters.Contains(XtraTabControlFilters.SelectedTabPage.Tag as Filter))
       {
         return;
       }

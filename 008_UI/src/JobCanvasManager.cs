@@ -688,10 +688,12 @@ namespace UI
             // "-" Create and draw PanelControl
             PanelControl pc2 = TfConnectorPartCreate(transformation);
             _xtraScrollableControlJobCanvas.Controls.Add(pc2);
-            if (m.X < mp.X) // "-" Draw left to right
+            // The bar reaches over the parent's vertical, so a parent straight above or below gets a
+            // 3 px square: Mono keeps a panel's default 200 x 100 size when it is first sized 0 wide.
+            if (m.X <= mp.X) // "-" Draw left to right
             {
                 pc2.Location = m;
-                pc2.Size = new Size(mp.X - m.X, 3);
+                pc2.Size = new Size(mp.X - m.X + 3, 3);
             }
             else // "-" Draw right to left
             {
