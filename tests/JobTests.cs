@@ -222,7 +222,6 @@ namespace Tests
         {
             var job = NewJob(Out(""));
             var failing = AddTf(job, TransformationDefName.DummyOperations, "");
-            failing.DestinationDirectory = "";
             Set(failing, FilterDefName.ThrowException, (PropertyDefName.Message, "Broken on purpose"));
             var dependant = AddTf(job, TransformationDefName.FileCopy, "out.txt", In("in.txt", "x"));
             BL.Job.Save(job, true, true);
