@@ -37,13 +37,16 @@ namespace Tests
         }
 
         /// <summary>Runs SQL on the test database (for setting up states the program can't make).</summary>
-        public static object Execute(string sql)
+        public static object Execute(string sql, params MySqlParameter[] parameters)
         {
             using (var connection = new MySqlConnection(ConnectionString))
             {
                 connection.Open();
                 using (var command = new MySqlCommand(sql, connection))
+                {
+                    command.Parameters.AddRange(parameters);
                     return command.ExecuteScalar();
+                }
             }
         }
     }

@@ -108,6 +108,50 @@ namespace Tests
         }
 
         [Fact]
+        public void DbCheck_OnOlderDatabase_DialogConvertsItAndItsTraceFilterShows()
+        {
+            TestDb.Fresh();
+            var job = new DTO.Job { JobName = "Traced" };
+            var tf = new DTO.Transformation { TransformationDefName = "FileCopy", TransformationName = "Copy" };
+            tf.TransformationDef = DAL.TransformationDef.GetByTransformationDefName(tf.TransformationDefName);
+            tf.Filters.Add(new DTO.Filter { FilterDefName = DTO.Enums.FilterDefName.Trace.ToString(), SequenceNumber = 1, Properties = new System.Collections.Generic.List<DTO.Property>() });
+            job.Transformations.Add(tf);
+            DAL.Job.Save(job, true);
+            // The 0.11 shape: without what later steps add, with what they drop.
+            TestDb.Execute("DROP TABLE `ExecutedItem`; CREATE TABLE `FacebookPermission` (`ID` INT); CREATE TABLE `FacebookAccount` (`ID` INT); CREATE TABLE `EmbeddedItem` (`ID` INT, `Item` TEXT); " +
+                "ALTER TABLE `Source` ADD `FacebookAccountID` INT NULL, ADD `TimeoutError` INT NULL, DROP `EsiNaming`, DROP `Kind`; ALTER TABLE `Transformation` DROP `AuthenticationEnabled`, DROP `UserId`, DROP `Password`, DROP `CheckSourceTimestamp`; " +
+                "DELETE FROM `MainConfiguration` WHERE `Key` IN ('ServiceConnectTimestamp', 'WidgetApiKey'); UPDATE `MainConfiguration` SET `Value` = @version WHERE `Key` = 'DatabaseVersion'",
+                new MySqlConnector.MySqlParameter("@version", "0.11"));
+
+            int dialogs = 0;
+            string checkResult = null;
+            bool started = RunProgramStep("DbConnectionSettingsAreCorrect", form =>
+            {
+                if (!(form is UI.FormDbInfo))
+                {
+                    var yes = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
+                    if (yes != null) yes.PerformClick(); else form.Close();
+                    return;
+                }
+                if (++dialogs > 1) { form.DialogResult = DialogResult.Abort; return; }
+                checkResult = form.Controls.Find("memoEditCheckResult", true).Single().Text;
+                ((Button)form.Controls.Find("buttonSave", true).Single()).PerformClick();
+            });
+            Assert.True(started, checkResult);
+            Assert.Equal("Ok", checkResult);
+            Assert.Equal("0.29", BL.DbInfo.GetDbInfo().VersionFound);
+            using (var form = new UI.FormMain())
+            {
+                form.Show();
+                Application.DoEvents();
+                var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+                var filterNode = tree.FindNode(n => n.Tag is DTO.Filter);
+                Assert.Equal("Trace", filterNode.GetValue(0));
+                Assert.Equal("Bool", ((DTO.Filter)filterNode.Tag).GetPropertyByEnum(DTO.Enums.PropertyDefName.RecordIfnoValues).PropertyDef.DataType);
+            }
+        }
+
+        [Fact]
         public void FormMain_ShowsTheJobsAndTheSelectedJobsDiagramAndDetails()
         {
             TestDb.Fresh();

@@ -40,6 +40,7 @@ namespace DAL
             { FilterDefName.EmbeddedSource.ToString(), new[] { "Embedded source", "Download the sources found in the data." } },
             { FilterDefName.FindAndReplace.ToString(), new[] { "Find and replace", "Find a pattern and replace it." } },
             { FilterDefName.DataSelection.ToString(), new[] { "Data selection", "Select items by pattern, once or always." } },
+            { FilterDefName.Trace.ToString(), new[] { "Trace", "Record the values that pass." } },
         };
 
         internal static string GetLabel(string filterDefName)

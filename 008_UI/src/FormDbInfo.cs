@@ -12,6 +12,8 @@ namespace UI
     /// The job-database connection dialog: database type, server, port, database, user and
     /// password. "Test" checks the connection, "Create tables" saves the connection and creates
     /// the tables, "Save" stores the connection in connectionStrings.config beside the program.
+    /// When a check finds an older database version that can be converted, the dialog offers
+    /// the conversion.
     /// Closing the dialog at start-up (calledFromMainForm false) answers Abort, which ends the
     /// program; from the main window it answers Cancel.
     /// </summary>
@@ -83,7 +85,7 @@ namespace UI
             textEditDatabase.EditValue = Part(connectionString, "Database|Initial Catalog");
             textEditUserId.EditValue = Part(connectionString, "Uid|User Id");
             textEditPassword.EditValue = Part(connectionString, "Pwd|Password");
-            memoEditCheckResult.EditValue = dbInfo.CheckResult;
+            memoEditCheckResult.EditValue = OfferConversion(dbInfo).CheckResult;
         }
 
         /// <summary>
@@ -135,11 +137,23 @@ namespace UI
                 + (String.IsNullOrWhiteSpace(dbInfo.VersionFound) ? "" : Environment.NewLine + "Version found: " + dbInfo.VersionFound + ", required: " + dbInfo.VersionRequired);
         }
 
+        /// <summary>
+        /// Asks whether a convertible database should be converted and, if so, converts it; the
+        /// answer is the checked or the converted database.
+        /// </summary>
+        private static DTO.DbInfo OfferConversion(DTO.DbInfo dbInfo)
+        {
+            if (dbInfo.DbCanBeConverted && XtraMessageBox.Show("The database has version " + dbInfo.VersionFound + ", the program requires " + dbInfo.VersionRequired + "."
+                + Environment.NewLine + "Convert the database now?", Constants.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                BL.DbInfo.TryConvert(ref dbInfo);
+            return dbInfo;
+        }
+
         private void ButtonTest_Click(object sender, EventArgs e)
         {
             using (new Common.WaitCursor(this))
             {
-                ShowCheckResult(BL.DbInfo.GetDbInfo(SelectedDatabaseType, BuildConnectionString()));
+                ShowCheckResult(OfferConversion(BL.DbInfo.GetDbInfo(SelectedDatabaseType, BuildConnectionString())));
             }
         }
 
