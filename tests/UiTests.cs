@@ -143,7 +143,9 @@ namespace Tests
             using (var form = new UI.FormMain())
             {
                 form.Show();
-                Application.DoEvents();
+                // The diagram paints on a 100 ms timer, which has to run before the form goes.
+                for (var until = DateTime.Now.AddSeconds(1); DateTime.Now < until;)
+                    Application.DoEvents();
                 var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
                 var filterNode = tree.FindNode(n => n.Tag is DTO.Filter);
                 Assert.Equal("Trace", filterNode.GetValue(0));
