@@ -147,7 +147,7 @@ namespace Tests
                     Application.DoEvents();
                 var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
                 var filterNode = tree.FindNode(n => n.Tag is DTO.Filter);
-                Assert.Equal("Trace", filterNode.GetValue(0));
+                Assert.Equal("Trace", filterNode[0]);
                 Assert.Equal("Bool", ((DTO.Filter)filterNode.Tag).GetPropertyByEnum(DTO.Enums.PropertyDefName.RecordIfnoValues).PropertyDef.DataType);
             }
         }
