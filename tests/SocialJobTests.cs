@@ -108,13 +108,15 @@ namespace Tests
         }
 
         [Fact]
-        public void FacebookToXml_WritesTheGraphAnswerAsXml()
+        public void FacebookToXml_WritesTheGraphAnswerAsXmlEveryRound()
         {
             var tf = NewTf(TransformationDefName.FacebookToXml, null, out var job);
             Set(tf, FilterDefName.FacebookGraphApi, (PropertyDefName.FacebookGraphParameter, "2001?fields=name&access_token=EAAlocal-user-token"));
-            Run(job, tf);
-
-            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            for (int round = 0; round < 3; round++)
+            {
+                Run(job, tf);
+                Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            }
             var doc = new XmlDocument();
             doc.Load(Path.Combine(_dir, "out.xml"));
             Assert.Equal("Media Editor", doc.SelectSingleNode("/root/name").InnerText);

@@ -123,6 +123,7 @@ namespace Tests
                 Assert.Equal(new Size(90, 130), result.Size);
                 Assert.Equal(Color.Blue.ToArgb(), result.GetPixel(1, 1).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), result.GetPixel(45, 65).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), result.GetPixel(5, 5).ToArgb());
             }
         }
 

@@ -199,9 +199,10 @@ namespace MelbeVan
                 // the caller must supply the "?" or "/" and any escaping.
                 WebRequest request = WebRequest.Create(url + graphApiParameter);
                 request.Method = "GET";
-                var response = request.GetResponse();
-                var reader = new System.IO.StreamReader(response.GetResponseStream());
-                string jsonGraphResult = reader.ReadToEnd();
+                string jsonGraphResult;
+                using (var response = request.GetResponse())
+                using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
+                    jsonGraphResult = reader.ReadToEnd();
                 var jsonToXmlResult = JsonConvert.DeserializeXmlNode(
                     "{ \"?xml\": { \"@version\": \"1.0\", \"@standalone\": \"no\" }, \"root\": " +
                             jsonGraphResult.ToString() +

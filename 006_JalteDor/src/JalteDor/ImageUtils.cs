@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.IO;
 
 namespace JalteDor
@@ -52,9 +53,14 @@ namespace JalteDor
 			}
 			var result = new Bitmap(width, height);
 			using (var graphics = Graphics.FromImage(result))
+			using (var attributes = new ImageAttributes())
 			{
 				graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-				graphics.DrawImage(image, 0, 0, width, height);
+				// Sampling stays inside the picture, so its edges keep their opacity: mirrored beyond the
+				// border (GDI+), and taken from half a pixel in (libgdiplus enlarging).
+				attributes.SetWrapMode(WrapMode.TileFlipXY);
+				float inX = image.Width > 1 ? 0.5f : 0, inY = image.Height > 1 ? 0.5f : 0;
+				graphics.DrawImage(image, new Rectangle(0, 0, width, height), inX, inY, image.Width - 2 * inX, image.Height - 2 * inY, GraphicsUnit.Pixel, attributes);
 			}
 			return result;
 		}
