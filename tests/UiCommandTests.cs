@@ -405,5 +405,27 @@ namespace Tests
                 Assert.Equal(BarItemVisibility.Never, Field<BarItem>(form, "barButtonItemRestApi").Visibility);
             }
         }
+
+        [Fact]
+        public void OAuth2SourceNode_WhenSelected_StaysSelectedAndShowsItsSource()
+        {
+            DTO.Job job = SaveJob("Json", "JsonToXml", "/tmp/a.json");
+            var source = new OAuth2Source(job.DataChangedDetector) { SourceName = "OAuth2", SourcePath = "" };
+            source.OAuth2SourceData.Url = source.OAuth2SourceData.Oauth2Data.Url = source.OAuth2SourceData.Oauth2Data.Body = "http://127.0.0.1/";
+            job.Transformations[0].Sources[0] = source;
+            BL.Job.Save(job, true, true);
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, job.Transformations[0]);
+                var tree = form.Controls.Find("treeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+                tree.FocusedNode = tree.FindNode(n => n.Tag is OAuth2Source);
+                for (var until = DateTime.Now.AddSeconds(2); DateTime.Now < until;)
+                    Application.DoEvents();
+
+                Assert.IsType<OAuth2Source>(form.CurrentSource);
+                Assert.Same(form.CurrentSource, tree.FocusedNode.Tag);
+            }
+        }
     }
 }

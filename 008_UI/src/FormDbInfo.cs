@@ -27,7 +27,7 @@ namespace UI
         private readonly TextEdit textEditPassword = new TextEdit { Name = "textEditPassword", Dock = DockStyle.Fill };
         private readonly MemoEdit memoEditCheckResult = new MemoEdit { Name = "memoEditCheckResult", Dock = DockStyle.Fill };
         private readonly SimpleButton buttonTest = new SimpleButton { Name = "buttonTest", Text = "Test" };
-        private readonly SimpleButton buttonCreateTables = new SimpleButton { Name = "buttonCreateTables", Text = "Create tables" };
+        private readonly SimpleButton buttonCreateTables = new SimpleButton { Name = "buttonCreateTables", Text = "Create tables", Width = 90 };
         private readonly SimpleButton buttonSave = new SimpleButton { Name = "buttonSave", Text = "Save" };
         private readonly SimpleButton buttonCancel = new SimpleButton { Name = "buttonCancel" };
 

@@ -208,7 +208,7 @@ namespace UI
         private void TreeListFocusCurrentObject()
         {
             object current = DataManager.CurrentFocusedType == typeof(DTO.Filter) ? DataManager.CurrentFilter
-                : DataManager.CurrentFocusedType == typeof(Source) ? DataManager.CurrentSource
+                : typeof(Source).IsAssignableFrom(DataManager.CurrentFocusedType) ? DataManager.CurrentSource
                 : DataManager.CurrentFocusedType == typeof(DTO.Transformation) ? DataManager.CurrentTransformation
                 : DataManager.CurrentFocusedType == typeof(Job) ? (object)DataManager.CurrentJob
                 : DataManager.CurrentJobCc;

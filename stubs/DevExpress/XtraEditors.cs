@@ -85,7 +85,6 @@ namespace DevExpress.XtraEditors
       Panel2 = new SplitGroupPanel { Dock = DockStyle.Fill, MinSizeSetter = v => Panel2MinSize = v };
       base.Panel1.Controls.Add(Panel1);
       base.Panel2.Controls.Add(Panel2);
-      Orientation = Orientation.Horizontal;
       SplitterMoved += (s, e) => _position = SplitterDistance;
     }
 
