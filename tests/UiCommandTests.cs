@@ -405,5 +405,52 @@ namespace Tests
                 Assert.Equal(BarItemVisibility.Never, Field<BarItem>(form, "barButtonItemRestApi").Visibility);
             }
         }
+
+        [Fact]
+        public void RestApiSource_TakesWhatIsTypedAndSavesIt()
+        {
+            DTO.Job job = SaveJob("Rest", "XmlToXml", "/tmp/a.xml");
+            using (var window = new Window())
+            {
+                UI.FormMain form = window.Form;
+                Show(form, job.Transformations[0]);
+                form.SourceDelete(false);
+                Call(form, "SourceAdd", SourceKind.RestApi);
+                object panel = Field<System.Collections.IList>(form, "_sourceControlsManagerList")[0];
+                Field<DevExpress.XtraEditors.CheckEdit>(panel, "_checkOAuth2").Checked = true;
+                Application.DoEvents();
+                foreach (var editor in Field<Control>(panel, "_layoutControl").Controls.OfType<DevExpress.XtraEditors.BaseEdit>())
+                    foreach (Binding b in editor.DataBindings)
+                        if ("Url Headers Body".Contains(b.BindingMemberInfo.BindingField))
+                            editor.EditValue = b.DataSource.GetType().Name + "." + b.BindingMemberInfo.BindingField;
+                Click(Field<BarItem>(form, "iJobSave"));
+            }
+            RestApiData saved = BL.Job.GetById(job.Id, 3).Transformations[0].Sources.Single().RestApiData;
+            Assert.Equal(new[] { "RestApiData.Url", "RestApiData.Headers", "RestApiData.Body", "Oauth2Data.Url", "Oauth2Data.Body" },
+                new[] { saved.Url, saved.Headers, saved.Body, saved.Oauth2Data.Url, saved.Oauth2Data.Body });
+        }
+
+        [Fact]
+        public void DbSettings_CreateTablesAndSave_StoresRealFolders()
+        {
+            // As after start-up, the cached settings hold real folders; the database goes under them.
+            BL.MainConfiguration.ValidateStoredValues();
+            using (var window = new Window())
+            using (var timer = new Timer { Interval = 300 })
+            {
+                TestDb.Execute("DROP DATABASE mediaserver; CREATE DATABASE mediaserver");
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<UI.FormDbInfo>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    foreach (string name in new[] { "buttonCreateTables", "buttonSave" })
+                        ((Button)dialog.Controls.Find(name, true).Single()).PerformClick();
+                };
+                timer.Start();
+                Call(window.Form, "SetDbSettings");
+            }
+            Assert.DoesNotContain("[COMMONAPPDATA]", (string)TestDb.Execute("SELECT GROUP_CONCAT(`Value`) FROM MainConfiguration"));
+        }
     }
 }

@@ -99,6 +99,7 @@ namespace Tests
                 Assert.True(started);
                 Assert.Equal(1, dialogs);
                 Assert.True(BL.DbInfo.GetDbInfo().DbValid);
+                Assert.DoesNotContain("[COMMONAPPDATA]", (string)TestDb.Execute("SELECT GROUP_CONCAT(`Value`) FROM MainConfiguration"));
             }
             finally
             {

@@ -168,6 +168,8 @@ namespace UI
                 {
                     DTO.DbInfo dbInfo = BL.DbInfo.SaveDbInfo(NewDbInfo());
                     BL.DbInfo.CreateDbTables(dbInfo);
+                    BL.MainConfiguration.ClearCachedValues();
+                    BL.MainConfiguration.ValidateStoredValues();
                     ShowCheckResult(BL.DbInfo.GetDbInfo(SelectedDatabaseType, BuildConnectionString()));
                 }
                 catch (Exception ex)

@@ -528,9 +528,9 @@ namespace UI {
 
 					var textEditUrl = new TextEdit();
 					if (oAuth2Source == null) {
-						textEditUrl.DataBindings.Add("EditValue", source.RestApiData, "Url", false, DataSourceUpdateMode.OnPropertyChanged);
+						textEditUrl.DataBindings.Add("EditValue", source.RestApiData, "Url", true, DataSourceUpdateMode.OnPropertyChanged);
 					} else {
-						textEditUrl.DataBindings.Add("EditValue", oAuth2Source.OAuth2SourceData, "Url", false, DataSourceUpdateMode.OnPropertyChanged);
+						textEditUrl.DataBindings.Add("EditValue", oAuth2Source.OAuth2SourceData, "Url", true, DataSourceUpdateMode.OnPropertyChanged);
 					}
 					_layoutControl.Root.AddItem("Url:", textEditUrl);
 					textEditUrl.SuperTip = new SuperToolTip();
@@ -547,12 +547,12 @@ namespace UI {
 
 						var memoEditHeaders = new MemoEdit();
 						memoEditHeaders.MinimumSize = new Size(50, 50);
-						memoEditHeaders.DataBindings.Add("EditValue", source.RestApiData, "Headers", false, DataSourceUpdateMode.OnPropertyChanged);
+						memoEditHeaders.DataBindings.Add("EditValue", source.RestApiData, "Headers", true, DataSourceUpdateMode.OnPropertyChanged);
 						_layoutControl.Root.AddItem("Headers:", memoEditHeaders);
 
 						var memoEditBody = new MemoEdit();
 						memoEditBody.MinimumSize = new Size(50, 50);
-						memoEditBody.DataBindings.Add("EditValue", source.RestApiData, "Body", false, DataSourceUpdateMode.OnPropertyChanged);
+						memoEditBody.DataBindings.Add("EditValue", source.RestApiData, "Body", true, DataSourceUpdateMode.OnPropertyChanged);
 						_layoutControl.Root.AddItem("Body:", memoEditBody);
 
 						// Not data-bound: CheckOAuth2CheckedChanged copies the flag to RestApiData
@@ -578,7 +578,7 @@ namespace UI {
 					}
 
 					var textEditOauth2Url = new TextEdit();
-					textEditOauth2Url.DataBindings.Add("EditValue", oauth2Data, "Url", false, DataSourceUpdateMode.OnPropertyChanged);
+					textEditOauth2Url.DataBindings.Add("EditValue", oauth2Data, "Url", true, DataSourceUpdateMode.OnPropertyChanged);
 					var lciOauth2Url = _layoutControl.Root.AddItem("OAuth2 Url:", textEditOauth2Url);
 					_lciOAuth2Url = lciOauth2Url;
 					textEditOauth2Url.SuperTip = new SuperToolTip();
@@ -587,7 +587,7 @@ namespace UI {
 
 					var memoEditOauth2Body = new MemoEdit();
 					memoEditOauth2Body.MinimumSize = new Size(50, 50);
-					memoEditOauth2Body.DataBindings.Add("EditValue", oauth2Data, "Body", false, DataSourceUpdateMode.OnPropertyChanged);
+					memoEditOauth2Body.DataBindings.Add("EditValue", oauth2Data, "Body", true, DataSourceUpdateMode.OnPropertyChanged);
 					var lciOauth2Body = _layoutControl.Root.AddItem("OAuth2 Body:", memoEditOauth2Body);
 					_lciOauth2Body = lciOauth2Body;
 
