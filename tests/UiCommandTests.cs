@@ -242,9 +242,12 @@ namespace Tests
                 UI.FormMain form = window.Form;
                 Show(form, job.Transformations[0]);
                 var key = FilterEditor(form, DTO.Enums.PropertyDefName.EncKey);
-                form.Activate();
-                key.Focus();
-                Application.DoEvents();
+                for (var until = DateTime.Now.AddSeconds(2); !key.ContainsFocus && DateTime.Now < until;)
+                {
+                    form.Activate();
+                    key.Focus();
+                    Application.DoEvents();
+                }
                 Assert.True(key.ContainsFocus);
 
                 form.FilterDelete(false);
