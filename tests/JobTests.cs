@@ -218,6 +218,25 @@ namespace Tests
         }
 
         [Fact]
+        public void RestApiSource_FailedRequestIsTheStepsError()
+        {
+            using (Serve("", 0, out string url, 404))
+            {
+                var job = NewJob(Out(""));
+                var tf = AddTf(job, TransformationDefName.JsonToXml, "a.xml", "");
+                tf.Sources[0].Kind = DTO.SourceKind.RestApi;
+                tf.Sources[0].RestApiData.Url = url;
+                BL.Job.Save(job, true, true);
+
+                Run(job, tf);
+
+                Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+                Assert.Contains("(404) Not Found", tf.StatusInfo);
+                Assert.Contains("Ended with issues: " + tf.TransformationName, ResultLog(tf));
+            }
+        }
+
+        [Fact]
         public void FailingTransformation_StopsItsDependants()
         {
             var job = NewJob(Out(""));

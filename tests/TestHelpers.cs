@@ -34,8 +34,8 @@ namespace Tests
             return server;
         }
 
-        /// <summary>A local web server answering every request with the body after the delay.</summary>
-        public static HttpListener Serve(string body, int delayMs, out string url)
+        /// <summary>A local web server answering every request with the status and body after the delay.</summary>
+        public static HttpListener Serve(string body, int delayMs, out string url, int status = 200)
         {
             int port = FreePort();
             url = "http://127.0.0.1:" + port + "/data.json";
@@ -52,6 +52,7 @@ namespace Tests
                     // {0} and {1} in the body become the request's verb and body.
                     string request = new StreamReader(context.Request.InputStream).ReadToEnd();
                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body.Replace("{0}", context.Request.HttpMethod).Replace("{1}", request));
+                    context.Response.StatusCode = status;
                     try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); } catch { }
                 }
             });

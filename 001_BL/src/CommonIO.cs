@@ -59,24 +59,32 @@ namespace BL
         /// a new one is wanted for each request, and once more when the server refuses the token
         /// (401); a new token sets AccessTokenChanged, a new refresh token is put in the token
         /// request's body and sets RefreshTokenChanged. lastModified is sent as If-Modified-Since
-        /// unless it is MinValue; a 304 answer throws FileNotModifiedException.
+        /// unless it is MinValue; a 304 answer throws FileNotModifiedException. Any other failure
+        /// becomes an ApplicationException, the step's error.
         /// </summary>
         public static byte[] DoHttpWebRequestWithOAuth2(DTO.RestApiData restApiData, int timeoutSec, DTO.Proxy proxy, DTO.Authentication authentication, ref DateTime lastModified, CancellationToken token)
         {
-            token.ThrowIfCancellationRequested();
-            DTO.Oauth2Data oauth2 = restApiData.OAuth2Enabled ? restApiData.Oauth2Data : null;
-            if (oauth2 != null && (oauth2.GenerateNewToken || oauth2.AccessToken.IsNullOrBlanc()))
-            {
-                GetOAuth2AccessToken(oauth2, timeoutSec, proxy, token);
-            }
             try
             {
-                return DoHttpWebRequest(restApiData, oauth2, timeoutSec, proxy, authentication, ref lastModified, token);
+                token.ThrowIfCancellationRequested();
+                DTO.Oauth2Data oauth2 = restApiData.OAuth2Enabled ? restApiData.Oauth2Data : null;
+                if (oauth2 != null && (oauth2.GenerateNewToken || oauth2.AccessToken.IsNullOrBlanc()))
+                {
+                    GetOAuth2AccessToken(oauth2, timeoutSec, proxy, token);
+                }
+                try
+                {
+                    return DoHttpWebRequest(restApiData, oauth2, timeoutSec, proxy, authentication, ref lastModified, token);
+                }
+                catch (WebException ex) when (oauth2 != null && (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    GetOAuth2AccessToken(oauth2, timeoutSec, proxy, token);
+                    return DoHttpWebRequest(restApiData, oauth2, timeoutSec, proxy, authentication, ref lastModified, token);
+                }
             }
-            catch (WebException ex) when (oauth2 != null && (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Unauthorized)
+            catch (Exception ex) when (!(ex is ApplicationException || ex is FileNotModifiedException || ex is OperationCanceledException || ex is ObjectDisposedException))
             {
-                GetOAuth2AccessToken(oauth2, timeoutSec, proxy, token);
-                return DoHttpWebRequest(restApiData, oauth2, timeoutSec, proxy, authentication, ref lastModified, token);
+                throw new ApplicationException("HttpRequest: " + ex.Message, ex);
             }
         }
 

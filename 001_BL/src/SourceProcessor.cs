@@ -43,7 +43,17 @@ namespace BL
                 DTO.Filter apiParameters = dtoTransformation.Filters.Find(f => f.FilterDefNameAsEnum == FilterDefName.ApiParameters);
                 if (source.Kind == SourceKind.RestApi || source.Kind == SourceKind.OAuth2 || (apiParameters != null && Common.IsValidUrl(source.SourcePath)))
                 {
-                    downloadedFile = DownloadRestApiSource(dtoTransformation, source, apiParameters, token);
+                    try
+                    {
+                        downloadedFile = DownloadRestApiSource(dtoTransformation, source, apiParameters, token);
+                    }
+                    catch (ApplicationException ex)
+                    {
+                        // A failed request ends the step with issues, as a failed file request does.
+                        dtoTransformation.StatusAsEnum = TfStatus.Error;
+                        dtoTransformation.StatusInfo = ex.Message;
+                        return;
+                    }
                     if (downloadedFile == null)
                     {
                         return;

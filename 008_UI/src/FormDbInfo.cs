@@ -48,6 +48,10 @@ namespace UI
             var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 8, Padding = new Padding(8) };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 130));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            for (int row = 0; row < 6; row++)
+            {
+                table.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            }
             AddRow(table, 0, "Database type:", comboBoxDatabaseType);
             AddRow(table, 1, "Server:", textEditServer);
             AddRow(table, 2, "Port:", textEditPort);
