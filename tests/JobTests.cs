@@ -237,6 +237,20 @@ namespace Tests
         }
 
         [Fact]
+        public void CancelDuringAFilter_EndsCanceled()
+        {
+            var job = NewJob(Out(""));
+            var tf = AddTf(job, TransformationDefName.DummyOperations, "");
+            Set(tf, FilterDefName.JustWait, (PropertyDefName.WaitTimeSec, "30"));
+            BL.Job.Save(job, true, true);
+
+            using (var cts = new CancellationTokenSource(1000)) Run(job, tf, cts.Token);
+
+            Assert.Equal(TfStatus.Canceled, tf.StatusAsEnum);
+            Assert.Contains("Ended with issues: " + tf.TransformationName, ResultLog(tf));
+        }
+
+        [Fact]
         public void FailingTransformation_StopsItsDependants()
         {
             var job = NewJob(Out(""));

@@ -137,6 +137,7 @@ namespace BL.Filters
 					}
 					catch (AggregateException aex)
 					{
+						string statusInfoBefore = dtoTransformation.StatusInfo;
 						dtoTransformation.StatusInfo = "";
 						// Every inner exception is reported as handled, so task failures never
 						// leave this method; only unknown ones set Error and add their text to
@@ -145,6 +146,16 @@ namespace BL.Filters
 						{
 							if (ex is OperationCanceledException)
 							{
+								if (token.IsCancellationRequested)
+								{
+									dtoTransformation.StatusAsEnum = TfStatus.Canceled;
+									dtoTransformation.StatusInfo = "Transformation canceled";
+								}
+								else if (cts.IsCancellationRequested)
+								{
+									dtoTransformation.StatusAsEnum = TfStatus.TimedOut;
+									dtoTransformation.StatusInfo = statusInfoBefore + $"Timeout applying filter(s){Environment.NewLine}";
+								}
 								return true;
 							}
 							if (ex is ObjectDisposedException)
