@@ -140,9 +140,9 @@ namespace BL.Filters
 
 			// The image is saved to a temp file carrying the target's extension, then copied over
 			// the target, so the target is not left half-written by the save.
-			string tmpFile = Path.GetTempFileName();
+			string emptyTmpFile = Path.GetTempFileName();
 			string extension = Path.GetExtension(targetPath);
-			tmpFile = Path.ChangeExtension(tmpFile, extension);
+			string tmpFile = Path.ChangeExtension(emptyTmpFile, extension);
 			try
 			{
 				JalteDor.ImageUtils.SaveImage(image, tmpFile);
@@ -154,8 +154,9 @@ namespace BL.Filters
 			}
 			finally
 			{
-				// The temp file is deleted whether the save succeeds or fails.
+				// The temp files are deleted whether the save succeeds or fails.
 				File.Delete(tmpFile);
+				File.Delete(emptyTmpFile);
 			}
 		}
 	}
