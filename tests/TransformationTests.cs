@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -166,7 +167,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SendData_PostsTheSelectedNode()
+        public void SendData_PostsEachSelectedNode()
         {
             int port = FreePort();
             var listener = new HttpListener();
@@ -176,14 +177,19 @@ namespace Tests
             {
                 var received = Task.Run(() =>
                 {
-                    var context = listener.GetContext();
-                    string body;
-                    using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
-                    context.Response.StatusCode = 200;
-                    context.Response.Close();
-                    return context.Request.HttpMethod + " " + body;
+                    var requests = new List<string>();
+                    while (requests.Count < 2)
+                    {
+                        var context = listener.GetContext();
+                        string body;
+                        using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
+                        context.Response.StatusCode = 200;
+                        context.Response.Close();
+                        requests.Add(context.Request.HttpMethod + " " + body);
+                    }
+                    return string.Join(", ", requests);
                 });
-                var source = Write("items.xml", "<items><item><id>1</id></item><item send='yes'><id>2</id></item></items>");
+                var source = Write("items.xml", "<items><item><id>1</id></item><item send='yes'><id>2</id></item><item send='yes'><id>3</id></item></items>");
                 var tf = SendData(source, port, out var job);
                 Set(tf, FilterDefName.DataSelection, (PropertyDefName.FindString, "/items/item[@send='yes']"), (PropertyDefName.ExecutionMode, "always"));
 
@@ -191,7 +197,7 @@ namespace Tests
 
                 Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
                 Assert.True(received.Wait(10000));
-                Assert.Equal("POST <id>2</id>", received.Result);
+                Assert.Equal("POST <id>2</id>, POST <id>3</id>", received.Result);
             }
             finally
             {

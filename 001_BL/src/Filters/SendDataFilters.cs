@@ -222,20 +222,30 @@ namespace BL.Filters
             else
             {
                 DateTime lastModified = DateTime.MinValue;
+                string originalUrl = dtoTransformation.SendData.RestApiData.Url;
+                string originalBody = dtoTransformation.SendData.RestApiData.Body;
                 if (dtoTransformation.SendData.RestApiData.Verb == "GET")
                 {
-                    dtoTransformation.SendData.RestApiData.Url = dtoTransformation.SendData.RestApiData.Url.Replace("<parameter>", data);
+                    dtoTransformation.SendData.RestApiData.Url = originalUrl.Replace("<parameter>", data);
                 }
                 else
                 {
-                    // The body is set only when it is still null, so the first data sent stays as
-                    // the body for every later POST.
+                    // The body is set only when none is configured, and it is reset after the
+                    // request so each POST carries its own data.
                     if (dtoTransformation.SendData.RestApiData.Body == null)
                     {
                         dtoTransformation.SendData.RestApiData.Body = data;
                     }
                 }
-                CommonIO.DoHttpWebRequestWithOAuth2(dtoTransformation.SendData.RestApiData, timeoutSec, null, null, ref lastModified, token);
+                try
+                {
+                    CommonIO.DoHttpWebRequestWithOAuth2(dtoTransformation.SendData.RestApiData, timeoutSec, null, null, ref lastModified, token);
+                }
+                finally
+                {
+                    dtoTransformation.SendData.RestApiData.Url = originalUrl;
+                    dtoTransformation.SendData.RestApiData.Body = originalBody;
+                }
 
                 // A refreshed OAuth2 token is stored by saving the whole transformation, and the
                 // flags are then cleared.
