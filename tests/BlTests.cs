@@ -93,6 +93,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Import_AJobWithValidationMessagesDisablesOnlyItself()
+        {
+            TestDb.Fresh();
+            var invalid = NewJobWithTransformation("Invalid");
+            invalid.Transformations.Single().PollingInterval = null;
+            var data = new DTO.ExportData { Version = BL.MainConfiguration.GetByKeyAsEnum(MainConfigKey.DatabaseVersion).Value };
+            data.Jobs.Add(invalid);
+            data.Jobs.Add(NewJobWithTransformation("Valid"));
+            data.Jobs.ForEach(j => j.Enabled = true);
+            var xml = new StringWriter();
+            new System.Xml.Serialization.XmlSerializer(typeof(DTO.ExportData)).Serialize(xml, data);
+
+            BL.Job.Import(xml.ToString(), out List<DTO.Job> imported, out string errors);
+
+            Assert.Contains("Pollinginterval and Dependent transformation are both empty", errors);
+            Assert.Equal(new[] { "Invalid False", "Valid True" }, imported.Select(j => j.JobName + " " + j.Enabled));
+        }
+
+        [Fact]
         public void Import_FromNewerVersion_IsRefused()
         {
             TestDb.Fresh();

@@ -334,8 +334,8 @@ namespace BL
 
         /// <summary>
         /// Sets ExecLevel to one more than the level of the transformation it depends on, repeating
-        /// until nothing changes, and returns the highest level. A missing dependency target makes
-        /// the lookup null, and a dependency cycle keeps the loop running forever.
+        /// until nothing changes, and returns the highest level. A dependency whose target is not in
+        /// the job is skipped, and a dependency cycle keeps the loop running forever.
         /// </summary>
         internal static int CalcExecLevels(DTO.Job job)
         {
@@ -358,9 +358,9 @@ namespace BL
                     int currentDepTfId = tf.DependentTransformationId.GetValueOrDefault(0);
                     if (currentDepTfId != 0) // heeft parent
                     {
-                        // Find returns null if the dependency id is not in this job.
+                        // Find returns null if the dependency id is not in this job; that dependency is skipped.
                         DTO.Transformation tfDep = job.Transformations.Find(t => t.Id == currentDepTfId);
-                        if (tf.ExecLevel != tfDep.ExecLevel + 1)
+                        if (tfDep != null && tf.ExecLevel != tfDep.ExecLevel + 1)
                         {
                             tf.ExecLevel = tfDep.ExecLevel + 1; // parent omhoog
                             iMaxExecLevel = Math.Max(iMaxExecLevel, tf.ExecLevel);
@@ -734,11 +734,10 @@ namespace BL
                         // is skipped; otherwise it is imported anyway.
                         if (string.IsNullOrEmpty(msg) || !stopOnInvalidate)
                         {
-                            sb.Append(Validate(job));
+                            msg = Validate(job);
+                            sb.Append(msg);
 
-                            // sb builds up across jobs, so after a job with a problem, every later
-                            // job also sees a non-empty message.
-                            msg = sb.ToString();
+                            // sb builds up across jobs; msg holds only this job's validation messages.
                             if (string.IsNullOrEmpty(msg) || !stopOnInvalidate)
                             {
                                 if (!string.IsNullOrEmpty(msg))
