@@ -134,6 +134,19 @@ namespace BL.Transformations
                 catch (Exception ex)
                 {
                     System.Diagnostics.Trace.WriteLine(@"ExcelViewer::Init:Exception: " + ex);
+                    if (_application != null)
+                    {
+                        try
+                        {
+                            _application.Quit();
+                            Marshal.ReleaseComObject(_application);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        _application = null;
+                        _excelHandle = IntPtr.Zero;
+                    }
 
                     i++;
                     if (i > TimeOutSec)
@@ -288,7 +301,7 @@ namespace BL.Transformations
         {
             // Raises the owning form to the top so the screen copy shows Excel and not a window
             // lying over it. The area is clipped to the primary screen's working area.
-            var bounds = this.Bounds;
+            var bounds = this.RectangleToScreen(this.ClientRectangle);
             //create form to capture screen from, otherwise capture errormessage
             var ownerform = this.FindForm();
             if (ownerform != null)
@@ -302,7 +315,7 @@ namespace BL.Transformations
             var screenshot = new Bitmap(bounds.Width, bounds.Height);
             using (var g = Graphics.FromImage(screenshot))
             {
-                g.CopyFromScreen(this.PointToScreen(this.Location), bounds.Location, bounds.Size);
+                g.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
             }
             return screenshot;
         }
