@@ -84,7 +84,7 @@ namespace BL.Transformations
                 BrowserBitmap = excelViewer1.RangeToBitmap();
 
                 if (!_tempTargetFile.IsNullOrBlanc()) {
-                    BrowserBitmap.Save(_tempTargetFile, Common.GetImageFormatFromExtension(_sourceFile, ImageFormat.Jpeg));
+                    BrowserBitmap.Save(_tempTargetFile, Common.GetImageFormatFromExtension(_tempTargetFile, ImageFormat.Jpeg));
                 }
 
             }
