@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using System.Threading;
 using DTO;
@@ -44,9 +45,10 @@ namespace BL.Transformations {
             errorLog.Append(Transformation.ValidateFileDestination(transformation, true));
             errorLog.Append(Transformation.ValidateSources(transformation));
 
-            // Sources[0] is indexed directly, so an empty Sources list throws here instead of
-            // being reported.
-            if (transformation.Sources[0].Id <= 0) {
+            // Sources[0] is indexed only after checking that at least one source is configured.
+            if (!transformation.Sources.Any()) {
+                errorLog.Append("This transformation requires a source");
+            } else if (transformation.Sources[0].Id <= 0) {
                 errorLog.Append("The job must be saved before you can test this transformation");
             }
 
