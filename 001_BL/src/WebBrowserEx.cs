@@ -51,8 +51,8 @@ namespace BL
                 if (value != null)
                 {
                     _proxy = value;
-                    // The value passed is the address string and its port joined with ':'.
-                    WinInetInterop.SetConnectionProxy(_proxy.Address.OriginalString + ":" + _proxy.Address.Port);
+                    // The value passed is the address host and its port joined with ':'.
+                    WinInetInterop.SetConnectionProxy(_proxy.Address.Host + ":" + _proxy.Address.Port);
                 }
                 else if (_proxy != null)
                 {
