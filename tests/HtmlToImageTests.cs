@@ -38,7 +38,7 @@ namespace Tests
             try
             {
                 var process = Run(url, outfile, "no", "5");
-                Assert.Equal(0, process.ExitCode);
+                Assert.Equal(1, process.ExitCode);
                 // Mono's WebBrowser renders no page: the program says so and writes no picture.
                 Assert.Contains("Unable to load webpage", process.StandardOutput.ReadToEnd());
                 Assert.False(File.Exists(outfile));

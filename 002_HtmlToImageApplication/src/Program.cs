@@ -177,8 +177,9 @@ namespace HtmlToImageApplication
             }
             catch (Exception e)
             {
-                // Failures are only written to the trace log, so the process still ends normally.
+                // Failures are written to the trace log and reported through a non-zero exit code.
                 System.Diagnostics.Trace.WriteLine("Program::Main: Exception " + e);
+                Environment.ExitCode = 1;
             }
         }
 
