@@ -177,45 +177,45 @@ namespace CalvoMex
             var xmlDoc = new XmlDocument();
             xmlDoc.AppendChild(xmlDoc.CreateXmlDeclaration("1.0", "utf-8", ""));
 
-            var nFeed = xmlDoc.AppendChild(xmlDoc.CreateElement("feed"));
+            const string atomNs = "http://www.w3.org/2005/Atom";
+            var nFeed = xmlDoc.AppendChild(xmlDoc.CreateElement("feed", atomNs));
             // The prefixed namespace declarations must be attributes in the xmlns namespace.
             // Without that, the elements created later under the twitter: and georss: prefixes
             // would not resolve to these URIs.
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xml:lang")).Value = "en-US";
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xmlns", "georss", "http://www.w3.org/2000/xmlns/")).Value = "http://www.georss.org/georss";
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xmlns", "twitter", "http://www.w3.org/2000/xmlns/")).Value = "http://api.twitter.com/";
-            // The default namespace is only added as an attribute. Elements made with plain
-            // CreateElement still have no namespace in the DOM, so the Atom namespace applies only
-            // once the document is serialized and parsed again.
+            // The default namespace is declared as an attribute and matches the namespace the
+            // Atom elements are created in.
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xmlns")).Value = "http://www.w3.org/2005/Atom";
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xmlns", "openSearch", "http://www.w3.org/2000/xmlns/")).Value = "http://a9.com/-/spec/opensearch/1.1/";
             nFeed.Attributes.Append(xmlDoc.CreateAttribute("xmlns", "google", "http://www.w3.org/2000/xmlns/")).Value = "http://base.google.com/ns/1.0";
 
-            var nFeedId = nFeed.AppendChild(xmlDoc.CreateElement("id"));
+            var nFeedId = nFeed.AppendChild(xmlDoc.CreateElement("id", atomNs));
             nFeedId.InnerText = "tag:search.twitter.com,2005:search/" + search.Query;
-            var nFeedLink = nFeed.AppendChild(xmlDoc.CreateElement("link"));
+            var nFeedLink = nFeed.AppendChild(xmlDoc.CreateElement("link", atomNs));
             nFeedLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "alternate";
             nFeedLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText =
                 search.SearchMetaData == null ? "" : ("http://search.twitter.com/search?q=" + search.Query);
             nFeedLink.Attributes.Append(xmlDoc.CreateAttribute("type")).InnerText = "text/html";
-            var nFeedSelfLink = nFeed.AppendChild(xmlDoc.CreateElement("link"));
+            var nFeedSelfLink = nFeed.AppendChild(xmlDoc.CreateElement("link", atomNs));
             nFeedSelfLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "self";
             nFeedSelfLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText =
                 search.SearchMetaData == null ? "" : ("http://search.twitter.com/search.atom?q=" + search.Query);
             nFeedSelfLink.Attributes.Append(xmlDoc.CreateAttribute("type")).InnerText = "application/atom+xml";
-            var nFeedTitle = nFeed.AppendChild(xmlDoc.CreateElement("title"));
+            var nFeedTitle = nFeed.AppendChild(xmlDoc.CreateElement("title", atomNs));
             nFeedTitle.InnerText = search.Query + " - Twitter Search";
-            var nFeedTwitterSearchSpecLink = nFeed.AppendChild(xmlDoc.CreateElement("link"));
+            var nFeedTwitterSearchSpecLink = nFeed.AppendChild(xmlDoc.CreateElement("link", atomNs));
             nFeedTwitterSearchSpecLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "search";
             nFeedTwitterSearchSpecLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText =
                 search.SearchMetaData == null ? "" : "http://twitter.com/opensearch.xml";
             nFeedTwitterSearchSpecLink.Attributes.Append(xmlDoc.CreateAttribute("type")).InnerText = "application/opensearchdescription+xml";
-            var nFeedRefreshLink = nFeed.AppendChild(xmlDoc.CreateElement("link"));
+            var nFeedRefreshLink = nFeed.AppendChild(xmlDoc.CreateElement("link", atomNs));
             nFeedRefreshLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "refresh";
             nFeedRefreshLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText =
                 search.SearchMetaData == null ? "" : ("http://search.twitter.com/search.atom" + search.SearchMetaData.RefreshUrl);
             nFeedRefreshLink.Attributes.Append(xmlDoc.CreateAttribute("type")).InnerText = "application/atom+xml";
-            var nFeedUpdated = nFeed.AppendChild(xmlDoc.CreateElement("updated"));
+            var nFeedUpdated = nFeed.AppendChild(xmlDoc.CreateElement("updated", atomNs));
 
             // The feed's updated time is taken from the first status, so it assumes the newest
             // status comes first. An empty or missing list leaves the element empty.
@@ -227,25 +227,25 @@ namespace CalvoMex
             {
                 foreach (var status in search.Statuses)
                 {
-                    var nStatusEntry = nFeed.AppendChild(xmlDoc.CreateElement("entry"));
-                    var nStatusEntryId = nStatusEntry.AppendChild(xmlDoc.CreateElement("id"));
+                    var nStatusEntry = nFeed.AppendChild(xmlDoc.CreateElement("entry", atomNs));
+                    var nStatusEntryId = nStatusEntry.AppendChild(xmlDoc.CreateElement("id", atomNs));
                     nStatusEntryId.InnerText = "tag:search.twitter.com,2005:" + status.StatusID;
-                    var nStatusEntryPublished = nStatusEntry.AppendChild(xmlDoc.CreateElement("published"));
+                    var nStatusEntryPublished = nStatusEntry.AppendChild(xmlDoc.CreateElement("published", atomNs));
                     // The "Z" in the format is a literal, so CreatedAt is written as is with no
                     // UTC conversion. The value is only correct if CreatedAt is already in UTC.
                     nStatusEntryPublished.InnerText = status.CreatedAt.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                    var nStatusEntryLink = nStatusEntry.AppendChild(xmlDoc.CreateElement("link"));
+                    var nStatusEntryLink = nStatusEntry.AppendChild(xmlDoc.CreateElement("link", atomNs));
                     nStatusEntryLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "alternate";
                     nStatusEntryLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText = "http://twitter.com/" + (status.User == null ? "" : status.User.ScreenNameResponse)
                         + "/statuses/" + status.StatusID;
                     nStatusEntryLink.Attributes.Append(xmlDoc.CreateAttribute("type")).InnerText = "text/html";
-                    var nStatusEntryTitle = nStatusEntry.AppendChild(xmlDoc.CreateElement("title"));
+                    var nStatusEntryTitle = nStatusEntry.AppendChild(xmlDoc.CreateElement("title", atomNs));
                     // Text is preferred. In extended mode Text is usually null and FullText
                     // supplies the title.
                     nStatusEntryTitle.InnerText = status.Text ?? (status.FullText ?? "");
-                    var nStatusEntryUpdated = nStatusEntry.AppendChild(xmlDoc.CreateElement("updated"));
+                    var nStatusEntryUpdated = nStatusEntry.AppendChild(xmlDoc.CreateElement("updated", atomNs));
                     nStatusEntryUpdated.InnerText = status.CreatedAt.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                    var nStatusEntryImageLink = nStatusEntry.AppendChild(xmlDoc.CreateElement("link"));
+                    var nStatusEntryImageLink = nStatusEntry.AppendChild(xmlDoc.CreateElement("link", atomNs));
                     nStatusEntryImageLink.Attributes.Append(xmlDoc.CreateAttribute("rel")).InnerText = "image";
                     nStatusEntryImageLink.Attributes.Append(xmlDoc.CreateAttribute("href")).InnerText =
                         status.User != null ? (status.User.ProfileImageUrl ?? "") : "";
@@ -262,9 +262,9 @@ namespace CalvoMex
                     // map. Readers cannot tell that apart from a real position at 0,0.
                     if (status.Coordinates != null)
                     {
-                        // The format uses the current culture, so on a comma-decimal machine the
-                        // output reads "52,370216 4,895168". That is not valid georss.
-                        nStatusEntryMetadata.InnerText = status.Coordinates.Latitude.ToString("0.000000") + " " + status.Coordinates.Longitude.ToString("0.000000");
+                        // The invariant culture keeps a decimal point whatever the machine's
+                        // culture, as georss requires.
+                        nStatusEntryMetadata.InnerText = status.Coordinates.Latitude.ToString("0.000000", CultureInfo.InvariantCulture) + " " + status.Coordinates.Longitude.ToString("0.000000", CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -288,13 +288,13 @@ namespace CalvoMex
                     var nStatusEntryTwitterLang = nStatusEntry.AppendChild(xmlDoc.CreateElement("twitter:lang", "http://api.twitter.com/"));
                     nStatusEntryTwitterLang.InnerText = status.User != null ? (status.User.LangResponse ?? "") : "";
 
-                    var nStatusEntryAuthor = nStatusEntry.AppendChild(xmlDoc.CreateElement("author"));
+                    var nStatusEntryAuthor = nStatusEntry.AppendChild(xmlDoc.CreateElement("author", atomNs));
                     var screenName = (status.User != null) ? (status.User.ScreenNameResponse ?? "") : "";
                     var name = (status.User != null) ? (status.User.Name ?? "") : "";
-                    var nStatusEntryAuthorName = nStatusEntryAuthor.AppendChild(xmlDoc.CreateElement("name"));
+                    var nStatusEntryAuthorName = nStatusEntryAuthor.AppendChild(xmlDoc.CreateElement("name", atomNs));
                     // Renders as "screen (Display Name)". When User is null this gives " ()".
                     nStatusEntryAuthorName.InnerText = screenName + " (" + name + ")";
-                    var nStatusEntryAuthorUri = nStatusEntryAuthor.AppendChild(xmlDoc.CreateElement("uri"));
+                    var nStatusEntryAuthorUri = nStatusEntryAuthor.AppendChild(xmlDoc.CreateElement("uri", atomNs));
                     nStatusEntryAuthorUri.InnerText = "http://twitter.com/" + screenName;
                 }
             }
@@ -328,9 +328,9 @@ namespace CalvoMex
             nTwitterRefreshUrl.InnerText = search.SearchMetaData == null ? "" : ("http://search.twitter.com/search.rss" + search.SearchMetaData.RefreshUrl);
             var nPubDate = nChannel.AppendChild(xmlDoc.CreateElement("pubDate"));
             var dtNow = DateTime.UtcNow;
-            // "F" is the current culture's full date/time pattern, not RFC 822. The channel
+            // "r" is the culture-independent RFC 1123 pattern used by RSS readers. The channel
             // pubDate is the time the feed was built, not the time of the newest tweet.
-            nPubDate.InnerText = dtNow.ToString("F");
+            nPubDate.InnerText = dtNow.ToString("r");
 
             foreach (var status in search.Statuses)
             {
@@ -350,7 +350,7 @@ namespace CalvoMex
                 // If CreatedAt has Kind Unspecified, ToUniversalTime treats it as local time and
                 // shifts it by the machine's UTC offset.
                 dtNow = dtNow.ToUniversalTime();
-                nItemPubDate.InnerText = dtNow.ToString("F");
+                nItemPubDate.InnerText = dtNow.ToString("r");
                 var nItemGuid = nItem.AppendChild(xmlDoc.CreateElement("guid"));
                 nItemGuid.InnerText = itemLink;
                 var screenName = (status.User != null) ? (status.User.ScreenNameResponse ?? "") : "";
@@ -398,9 +398,9 @@ namespace CalvoMex
         {
             var nResult = nEntry.AppendChild(xmlDoc.CreateElement(statusName));     // result or retweeted_status
             var nCreatedAt = nResult.AppendChild(xmlDoc.CreateElement("created_at"));
-            // In .NET "hh" is the 12-hour clock without AM/PM, and "+ffff" prints fractional
-            // seconds, not a time zone offset. A time such as 14:05 comes out as "02:05 +0000".
-            nCreatedAt.InnerText = status.CreatedAt.ToUniversalTime().ToString("ddd MMM dd hh:mm:ss +ffff yyyy", new CultureInfo("en-US"));
+            // In .NET "HH" is the 24-hour clock, and the offset is the literal "+0000" because
+            // the time is converted to UTC first.
+            nCreatedAt.InnerText = status.CreatedAt.ToUniversalTime().ToString("ddd MMM dd HH:mm:ss '+0000' yyyy", new CultureInfo("en-US"));
             var nFromUser = nResult.AppendChild(xmlDoc.CreateElement("from_user"));
             nFromUser.InnerText = status.User != null ? (status.User.ScreenNameResponse ?? "") : "";
             var nFromUserId = nResult.AppendChild(xmlDoc.CreateElement("from_user_id"));
