@@ -145,7 +145,7 @@ namespace DAL
 						parameterises.Add(dbContext.CreateParameter("par" + columnname, DbType.String, true, value));
 						continue;
 					}
-					if (datatype == typeof(sbyte)) //tinyint
+					if (datatype == typeof(byte) || datatype == typeof(sbyte)) //tinyint
 					{
 						parameterises.Add(dbContext.CreateParameter("par" + columnname, DbType.Byte, true, value));
 						continue;
