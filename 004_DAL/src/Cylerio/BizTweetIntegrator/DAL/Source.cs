@@ -420,9 +420,12 @@ namespace DAL
                     var oauth2SourceData = JsonConvert.DeserializeObject<OAuth2SourceData>(sourcePath);
                     // The OAuth2 data is given the same detector as the source, as in the REST
                     // branch.
-                    oauth2SourceData.DataChangedDetector = dtoSource.DataChangedDetector;
-                    oauth2SourceData.Oauth2Data.DataChangedDetector = dtoSource.DataChangedDetector;
-                    oauth2Source.OAuth2SourceData = oauth2SourceData;
+                    if (oauth2SourceData != null)
+                    {
+                        oauth2SourceData.DataChangedDetector = dtoSource.DataChangedDetector;
+                        oauth2SourceData.Oauth2Data.DataChangedDetector = dtoSource.DataChangedDetector;
+                        oauth2Source.OAuth2SourceData = oauth2SourceData;
+                    }
                 }
             }
             else
