@@ -55,7 +55,8 @@ namespace DAL
 					dbInfo.CheckResult = "Error converting database from " + vOld + " to " + vNew + ". Error altering database: " + ex.Message;
 					if (dbInfo.DatabaseType == Enums.DatabaseType.Access2007 || dbInfo.DatabaseType == Enums.DatabaseType.Access)
 					{
-						// Failure puts the backup copy over the database file.
+						// Failure puts the backup copy over the database file once the connection is closed.
+						dbContext.Dispose();
 						File.Copy(tempDb, dbInfo.DataSource, true);
 					}
 					return false;
