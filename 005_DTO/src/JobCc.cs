@@ -33,8 +33,9 @@ namespace DTO
             set
             {
                 if (value == _name) return;
-                // Renaming flags no change.
+                // Renaming flags a change.
                 _name = value.CutOff(80);
+                SetChanged();
             }
         }
 
