@@ -65,7 +65,7 @@ namespace DTO
         {
             // The copy reports to the given detector; each non-empty value set here flags that
             // detector as changed.
-            return new Oauth2Data(changeDetector) { Body = Body, Url = Url, AccessToken = AccessToken };
+            return new Oauth2Data(changeDetector) { Body = Body, Url = Url, AccessToken = AccessToken, GenerateNewToken = GenerateNewToken };
         }
     }
 }
