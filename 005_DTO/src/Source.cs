@@ -519,8 +519,8 @@ namespace DTO
         public bool IsTemporary { get; set; }
 
         /// <summary>
-        /// Copies persisted settings under new ids into a new detector. EsiNaming and AutoLink are
-        /// not copied and keep their defaults, and runtime fields start fresh.
+        /// Copies persisted settings under new ids into a new detector. AutoLink is not copied and
+        /// keeps its default, and runtime fields start fresh.
         /// </summary>
         public virtual Source Clone(int id, int transformationId, ChangeDetector changeDetector)
         {
@@ -534,6 +534,7 @@ namespace DTO
                 Esi = Esi,
                 EsiXpath = EsiXpath,
                 EsiRegexp = EsiRegexp,
+                EsiNaming = EsiNaming,
                 AuthenticationEnabled = AuthenticationEnabled,
                 UserId = UserId,
                 PassWord = PassWord,
