@@ -643,7 +643,7 @@ namespace JalteDor
 			Uri aUri;
 			if (Uri.TryCreate(sUrl, UriKind.RelativeOrAbsolute, out aUri))
 			{
-				if (aUri.IsFile)
+				if (!aUri.IsAbsoluteUri || aUri.IsFile)
 				{
 					sFileOut = Path.GetFileNameWithoutExtension(sUrl);
 					bValidUri = true;
