@@ -204,7 +204,7 @@ namespace JalteDor
                                     // On a 206 reply the body is appended at the start position;
                                     // otherwise the temp file is overwritten.
                                     if (WriteStreamToFile(httpWebResponse.GetResponseStream(), localTemporaryFile,
-                                                          fileStreamStartPosition))
+                                                          httpWebResponse.StatusCode == HttpStatusCode.PartialContent ? fileStreamStartPosition : 0))
                                     {
                                         bResult = true;
                                         // The destination is replaced only after the whole body
@@ -386,9 +386,13 @@ namespace JalteDor
                     webRequest.Proxy = CreateProxy(proxyAddress, proxyUserName, proxyPassword);
                     using (var webResponse = webRequest.GetResponse())
                     {
-                        // The result of the write is not checked, so a truncated body is still
-                        // copied to sLocal.
-                        WriteStreamToFile(webResponse.GetResponseStream(), filePath, 0);
+                        // A failed write leaves sLocal untouched and reports an error.
+                        if (!WriteStreamToFile(webResponse.GetResponseStream(), filePath, 0))
+                        {
+                            System.IO.File.Delete(filePath);
+                            sResult = "FileRequestUtil::FtpGet: writing the downloaded stream failed";
+                            return false;
+                        }
                         System.IO.File.Copy(filePath, sLocal, true);
                         rdtLastModified = dt;
                         // The local file gets the server's time so later comparisons line up with
