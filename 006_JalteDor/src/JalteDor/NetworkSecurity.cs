@@ -72,6 +72,8 @@ namespace JalteDor
 
 				WindowsIdentity newId	= new WindowsIdentity(dupToken);
 				WindowsImpersonationContext impersonatedUser = newId.Impersonate();
+				SecuUtil32.CloseHandle(dupToken);
+				SecuUtil32.CloseHandle(token);
 				return impersonatedUser;
 			}
 			catch(Exception ex)
