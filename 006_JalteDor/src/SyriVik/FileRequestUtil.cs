@@ -95,7 +95,7 @@ namespace SyriVik {
 							}
 						}
 					} catch (WebException ex) {
-						var response = (HttpWebResponse)ex.Response;
+						using (var response = (HttpWebResponse)ex.Response) {
 						if (response == null) {
 							throw new ApplicationException("HttpGet: WebException: " + ex.Message, ex);
 						} else if (response.StatusCode == HttpStatusCode.NotModified) {
@@ -119,6 +119,7 @@ namespace SyriVik {
 								throw new ApplicationException("HttpGet: WebException: " + ex.Message, ex);
 							}
 							throw new ApplicationException("HttpGet: WebException: " + ex.Message + responseString);
+						}
 						}
 					} catch (Exception ex) {
 						throw new ApplicationException("HttpGet: Unknown exception: " + ex.Message, ex);
@@ -151,7 +152,7 @@ namespace SyriVik {
 				}
 			}
 			try {
-				var fileLastWriteTime = File.GetLastWriteTime(uri.OriginalString);
+				var fileLastWriteTime = File.GetLastWriteTime(uri.LocalPath);
 
 				// The comparison is strict, so an equal timestamp counts as not modified. A
 				// MinValue lastModified always copies.
