@@ -87,6 +87,7 @@ namespace SyriVik.HtmlToImage {
 
 		public void SaveImageToDisk() {
 			var bmp = CreateImage();
+			if (bmp == null) throw new ApplicationException("Unable to create the image");
 			SaveImage(bmp);
 		}
 
