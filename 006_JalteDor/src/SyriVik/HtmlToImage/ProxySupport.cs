@@ -60,10 +60,10 @@ namespace SyriVik.HtmlToImage {
 				extWin32Exception = new Win32Exception(lExtReturn);
 			}
 
-			char[] charOption = new char[optionSize];
-			Marshal.Copy(optionPtr, charOption, 0, optionSize);
+			byte[] byteOption = new byte[optionSize];
+			Marshal.Copy(optionPtr, byteOption, 0, optionSize);
 
-			string str = new string(charOption);
+			string str = System.Text.Encoding.Default.GetString(byteOption);
 
 			Marshal.FreeHGlobal(optionPtr);
 
