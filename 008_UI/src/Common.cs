@@ -160,6 +160,13 @@ namespace UI
                     }
                     return true;
                 }
+                if (Directory.Exists(filePath))
+                {
+                    using (File.Create(Path.Combine(filePath, Path.GetRandomFileName()), 1, FileOptions.DeleteOnClose))
+                    {
+                    }
+                    return true;
+                }
             }
             catch (Exception ex)
             {
