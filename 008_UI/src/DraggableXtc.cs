@@ -90,7 +90,7 @@ namespace UI
           var draggedTabPage = (XtraTabPage)e.Data.GetData(typeof(XtraTabPage));
           int draggedIndex = FindIndex(draggedTabPage);
           int destinationIndex = FindIndex(destinationTabPage);
-          if (draggedIndex != destinationIndex)
+          if (draggedIndex != -1 && draggedIndex != destinationIndex)
           {
             // swap tabpages only while the mouse cursor moves towards the destination header
             bool apply = true;
@@ -113,14 +113,14 @@ namespace UI
             }
             if (HeaderLocation == TabHeaderLocation.Right)
             {
-              if (Math.Sign(_previousPoint.X.CompareTo(e.X)) != Math.Sign(draggedIndex.CompareTo(destinationIndex)))
+              if (Math.Sign(_previousPoint.Y.CompareTo(e.Y)) != Math.Sign(draggedIndex.CompareTo(destinationIndex)))
               {
                 apply = false;
               }
             }
             if (HeaderLocation == TabHeaderLocation.Bottom)
             {
-              if (Math.Sign(_previousPoint.Y.CompareTo(e.Y)) != Math.Sign(draggedIndex.CompareTo(destinationIndex)))
+              if (Math.Sign(_previousPoint.X.CompareTo(e.X)) != Math.Sign(draggedIndex.CompareTo(destinationIndex)))
               {
                 apply = false;
               }
@@ -134,7 +134,8 @@ namespace UI
               TabPages.Move(destinationIndex, draggedTempTabPage);
               TabPages.Move(draggedIndex, destinationTempTabPage);
               SelectedTabPage = draggedTempTabPage;
-              TabPageMoved(this, new EventArgs());
+              if (TabPageMoved != null)
+                TabPageMoved(this, new EventArgs());
             }
           }
           // Updated on every drag-over carrying a tab page, so the direction test compares
