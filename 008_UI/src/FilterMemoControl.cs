@@ -125,7 +125,7 @@ namespace UI
         {
           // Clipboard.SetText rejects an empty string. Whitespace-only content is skipped as well,
           // so the clipboard keeps its previous text.
-          if (!string.IsNullOrWhiteSpace(_baseEdit.EditValue.ToString()))
+          if (!string.IsNullOrWhiteSpace(Convert.ToString(_baseEdit.EditValue)))
           {
             Clipboard.SetText(_baseEdit.EditValue.ToString());
           }
@@ -134,7 +134,7 @@ namespace UI
         {
           using (var f = new FormTextEditor())
           {
-            f.textBoxEditor.Text = _baseEdit.EditValue.ToString();
+            f.textBoxEditor.Text = Convert.ToString(_baseEdit.EditValue);
             f.Text = _lciProperty.Text;
             f.ShowInTaskbar = false;
 
