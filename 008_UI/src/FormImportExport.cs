@@ -137,6 +137,8 @@ namespace UI
             }
             progressBarImportExport.EditValue = _progressValue;
             labelProcessingInfo.Text = _progressInfo;
+            progressBarImportExport.Refresh();
+            labelProcessingInfo.Refresh();
         }
 
         private void Import()
