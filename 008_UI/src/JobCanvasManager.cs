@@ -146,7 +146,7 @@ namespace UI
 
                     foreach (var tf in sameLevelTfs)
                     {
-                        int diagramPosX = tf.DiagramPosX;
+                        int diagramPosX = tf.DiagramPosX + _xtraScrollableControlJobCanvas.AutoScrollPosition.X;
                         var point = _xtraScrollableControlJobCanvas.PointToClient(new Point(e.X, e.Y));
                         // The scan stops at the first sibling whose X is at or right of the drop
                         // point. The step is placed 5 after the last sibling passed. With siblings
@@ -200,7 +200,7 @@ namespace UI
 
                     foreach (var tf in sameLevelTfs)
                     {
-                        int diagramPosX = tf.DiagramPosX;
+                        int diagramPosX = tf.DiagramPosX + _xtraScrollableControlJobCanvas.AutoScrollPosition.X;
                         var point = _xtraScrollableControlJobCanvas.PointToClient(new Point(e.X, e.Y));
                         if (diagramPosX >= point.X)
                         {
@@ -552,8 +552,17 @@ namespace UI
                 lb.Dispose();
             }
             _labels.Clear();
-            // Controls.Clear also removes the status badges and the empty-job hint label, which
-            // are not held in the three tracked lists.
+            // The status badges and the empty-job hint label are not held in the three tracked
+            // lists, so they are disposed here before Controls.Clear.
+            foreach (PictureBox pbStatus in _xtraScrollableControlJobCanvas.Controls.OfType<PictureBox>().Where(p => p.Tag is PictureBox).ToList())
+            {
+                pbStatus.Image?.Dispose();
+                pbStatus.Dispose();
+            }
+            foreach (LabelControl lc in _xtraScrollableControlJobCanvas.Controls.OfType<LabelControl>().ToList())
+            {
+                lc.Dispose();
+            }
             _xtraScrollableControlJobCanvas.Controls.Clear();
         }
 
