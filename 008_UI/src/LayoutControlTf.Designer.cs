@@ -178,6 +178,7 @@ namespace UI
             // 
             this.textEdit2.Location = new System.Drawing.Point(355, 257);
             this.textEdit2.Name = "textEdit2";
+            this.textEdit2.Properties.PasswordChar = '*';
             this.textEdit2.Size = new System.Drawing.Size(187, 20);
             this.textEdit2.StyleController = this.layoutControl1;
             this.textEdit2.TabIndex = 8;
