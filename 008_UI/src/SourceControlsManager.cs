@@ -624,9 +624,10 @@ namespace UI {
 						}
 
 						if (_lciXPath != null) {
-							// Unlike the Esi handler, which only hides Xpath's content, this hides
-							// the whole Xpath row when Esi is off.
-							_lciXPath.Visibility = source.Esi ? LayoutVisibility.Always : LayoutVisibility.Never;
+							// As in the Esi handler, only Xpath's content is hidden when Esi is
+							// off; the row itself stays.
+							_lciXPath.Visibility = LayoutVisibility.Always;
+							_lciXPath.ContentVisible = source.Esi;
 						}
 
 						if (_lciRegexp != null) {
@@ -742,7 +743,7 @@ namespace UI {
         void TextEditProxyPortEditValueChanged(object sender, EventArgs e) {
             // Handles an empty, non-numeric or zero entry as "no port": for example "8080" stores
             // 8080, while "" or "0" stores null.
-            if (int.TryParse(_textEditProxyPort.EditValue.ToString(), out var port)) {
+            if (int.TryParse(_textEditProxyPort.EditValue?.ToString(), out var port)) {
                 _source.ProxyPort = port > 0 ? port : (int?)null;
                 return;
             }
@@ -883,8 +884,8 @@ namespace UI {
                 openFileDialog.CheckFileExists = false;
                 openFileDialog.CheckPathExists = false;
                 try {
-                    // new Uri throws for a relative path; that error is an ArgumentException
-                    // subclass and is caught below, leaving the dialog with its defaults.
+                    // new Uri throws a UriFormatException for a relative path; that error is
+                    // caught below, leaving the dialog with its defaults.
                     if (!DataManager.CurrentSource.SourcePath.IsNullOrBlanc() && new Uri(DataManager.CurrentSource.SourcePath).IsFile) {
                         // When the sourcepath is a file pattern replace '*' and '?' by arbitrairy characters ('np$' will normally never be in the path).
                         string stringPath = Path.GetFullPath(DataManager.CurrentSource.SourcePath.Replace("?", "np$").Replace("*", "np$"));
@@ -893,6 +894,8 @@ namespace UI {
                         openFileDialog.FileName = Path.GetFileName(DataManager.CurrentSource.SourcePath);
                     }
                 } catch (ArgumentException) {
+                    // ignore exception
+                } catch (UriFormatException) {
                     // ignore exception
                 }
                 if (openFileDialog.ShowDialog() == DialogResult.OK) {
@@ -909,7 +912,7 @@ namespace UI {
             var textEdit = sender as TextEdit;
             if (textEdit != null) {
                 // Same rule as the proxy port: empty, non-numeric or zero becomes null.
-                if (int.TryParse(textEdit.EditValue.ToString(), out var port)) {
+                if (int.TryParse(textEdit.EditValue?.ToString(), out var port)) {
                     _source.ServerPort = port > 0 ? port : (int?)null;
                     return;
                 }
