@@ -34,6 +34,7 @@ namespace UI
 
          // A new panel is created only when the restored layout has none named statusPanel.
          _dockPanel = _dockPanel ?? _dockManager.AddPanel(new Point(100, 100));
+         _dockPanel.Name = "statusPanel";
 
          _dockPanel.Options.AllowDockAsTabbedDocument = false;
 
