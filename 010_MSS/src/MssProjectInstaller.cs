@@ -98,6 +98,7 @@ namespace MSS
             {
                 LogWriter logWriter = new LogWriter(BL.Enums.LogMode.FileLog);
                 logWriter.WriteMessage(0, e.Message, BL.Common.ExceptionToString(e), BL.Enums.SeverityFlag.Error);
+                throw;
             }
         }
 
