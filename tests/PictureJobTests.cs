@@ -86,6 +86,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ExcelToPicture_WithABlankCropValue_IsInvalid()
+        {
+            var tf = NewTf(out var job, TransformationDefName.ExcelToPicture, Path.Combine(_dir, "out"), "book.png", Path.Combine(_dir, "in", "book.xlsx"));
+            Set(tf, FilterDefName.Crop, (PropertyDefName.CropX, "0"), (PropertyDefName.CropY, "0"), (PropertyDefName.Width, ""), (PropertyDefName.Height, "10"));
+
+            Assert.Contains("Crop x, y, width and height must be integers", BL.Transformation.Validate(tf));
+            Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
+        }
+
+        [Fact]
         public void ExcelToPicture_WithAMissingWorkbook_EndsInAnErrorNamingIt()
         {
             string workbook = Path.Combine(_dir, "in", "missing.xlsx");

@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TwitterToXml_RefusedCredentialsFailTheStep()
+        public void TwitterToXml_RefusedCredentialsOrNoAccountFailTheStep()
         {
             var tf = TwitterSearch("wrong-secret", out var job);
             Run(job, tf);
@@ -82,6 +82,12 @@ namespace Tests
             Assert.Equal(TfStatus.Error, tf.StatusAsEnum);
             Assert.Contains("Could not authenticate you.", tf.StatusInfo);
             Assert.False(File.Exists(Path.Combine(_dir, "out.xml")));
+
+            var noAccount = TwitterSearch(null, out job);
+            Run(job, noAccount);
+
+            Assert.Equal(TfStatus.Error, noAccount.StatusAsEnum);
+            Assert.Contains("No Twitter account specified", noAccount.StatusInfo);
         }
 
         [Fact]

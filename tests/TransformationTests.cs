@@ -80,7 +80,8 @@ namespace Tests
         public void XmlToDatabase_InsertsNewRowsAndUpdatesKnownOnes()
         {
             TestDb.Execute("CREATE TABLE items (id INT PRIMARY KEY, name VARCHAR(50)); INSERT INTO items VALUES (2, 'Old');");
-            var source = Write("items.xml", "<items><item><id>1</id><name>One</name></item><item><id>2</id><name>Two</name></item></items>");
+            // A backslash in a value is stored as it is.
+            var source = Write("items.xml", @"<items><item><id>1</id><name>C:\temp\new</name></item><item><id>2</id><name>Two's</name></item></items>");
             var tf = NewTf(out var job, TransformationDefName.XmlToDatabase, Path.Combine(_dir, "out"), null, source);
             Set(tf, FilterDefName.DbConnection, (PropertyDefName.XdDbType, "MySQL"), (PropertyDefName.XdServer, Db.Server), (PropertyDefName.XdServerPort, Db.Port.ToString()),
                 (PropertyDefName.XdDatabase, Db.Database), (PropertyDefName.XdUserId, Db.UserID), (PropertyDefName.XdPassword, Db.Password));
@@ -92,7 +93,15 @@ namespace Tests
             Run(job, tf);
 
             Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
-            Assert.Equal("One|Two", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM items"));
+            Assert.Equal(@"C:\temp\new|Two's", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM items"));
+
+            // With the INSERT query alone, known rows are left as they are.
+            tf.Filters.RemoveAll(f => f.FilterDefNameAsEnum == FilterDefName.DbUpdateQuery);
+            TestDb.Execute("UPDATE items SET name = 'Kept' WHERE id = 2");
+            Run(job, tf);
+
+            Assert.Equal(TfStatus.Ready, tf.StatusAsEnum);
+            Assert.Equal(@"C:\temp\new|Kept", TestDb.Execute("SELECT GROUP_CONCAT(name ORDER BY id SEPARATOR '|') FROM items"));
         }
 
         private DTO.Transformation PictureToPicture(string source, out DTO.Job job)

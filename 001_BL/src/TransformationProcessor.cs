@@ -230,7 +230,8 @@ namespace BL
                                 return true;
                             });
                         }
-                        catch (Exception e)
+                        // The ApplicationException of a step that could not be stopped goes on to the caller.
+                        catch (Exception e) when (!(e is ApplicationException))
                         {
                             DtoTransformation.StatusAsEnum = TfStatus.Error;
                             DtoTransformation.StatusInfo = e.Message;

@@ -1206,18 +1206,20 @@ namespace DAL
                     var insertQuery = insertQueryPattern;
                     var updateQuery = updateQueryPattern;
                     var idValue = "";
+                    var insertValues = new List<string>();
+                    var updateValues = new List<string>();
                     foreach (XmlNode dataNode in xmlNode.ChildNodes)
                     {
                         foreach (XmlAttribute xmlAttribute in dataNode.Attributes)
                         {
-                            var attributeValue = xmlAttribute.Value.Replace("'", "''");
-                            insertQuery = Regex.Replace(insertQuery, @"\<" + dataNode.Name + @"\@" + xmlAttribute.Name + @"\>", attributeValue, RegexOptions.IgnoreCase);
-                            updateQuery = Regex.Replace(updateQuery, @"\<" + dataNode.Name + @"\@" + xmlAttribute.Name + @"\>", attributeValue, RegexOptions.IgnoreCase);
+                            var attributeValue = xmlAttribute.Value;
+                            insertQuery = ReplaceByParameter(insertQuery, dataNode.Name + @"\@" + xmlAttribute.Name, attributeValue, insertValues, databaseTypeNew);
+                            updateQuery = ReplaceByParameter(updateQuery, dataNode.Name + @"\@" + xmlAttribute.Name, attributeValue, updateValues, databaseTypeNew);
                         }
 
-                        var nodeValue = dataNode.InnerXml.Replace("'", "''");
-                        insertQuery = Regex.Replace(insertQuery, @"\<" + dataNode.Name + @"\>", nodeValue, RegexOptions.IgnoreCase);
-                        updateQuery = Regex.Replace(updateQuery, @"\<" + dataNode.Name + @"\>", nodeValue, RegexOptions.IgnoreCase);
+                        var nodeValue = dataNode.InnerXml;
+                        insertQuery = ReplaceByParameter(insertQuery, dataNode.Name, nodeValue, insertValues, databaseTypeNew);
+                        updateQuery = ReplaceByParameter(updateQuery, dataNode.Name, nodeValue, updateValues, databaseTypeNew);
                         if (dataNode.Name.Equals(idElement, StringComparison.InvariantCultureIgnoreCase))
                         {
                             idValue = dataNode.InnerXml;
@@ -1233,12 +1235,24 @@ namespace DAL
                         AddIdParameter(queryCommand, idValue, idIsNumeric);
                         isInsert = long.Parse(queryCommand.ExecuteScalar().ToString()) == 0;
                     }
+                    // With only one of the two queries given, a record that needs the other is left as it is.
+                    if (string.IsNullOrWhiteSpace(isInsert ? insertQueryPattern : updateQueryPattern))
+                    {
+                        continue;
+                    }
 
                     insertQuery = (Regex.Replace(insertQuery, ";$", ""));
                     updateQuery = (Regex.Replace(updateQuery, ";$", ""));
 
                     using (DbCommand cmd = idbc.CreateCommand())
                     {
+                        foreach (var value in isInsert ? insertValues : updateValues)
+                        {
+                            DbParameter parameter = cmd.CreateParameter();
+                            parameter.ParameterName = "@p" + cmd.Parameters.Count;
+                            parameter.Value = value;
+                            cmd.Parameters.Add(parameter);
+                        }
                         if (isInsert)
                         {
                             cmd.CommandText = insertQuery;
@@ -1272,6 +1286,19 @@ namespace DAL
             }
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Puts a parameter in place of each &lt;placeholder&gt; in the query, with the single quotes
+        /// around it, and keeps its value in values: @p0, @p1, ... in that order, or ? for Access.
+        /// </summary>
+        private static string ReplaceByParameter(string query, string placeholder, string value, List<string> values, Cylerio.CommonLibrary.Database.DatabaseType databaseType)
+        {
+            return Regex.Replace(query, @"'\<" + placeholder + @"\>'|\<" + placeholder + @"\>", match =>
+            {
+                values.Add(value);
+                return databaseType == Cylerio.CommonLibrary.Database.DatabaseType.Ole || databaseType == Cylerio.CommonLibrary.Database.DatabaseType.Jet ? "?" : "@p" + (values.Count - 1);
+            }, RegexOptions.IgnoreCase);
         }
 
         private static void AddIdParameter(DbCommand command, string idValue, bool numeric)

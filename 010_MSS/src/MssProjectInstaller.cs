@@ -156,9 +156,11 @@ namespace MSS
 
             try
             {
-                BL.Common.SetAccessToFolder(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null),
+                // The users of the configuration program write the shared folders (cache, export, filters,
+                // publication); they may not change permissions or take ownership.
+                BL.Common.SetAccessToFolder(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.BuiltinUsersSid, null),
                         Context.Parameters["CommonAppDataFolder"] + @"\cylerio",
-                        System.Security.AccessControl.FileSystemRights.FullControl);
+                        System.Security.AccessControl.FileSystemRights.Modify);
             }
             catch (Exception e)
             {

@@ -96,12 +96,15 @@ namespace BL.Transformations
                         }
                         else if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Crop)
                         {
-                            // int.Parse throws on non-numeric values, so a bad value ends
-                            // validation with an exception rather than a message.
-                            int x = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropX).PropertyValue);
-                            int y = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropY).PropertyValue);
-                            int width = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
-                            int height = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
+                            // A value that is no integer gets its own message and counts as 0 below.
+                            bool numeric = int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropX).PropertyValue, out int x);
+                            numeric &= int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.CropY).PropertyValue, out int y);
+                            numeric &= int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue, out int width);
+                            numeric &= int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue, out int height);
+                            if (!numeric)
+                            {
+                                validateSb.AppendLine("Crop x, y, width and height must be integers");
+                            }
 
                             // x and y must lie in -32767..32768. Width and height must each be at
                             // least 1.
@@ -117,8 +120,12 @@ namespace BL.Transformations
                         }
                         else if (filter.FilterDefNameAsEnum == DTO.Enums.FilterDefName.Resize)
                         {
-                            var width = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue);
-                            var height = int.Parse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue);
+                            bool numeric = int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Width).PropertyValue, out int width);
+                            numeric &= int.TryParse(filter.GetPropertyByEnum(DTO.Enums.PropertyDefName.Height).PropertyValue, out int height);
+                            if (!numeric)
+                            {
+                                validateSb.AppendLine("Resize width and height must be integers");
+                            }
 
                             if (width < 1 || height < 1)
                             {

@@ -78,10 +78,14 @@ namespace BL.Transformations
                     }
                     else if (_filter.FilterDefNameAsEnum == FilterDefName.Crop)
                     {
-                        int x = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropX).PropertyValue);
-                        int y = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.CropY).PropertyValue);
-                        int width = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
-                        int height = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
+                        bool numeric = int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.CropX).PropertyValue, out int x);
+                        numeric &= int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.CropY).PropertyValue, out int y);
+                        numeric &= int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue, out int width);
+                        numeric &= int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue, out int height);
+                        if (!numeric)
+                        {
+                            errors.AppendLine("Crop x, y, width and height must be integers");
+                        }
 
                         // Same asymmetric range as in Webpage2Picture: -32767 to 32768 inclusive.
                         if (x < -32767 || x > 32768 || y < -32767 || y > 32768)
@@ -95,8 +99,12 @@ namespace BL.Transformations
                     }
                     else if (_filter.FilterDefNameAsEnum == FilterDefName.Resize)
                     {
-                        int width = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue);
-                        int height = int.Parse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue);
+                        bool numeric = int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.Width).PropertyValue, out int width);
+                        numeric &= int.TryParse(_filter.GetPropertyByEnum(PropertyDefName.Height).PropertyValue, out int height);
+                        if (!numeric)
+                        {
+                            errors.AppendLine("Resize width and height must be integers");
+                        }
                         if (width < 1 || height < 1)
                         {
                             errors.AppendLine("Size (width x height) out of range (Minimum 1 x 1)");

@@ -242,10 +242,10 @@ namespace BL.Transformations
                 }
             }
 
-            // Unlike the other transformations, this Validate returns the errors without setting
-            // the Error status or StatusInfo.
             if (sb.Length > 0)
             {
+                transformation.StatusAsEnum = TfStatus.Error;
+                transformation.StatusInfo = sb.ToString();
                 return "Transformation [" + transformation.TransformationName + "] has errors:" + Environment.NewLine + sb.ToString();
             }
             return "";
